@@ -1,0 +1,43 @@
+/*
+ * Holds one analog output entry of the XML I/O definition, read from attributes of the same name.
+ * IOGroupManager resolves Addr against the AO base address. Subscribe checks Name but takes no
+ * action.
+ */
+using System;
+
+
+using System.Windows;
+using System.Windows.Controls;
+using System.Xml.Serialization;
+using System.Xml.Schema;
+
+using Torrozo.Core.RT.Log;
+using Torrozo.Core.RT.Event;
+
+using Torrozo.Core.Util;
+
+namespace Torrozo.Core.RT.IOCore
+{
+    [Serializable]
+    public class AO_ITEM
+    {
+        [XmlAttribute]
+        public int Index = 0;
+
+        [XmlAttribute]
+        public string Addr;
+        [XmlAttribute]
+        public string Name = " ";
+
+        [XmlAttribute]
+        public string Description = "";
+        
+        // for UI
+        public void Subscribe()
+        {
+            if (!string.IsNullOrEmpty(Name))
+            {
+            }
+        }
+    }
+}

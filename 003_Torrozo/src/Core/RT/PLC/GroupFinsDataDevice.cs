@@ -1,0 +1,83 @@
+using Torrozo.Core.RT.Log;
+using Torrozo.Jet.RT.Device;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Torrozo.Core.RT.PLC
+{
+    public class GroupFinsDataDevice : IDataDevice
+    {
+        Dictionary<string, FinsDataDevice> _devices = new Dictionary<string, FinsDataDevice>()
+        {
+            { "local", new FinsDataDevice("192.168.10.10", 0, 160, BlockType.WR, 5, 160, BlockType.WR, 300, 150, BlockType.D,100,150,BlockType.D) },
+            { "remote", new FinsDataDevice("192.168.10.20", 3, 192, BlockType.WR, 20, 180, BlockType.WR, 600, 80, BlockType.D ,100,180,BlockType.D) },
+        };
+
+        public bool IsOpened
+        {
+            get
+            {
+                foreach (var kvp in _devices)
+                    if (!kvp.Value.IsOpened) return false;
+
+                return true;
+            }
+        }
+
+        public bool Open()
+        {
+            foreach (var kvp in _devices)
+                if (!kvp.Value.Open()) return false;
+
+            return true;
+        }
+
+        public void Close()
+        {
+            foreach (var kvp in _devices)
+                kvp.Value.Close();
+        }
+
+        public object Read<T>(string type)
+        {
+            if (!_devices.ContainsKey(type))
+            {
+                LOG.Error("read undefined PLC type " + type);
+                return null;
+            }
+
+            return _devices[type].Read<T>();
+        }
+
+        public bool Write<T>(string type, T buffer)
+        {
+            if (!_devices.ContainsKey(type))
+            {
+                LOG.Error("write undefined PLC type " + type);
+                return false;
+            }
+
+            return _devices[type].Write<T>(buffer);
+        }
+
+        public List<string> GetTypes()
+        {
+            return _devices.Keys.ToList();
+        }
+
+        public bool IsOpen(string type)
+        {
+            return _devices[type].IsOpen(type);
+        }
+
+        public bool Open(string type)
+        {
+            return _devices[type].Open(type);
+        }
+
+        public void Close(string type)
+        {
+            _devices[type].Close(type);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Torrozo.Hestia.RT.Device.Custom
+{
+    public enum HostRespStatus
+    {
+        Unknown,
+        Failed,
+        Successful
+    }
+}

@@ -1,0 +1,9 @@
+using Torrozo.Core.RT.Device;
+
+namespace Torrozo.Hestia.RT.Device
+{
+    public class DeviceEntity : DeviceEntityT<DeviceManager>
+    {
+        
+    }
+}

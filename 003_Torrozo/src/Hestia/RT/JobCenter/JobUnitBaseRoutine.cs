@@ -1,0 +1,10 @@
+using Torrozo.Hestia.Common;
+
+namespace Torrozo.Hestia.RT.JobCenter
+{
+    internal class JobUnitBaseRoutine
+    {
+        
+    }
+  
+}

@@ -1,0 +1,306 @@
+using System;
+using System.Collections.Generic;
+using Torrozo.Core.Backend;
+using Torrozo.Core.RT.Device;
+using Torrozo.Core.RT.Event;
+using Torrozo.Core.RT.Fsm;
+using Torrozo.Core.RT.Log;
+using Torrozo.Core.RT.OperationCenter;
+using Torrozo.Core.RT.RecipeCenter;
+using Torrozo.Core.RT.SCCore;
+using Torrozo.Core.Util;
+using Torrozo.Hestia.Common;
+using Torrozo.Hestia.RT.Device;
+using Torrozo.Hestia.RT.Device.DeviceModel;
+using Torrozo.Hestia.RT.Module;
+using Torrozo.Hestia.RT.MaterialTracking;
+using Torrozo.RT.FactoryAutomation;
+using Torrozo.RT.Module;
+using Properties = Torrozo.Hestia.RT.Properties;
+
+namespace Torrozo.RT
+{
+    public partial class RTEntity : Singleton<RTEntity>
+    {
+        private RouteManager rm = null;
+
+        public RTEntity()
+        {
+        }
+
+        public bool Initialize()
+        {
+            rm = Singleton<RouteManager>.Instance;
+            rm.Initialize();
+
+            RegisterMethod();
+
+            Singleton<EventManager>.Instance.OnAlarmEvent += Instance_OnAlarmEvent;
+
+            Singleton<EventManager>.Instance.FireEvent += InstanceOnOnEvent;
+
+            Singleton<EventManager>.Instance.OnAlarmEvent += Instance_OnAlarmEvent;
+
+            //注册需要显示的视图
+            UserLoginView.AddCustomView("IO", new IoDataView());
+            UserLoginView.AddCustomView("Config", new SystemConfigView());
+            UserLoginView.AddCustomView("Pump", new PumpView());
+            UserLoginView.AddCustomView("Device", new DeviceConfigBackendView());
+            UserLoginView.AddCustomView("License", new LicenseView());
+
+            if (SC.GetValue<bool>("System_IsSimulatorMode"))
+            {
+            }
+            return true;
+        }
+
+        private void InstanceOnOnEvent(EventItem obj)
+        {
+            Singleton<FaManager>.Instance.NotifyEvent(obj.EventEnum, obj.dvid);
+        }
+
+        private void Instance_OnAlarmEvent(EventItem obj)
+        {
+            FSM_MSG msg = FSM_MSG.ALARM;
+            if (obj.Level == EventLevel.Alarm)
+                msg = FSM_MSG.WARNING;
+            else if (obj.Level == EventLevel.Error)
+                msg = FSM_MSG.ERROR;
+
+            if (obj.Source != ModuleName.FA.ToString())
+            {
+                PostMsg<PMEntity, FSM_MSG>(msg, new object[] {obj.Id, obj.Description});
+            }
+        }
+
+        private void RegisterMethod()
+        {
+            foreach (string item in Enum.GetNames(typeof(RtOperation)))
+            {
+                if (item.Substring(0, 3) == "Job")
+                {
+                    continue;
+                }
+                OP.Subscribe(item, Invoke);
+            }
+        }
+
+        public void Terminate()
+        {
+            rm?.Terminate();
+        }
+
+        //业务模块使用的通讯系统
+        public bool Invoke(string cmd, params object[] args)
+        {
+            bool b = true;
+            string parms = "";
+            if (args.Length == 0)
+                parms = "()";
+            else
+            {
+                parms += "(";
+                foreach (var item in args)
+                {
+                    if (item == null)
+                    {
+                        parms += "NULL, ";
+                    }
+                    else
+                    {
+                        parms += item.ToString();
+                        parms += ", ";
+                    }
+                }
+
+                if (parms.Length > 2)
+                    parms = parms.Remove(parms.Length - 2, 2);
+                parms += ")";
+            }
+            if (cmd != RtOperation.MCMD_RESET.ToString())
+                EV.PostMessage(ModuleName.RT.ToString(),EventEnum.DefaultDebug , string.Format(Properties.Resources.RTEntity_Invoke_Operation01, cmd, parms));
+
+            if (!System.Enum.TryParse(cmd, true, out RtOperation op))//判断是否有此命令
+            {
+                EV.PostMessage(ModuleName.RT.ToString(), EventEnum.DefaultDebug, string.Format(Properties.Resources.RTEntity_Invoke_UndefinedOperation0, cmd));
+                return false;
+            }
+            try
+            {
+                #region SPECIAL OPERATION FOR OFFLINE CHECK
+                var isAutoMode = Singleton<PMEntity>.Instance.IsAutoMode;
+                string reason = string.Empty;
+                if (isAutoMode)
+                {
+                    var operations = new List<RtOperation>
+                    {
+                        RtOperation.GasFlow, RtOperation.StopGasFlow, RtOperation.Cooling, RtOperation.StopCooling, RtOperation.LeakCheck, RtOperation.PumpDown, RtOperation.CyclePurge, RtOperation.RfPower, RtOperation.StopPumpDown, RtOperation.Vent
+                    };
+                    if (operations.Contains(op))
+                    {
+                        reason = string.Format(Properties.Resources.RTEntity_Invoke_ChamberInAutoModeCanNotDo0, op.ToString());
+                        EV.PostMessage(ModuleName.RT.ToString(), EventEnum.AutoModeCanNotDoBecauseOfPm, reason);
+                        return false;
+                    }
+                }
+                #endregion
+
+                switch (op)
+                {
+                    case RtOperation.DEVICE_CMD:
+                        string config = (string) args[0];
+                        string method = (string) args[1];
+                        if (!CheckDeviceOperation(config, method, out reason))
+                        {
+                            EV.PostMessage(ModuleName.RT.ToString(), EventEnum.AutoModeCanNotDoBecauseOfPm, reason);
+                            return false;
+                        }
+                        object[] objs = new object[args.Length - 2];
+                        for (int i = 2; i < args.Length; i++)
+                            objs[i - 2] = args[i].ToString();
+                        DeviceCmd(config, method, objs);
+                        break;
+                    case RtOperation.PumpDown:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.PumpDown, out reason);
+                        break;
+                    case RtOperation.StopPumpDown:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.StopPumpDown, out reason);
+                        break;
+                    case RtOperation.GasFlow:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.GasFlow, out reason, args);
+                        break;
+                    case RtOperation.StopGasFlow:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.StopGasFlow, out reason);
+                        break;
+                    case RtOperation.Cooling:
+                        b= PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.Cooling, out reason, args);
+                        break;
+                    case RtOperation.StopCooling:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.StopCooling, out reason);
+                        break;
+                    case RtOperation.RfPower:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RfPower, out reason, args);
+                        break;
+                    case RtOperation.CyclePurge:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.CyclePurge, out reason);
+                        break;
+                    case RtOperation.Vent:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.Vent, out reason);
+                        break;
+                    case RtOperation.Abort:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.Abort, out reason);
+                        break;
+                    case RtOperation.UpdateSC:
+                        SC.SetItemValue((string) args[0], args[1]);
+                        if ((string)args[0] == "System_Language")
+                        {
+                            if ((int)SC.GetItemValue("System_Language") == 2)
+                            {
+                                RtApplication.UpdateCultureResource("zh-CN");
+                            }
+                            else
+                            {
+                                RtApplication.UpdateCultureResource("en-US");
+                            }
+                        }
+                        break;
+                    case RtOperation.RunRecipe:                       
+                        EV.ClearAlarmEvent();
+                        string product = (string) args[0];
+                        string recipeName = (string) args[1];
+                        string filePath = Singleton<RecipeFileManager>.Instance.LoadRecipe(ModuleName.RT.ToString(), product, true);
+                        if (string.IsNullOrEmpty(filePath))
+                        {
+                            EV.PostMessage(ModuleName.RT.ToString(), EventEnum.DefaultOPError, ModuleName.RT.ToString(), string.Format(Properties.Resources.RTEntity_Invoke_ErrorDuringReadRecipeFile0, product));
+                            return false;
+                        }
+
+                        List<string> valids;
+                        if (!Singleton<RecipeFileManager>.Instance.CheckRecipe(ModuleName.RT.ToString(), filePath, out valids))
+                        {
+                            EV.PostMessage(ModuleName.RT.ToString(), EventEnum.DefaultOPError, ModuleName.RT.ToString(), string.Format(Properties.Resources.RTEntity_Invoke_RecipeFileContentNotValid0, product));
+                            string msg = "";
+                            foreach (var s in valids)
+                                msg += s;
+                            EV.PostPopDialogMessage(EventLevel.Error, string.Format(Properties.Resources.RTEntity_Invoke_RecipeFileNotValid0, product), msg);
+                            return false;
+                        }
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RunRecipe, out reason, product, filePath, recipeName);
+                        break;
+
+                    case RtOperation.RecipeSkipStep:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RecipeSkipStep, out reason);
+                        break;
+                    case RtOperation.RecipeAbort:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RecipeAbort, out reason);
+                        break;
+                    case RtOperation.RecipeResume:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RecipeResume, out reason);
+                        break;
+                    case RtOperation.LeakCheck:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.LeakCheck, out reason, args);
+                        break;
+                    case RtOperation.DeleteLeakCheckResult:
+                        Singleton<LeakCheckResultManager>.Instance.Delete(args[0].ToString());
+                        break;
+                    case RtOperation.BuzzerOff:
+                        SignalTower.SwitchOffBuzzer();
+                        break;
+                    case RtOperation.BuzzerOn:
+                        SignalTower.SwitchOnBuzzerAndRed();
+                        break;
+                    case RtOperation.MCMD_RESET:
+                        EV.ClearAlarmEvent();
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.Reset, out reason);
+                        b = PostMsg<DeviceEntity, DeviceEntity.MSG>(DeviceEntity.MSG.RESET, out reason);
+                        b = PostMsg<TMEntity, TMEntity.MSG>(TMEntity.MSG.Reset, out reason);
+                        break;
+                    case RtOperation.SaveMagazineType:
+                        Singleton<MagazineManager>.Instance.SaveType((string)args[0]);
+                        break;
+                    case RtOperation.Auto:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.SetAutoMode, out reason);
+                        break;
+                    case RtOperation.Manual:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.SetManualMode, out reason);
+                        break;
+                }
+            }
+            catch (Exception e)
+            {
+                LOG.Error(string.Format(Properties.Resources.RTEntity_Invoke_Invoke0Exception, cmd), e);
+                b = false;
+            }
+
+            if (!b)
+            {
+                return false;
+            }
+
+            return true;
+        }
+
+        private void PostMsg<TEntity, TMsg>(TMsg msg, params object[] objs) where TEntity : class, IEntity, new() where TMsg : struct
+        {
+            Singleton<TEntity>.Instance.PostMsg(msg, objs);
+        }
+
+        private bool PostMsg<TEntity, TMsg>(TMsg msg, out string reason, params object[] objs)
+            where TEntity : class, IEntity, new() where TMsg : struct
+        {
+            if (!Singleton<TEntity>.Instance.Check(Convert.ToInt32(msg), out reason, objs))
+            {
+                EV.PostMessage(ModuleName.RT.ToString(), EventEnum.AutoModeCanNotDoBecauseOfPm, reason);
+                return false;
+            }
+            
+            Singleton<TEntity>.Instance.PostMsg(msg, objs);
+            return true;
+        }
+
+        private void DeviceCmd(string name, string cmd, params object[] args)
+        {
+            DEVICE.Do($"{name}.{cmd}", 0, true, args);
+        }
+    }
+}
