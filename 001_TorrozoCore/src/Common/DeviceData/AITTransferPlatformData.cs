@@ -43,7 +43,7 @@ namespace Torrozo.Core.Common.DeviceData
 
         /// <summary>
         /// Announces every member in one pass, for use after a whole batch of values has been
-        /// written. For this class one call raises 103 notifications, one per public property, in
+        /// written. For this class one call raises 153 notifications, one per public property, in
         /// whatever order reflection returns them. That order is not guaranteed, so listeners must
         /// not depend on it.
         /// </summary>
@@ -323,5 +323,105 @@ namespace Torrozo.Core.Common.DeviceData
         {
         }
         #endregion
+
+             [DataMember]    public bool DI_Safe_Interlock_Front { get; set; }
+
+             [DataMember]    public bool DI_Safe_Interlock_Left { get; set; }
+
+             [DataMember]    public bool DI_Safe_Interlock_Behind { get; set; }
+
+             [DataMember]    public bool DI_Safe_Interlock_Right { get; set; }
+
+             [DataMember]    public float AO_Box_width { get; set; }
+
+             [DataMember]    public float AO_Concave_depth_of_box_bottom { get; set; }
+
+             [DataMember]    public float AO_S0_CCW_limit_position { get; set; }
+
+             [DataMember]    public float AO_S0_CW_limit_position { get; set; }
+
+             [DataMember]    public float AO_S0_no_interference_position { get; set; }
+
+             [DataMember]    public float AO_S0_in_M0_Position { get; set; }
+
+             [DataMember]    public float AO_S0_in_M1_Position { get; set; }
+
+             [DataMember]    public float AO_S0_in_R1_Position { get; set; }
+
+             [DataMember]    public float AO_S0_in_R2_Position { get; set; }
+
+             [DataMember]    public float AO_S0_in_R3_Position { get; set; }
+
+             [DataMember]    public float AO_S0_in_R4_Position { get; set; }
+
+             [DataMember]    public float AO_S1_CCW_limit_position { get; set; }
+
+             [DataMember]    public float AO_S1_CW_limit_position { get; set; }
+
+             [DataMember]    public float AO_S1_in_M0_start_Position { get; set; }
+
+             [DataMember]    public float AO_S1_in_M0_end_Position { get; set; }
+
+             [DataMember]    public float AO_S1_in_M1_start_Position { get; set; }
+
+             [DataMember]    public float AO_S1_in_M1_end_Position { get; set; }
+
+             [DataMember]    public float AO_S1_in_M0_Position { get; set; }
+
+             [DataMember]    public float AO_S1_in_M1_Position { get; set; }
+
+             [DataMember]    public float AO_S1_in_R1_Position { get; set; }
+
+             [DataMember]    public float AO_S1_in_R2_Position { get; set; }
+
+             [DataMember]    public float AO_S1_in_R3_Position { get; set; }
+
+             [DataMember]    public float AO_S1_in_R4_Position { get; set; }
+
+             [DataMember]    public float AO_S2_CCW_limit_position { get; set; }
+
+             [DataMember]    public float AO_S2_CW_limit_position { get; set; }
+
+             [DataMember]    public float AO_S3_CCW_limit_position { get; set; }
+
+             [DataMember]    public float AO_S3_CW_limit_position { get; set; }
+
+             [DataMember]    public float AO_S3_no_interference_position { get; set; }
+
+             [DataMember]    public float AO_S3_in_M0_Position { get; set; }
+
+             [DataMember]    public float AO_S3_in_M1_Position { get; set; }
+
+             [DataMember]    public float AO_S3_in_R1_Position { get; set; }
+
+             [DataMember]    public float AO_S3_in_R2_Position { get; set; }
+
+             [DataMember]    public float AO_S3_in_R3_Position { get; set; }
+
+             [DataMember]    public float AO_S3_in_R4_Position { get; set; }
+
+             [DataMember]    public float AO_S4_CCW_limit_position { get; set; }
+
+             [DataMember]    public float AO_S4_CW_limit_position { get; set; }
+
+             [DataMember]    public float AO_S4_in_M0_start_Position { get; set; }
+
+             [DataMember]    public float AO_S4_in_M0_end_Position { get; set; }
+
+             [DataMember]    public float AO_S4_in_M1_start_Position { get; set; }
+
+             [DataMember]    public float AO_S4_in_M1_end_Position { get; set; }
+
+             [DataMember]    public float AO_S4_in_M0_Position { get; set; }
+
+             [DataMember]    public float AO_S4_in_M1_Position { get; set; }
+
+             [DataMember]    public float AO_S4_in_R1_Position { get; set; }
+
+             [DataMember]    public float AO_S4_in_R2_Position { get; set; }
+
+             [DataMember]    public float AO_S4_in_R3_Position { get; set; }
+
+             [DataMember]    public float AO_S4_in_R4_Position { get; set; }
     }
 }

@@ -161,7 +161,7 @@ namespace Torrozo.Core.RT.IOCore
     /// The rule table maps a target DO node to an OR list of AND groups. A rule fires when every
     /// node of at least one group is true.
     /// </summary>
-    public class Interlock
+    public class InterlockManager
     {
         private string _errMessage;
         private List<Tuple<int, int, string>> _diMap, _doMap;
@@ -176,7 +176,7 @@ namespace Torrozo.Core.RT.IOCore
         private object _locker = new object();
         private List<SafePlcInterlockChecker> _safeDoList = new List<SafePlcInterlockChecker>();
         
-        public Interlock()
+        public InterlockManager()
         {
         }
 
@@ -207,6 +207,17 @@ namespace Torrozo.Core.RT.IOCore
         public Tuple<int, int, string> FindDO(int iodefineIndex)
         {
             return _doMap.Find(item => item.Item1 == iodefineIndex);
+        }
+
+        /// <summary>
+        /// Builds the DI and DO maps (definition index, slot, name) from the IO manager's name map
+        /// and loads the rules against them.
+        /// </summary>
+        public bool Initialize(string interlockConfigFile, Dictionary<string, object> ioMap, out string reason)
+        {
+            var diMap = ioMap.Values.OfType<DIAccessor>().Select(x => Tuple.Create(x.IoTableIndex, x.Index, x.Name)).ToList();
+            var doMap = ioMap.Values.OfType<DOAccessor>().Select(x => Tuple.Create(x.IoTableIndex, x.Index, x.Name)).ToList();
+            return Init(interlockConfigFile, diMap, doMap, out reason);
         }
 
         /// <summary>

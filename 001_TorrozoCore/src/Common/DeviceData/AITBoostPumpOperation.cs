@@ -1,0 +1,12 @@
+/*
+ * Names of the boost pump operations, used with ToString() to build the "<device>.<name>"
+ * operation key.
+ */
+namespace Torrozo.Core.Common.DeviceData
+{
+    public enum AITBoostPumpOperation
+    {
+        SetEnable,
+        SetPressure,
+    }
+}

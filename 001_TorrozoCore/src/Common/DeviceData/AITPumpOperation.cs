@@ -1,0 +1,10 @@
+/*
+ * Names of the pump operations, used with ToString() to build the "<device>.<name>" operation key.
+ */
+namespace Torrozo.Core.Common.DeviceData
+{
+    public enum AITPumpOperation
+    {
+        SetOnOff,
+    }
+}
