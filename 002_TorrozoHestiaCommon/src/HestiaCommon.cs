@@ -11,7 +11,37 @@ namespace Torrozo.Hestia.Common
         [System.Runtime.Serialization.EnumMember]
         Chamber,
         [System.Runtime.Serialization.EnumMember]
-        Platform
+        Platform,
+        [System.Runtime.Serialization.EnumMember]
+        App,
+        [System.Runtime.Serialization.EnumMember]
+        ChamberPlatform,
+        [System.Runtime.Serialization.EnumMember]
+        FA,
+        [System.Runtime.Serialization.EnumMember]
+        FM,
+        [System.Runtime.Serialization.EnumMember]
+        LLA,
+        [System.Runtime.Serialization.EnumMember]
+        LoadRobot,
+        [System.Runtime.Serialization.EnumMember]
+        MaterialTracking,
+        [System.Runtime.Serialization.EnumMember]
+        PM,
+        [System.Runtime.Serialization.EnumMember]
+        PM1,
+        [System.Runtime.Serialization.EnumMember]
+        PMA,
+        [System.Runtime.Serialization.EnumMember]
+        PMC,
+        [System.Runtime.Serialization.EnumMember]
+        Process,
+        [System.Runtime.Serialization.EnumMember]
+        RT,
+        [System.Runtime.Serialization.EnumMember]
+        TM,
+        [System.Runtime.Serialization.EnumMember]
+        TransferModule
     }
 
     [Serializable]
@@ -23,39 +53,58 @@ namespace Torrozo.Hestia.Common
         [System.Runtime.Serialization.EnumMember]
         Aborted,
         [System.Runtime.Serialization.EnumMember]
-        Succeed
+        Succeed,
+        // names used by the RT
+        [System.Runtime.Serialization.EnumMember]
+        Pass = Succeed,
+        [System.Runtime.Serialization.EnumMember]
+        Abort = Aborted
     }
 
     public enum LeakCheckMode
     {
         ChamberOnly,
-        ChamberAndGasLine
+        ChamberAndGasLine,
+        // name used by the UI
+        Chamber = ChamberOnly
     }
 
     public enum PMState
     {
         Init, Idle, Vent, Feed, Pumping, StopPumping, GasFlowing, StopGasFlowing, Cooling, StopCooling, RfPowering,
-        CyclePurge, LinePump, TankPump, ContainerPump, LoadProcessRecipe, ProcessHighVac, PreProcess, Processing, PostProcess, LeakCheck, Error
+        CyclePurge, LinePump, TankPump, ContainerPump, LoadProcessRecipe, ProcessHighVac, PreProcess, Processing, PostProcess, LeakCheck, Error,
+        IdleToVacuum,
+        // names used by the RT and UI for the states above
+        Venting = Vent, PowerOn = RfPowering, RunRecipeLoading = LoadProcessRecipe, Process = Processing, PMIdle = Idle
     }
 
     public enum TMState
     {
-        Init, Manual, ManualError, AutoIdle, AutoIdleError, AutoRunning, AutoRunError, Scanning, WaitingHost, ReceivedResponse
+        Init, Manual, ManualError, AutoIdle, AutoIdleError, AutoRunning, AutoRunError, Scanning, WaitingHost, ReceivedResponse,
+        Recipe, Maintanence, FaRecipe,
+        // names used by the RT for the states above
+        AutoRunning_Scanning = Scanning, AutoRunning_Hosting = WaitingHost, Initializing = Init
     }
 
     public enum JobState
     {
-        Manual, PrepareAuto, AutoIdle, PrepareAutoRun, AutoRunning, AutoIdleError, AutoRunningError
+        Manual, PrepareAuto, AutoIdle, PrepareAutoRun, AutoRunning, AutoIdleError, AutoRunningError,
+        Error,
+        // names used by the RT for the states above
+        Auto = AutoIdle, Running = AutoRunning, IDLE = AutoIdle
     }
 
     public enum JobUnitState
     {
-        Idle, Loading, Processing, Unloading
+        Idle, Loading, Processing, Unloading,
+        Start
     }
 
     public enum ChamberPlatformState
     {
-        Offline, OnlineWaitLoad, OnlineProcess, OnlineProcessError
+        Offline, OnlineWaitLoad, OnlineProcess, OnlineProcessError,
+        // name used by the RT
+        Error = OnlineProcessError
     }
 
     public enum SchedulerUnitState
@@ -73,7 +122,13 @@ namespace Torrozo.Hestia.Common
         PushBarInExtend, CreateMagazine, DeleteMagazine, EditMagazine, StartAutoRun, StopAutoRun, PauseAutoRun,
         ResumeAutoRun, InitAll, AckError, TmRun, TmStop, PmAuto, PmManual, PmOnline, PmOffline, JobAuto, JobManual,
         JobRun, JobStop, JobAbort, JobPmLoadRecipe, JobTmLoadRecipe, JobTmRun, JobTmStop, JobPmOnline, JobPmOffline,
-        JobPmProcessDone, JobTmRecovered
+        JobPmProcessDone, JobTmRecovered,
+        // names used by the RT and UI for the operations above; RTEntity subscribes every name
+        DEVICE_CMD = DeviceOperation, Set = DeviceOperation, PumpDown = Pump, StopPumpDown = StopPump,
+        CyclePurge = Purge, LeakCheckAbort = Abort, UpdateSC = SetConfig, RecipeSkipStep = SkipCurrentStep,
+        RecipeResume = ResumeRecipe, RecipeAbort = AbortRecipe, MCMD_RESET = Reset, DeleteLeakCheckResult = DeleteLeakCheck,
+        BuzzerOff = SwitchOffBuzzer, BuzzerOn = SwitchOnBuzzerAndRed, Auto = PmAuto, Manual = PmManual,
+        JobTmRecoveredRun = JobTmRecovered
     }
 
     public enum StateData
@@ -151,7 +206,56 @@ namespace Torrozo.Hestia.Common
         LoadStationInPosition,
         PushBarInPosition,
         PushBarChamberPosition,
-        LoadStationOutPosition
+        LoadStationOutPosition,
+        AlarmStatus,
+        CurStepIndex,
+        CurStepMode,
+        CurrentRecipeRun,
+        ElectrodeTemperature,
+        IsCoolingOk,
+        IsGasFlowOk,
+        IsOnlineMode,
+        IsPumpingOk,
+        LeakCheckTime,
+        LotId,
+        RecipeRemainRFTime,
+        RecipeRemainTime,
+        RecipeRunTime,
+        RecipeRunningTime,
+        RunRecipe,
+        State,
+        TotalRepeatCountRecipe,
+        JobPm,
+        JobTm,
+        JobPmProcessedCount,
+        StartTime,
+        StopTime,
+        JobJobState,
+        MagazineType,
+        MagazineFM1,
+        MagazineFM2,
+        MagazineFM3,
+        MagazineFM4,
+        MagazineTM1,
+        MagazineTM2,
+        MagazineTM3,
+        MagazineTM4,
+        MagazinePM1FM1,
+        MagazinePM1FM2,
+        MagazinePM1FM3,
+        MagazinePM1FM4,
+        MagazinePM1TM1,
+        MagazinePM1TM2,
+        MagazinePM1TM3,
+        MagazinePM1TM4,
+        MagazinePM2FM1,
+        MagazinePM2FM2,
+        MagazinePM2FM3,
+        MagazinePM2FM4,
+        PMStageState,
+        TMStageState,
+        StateMachine,
+        PMStatus
     }
 
     public enum MotorPosition
@@ -168,7 +272,13 @@ namespace Torrozo.Hestia.Common
         LoadStationOutSlot1,
         LoadStationOutSlot2,
         LoadStationOutTotalLayer,
-        LoadStationOutPitch
+        LoadStationOutPitch,
+        LoadMotorCountIn,
+        LoadMotorCountOut,
+        LoadMotorPositionInVGap,
+        LoadMotorPositionOutVGap,
+        LoadZPositionACalibration1In,
+        LoadZPositionACalibration1Out
     }
 
     public enum TmRecipeItem
@@ -274,5 +384,6 @@ namespace Torrozo.Hestia.Common
 
         TransferPlatform,
         PmPlatform,
+        System,
     }
 }
