@@ -11,7 +11,7 @@ using Torrozo.Core.RT.SCCore;
 using Torrozo.Core.Util;
 using Torrozo.Hestia.Common;
 using Torrozo.Hestia.RT.Device;
-using Torrozo.Hestia.RT.Device.DeviceModel;
+using static Torrozo.Hestia.RT.Device.DeviceModel;
 using Torrozo.Hestia.RT.Module;
 using Torrozo.Hestia.RT.MaterialTracking;
 using Torrozo.RT.FactoryAutomation;

@@ -5,7 +5,6 @@ using Torrozo.Core.RT.Event;
 using Torrozo.Core.RT.Log;
 using Torrozo.Core.RT.RecipeCenter;
 using Torrozo.Core.RT.SCCore;
-using Torrozo.Core.UI.ControlDevice;
 using Torrozo.Core.Util;
 using Torrozo.Hestia.Common;
 using Torrozo.Hestia.RT.Module;

@@ -1,5 +1,4 @@
 using Torrozo.Core.RT.Log;
-using Torrozo.Jet.RT.Device;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,6 +1,5 @@
 using Torrozo.Core.RT.Fsm;
 using Torrozo.Core.RT.Log;
-using Torrozo.Core.RT.SubstrateCenter;
 using Torrozo.Core.Util;
 
 namespace Torrozo.Hestia.RT.JobCenter

@@ -4,7 +4,6 @@ using Torrozo.Core.RT.Fsm;
 using Torrozo.Core.RT.RecipeCenter;
 using Torrozo.Core.RT.SCCore;
 using Torrozo.Core.Util;
-using Torrozo.Core.Utilities;
 using Torrozo.Hestia.Common;
 using Torrozo.Hestia.RT.Device;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using Torrozo.Hestia.Common;
 using System;
 using Torrozo.Core.RT.Event;
 using Torrozo.Core.RT.DBCore;
-using Torrozo.Hestia.RT.DataCenter;
 
 namespace Torrozo.Hestia.RT.Module {
     internal class DataLogManager : Singleton<DataLogManager> {

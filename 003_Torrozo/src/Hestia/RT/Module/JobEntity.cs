@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Torrozo.Hestia.RT.DataCenter;
 using Torrozo.Core.RT.DataCenter;
 using Torrozo.Core.RT.Fsm;
 using Torrozo.Hestia.Common;
 using Torrozo.Core.Util;
-using Torrozo.Core.Utilities;
 using Torrozo.Core.RT.OperationCenter;
 using EventType = Torrozo.Core.RT.Event.EventEnum;
 using Torrozo.Core.RT.Event;

@@ -5,13 +5,11 @@ using Torrozo.Core.RT.Fsm;
 using Torrozo.Core.RT.Log;
 using Torrozo.Core.RT.OperationCenter;
 using Torrozo.Core.RT.SCCore;
-using Torrozo.Core.RT.SessionData;
 using Torrozo.Core.Util;
 using Torrozo.Hestia.RT.Device;
 using Torrozo.Hestia.RT.Device.Custom;
 using Torrozo.Hestia.RT.JobCenter;
 using Torrozo.Hestia.RT.Properties;
-using Torrozo.Hestia.RT.SubstrateTrackings;
 
 namespace Torrozo.Hestia.RT.Module
 {

@@ -5,10 +5,9 @@ namespace Torrozo.Hestia.RT.Module
     using Torrozo.Core.RT.Fsm;
     using Torrozo.Core.RT.Log;
     using Torrozo.Core.Util;
-    using Torrozo.Core.Utilities;
     using Torrozo.Hestia.Common;
     using Torrozo.Hestia.RT.Device;
-    using Torrozo.Hestia.RT.Device.DeviceModel;
+    using static Torrozo.Hestia.RT.Device.DeviceModel;
     using Torrozo.Hestia.RT.Device.Custom;
     using Torrozo.Hestia.RT.MaterialTracking;
     using Torrozo.Hestia.RT.Properties;

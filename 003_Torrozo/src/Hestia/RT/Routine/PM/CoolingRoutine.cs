@@ -2,13 +2,9 @@ using Torrozo.Core.RT.Device;
 using Torrozo.Core.RT.Device.Unit;
 using Torrozo.Core.RT.Routine;
 using Torrozo.Core.RT.SCCore;
-using Torrozo.Core.Utilities;
 using Torrozo.Core.RT.Log;
 using Torrozo.Core.RT.Event;
 
-using Torrozo.Hestia.Command;
-using Torrozo.Hestia.Common.Alarm;
-using Torrozo.Hestia.Configuration;
 using Torrozo.Hestia.RT.Device;
 using Torrozo.Common.Util;
 using Torrozo.Hestia.RT.Properties;

@@ -3,14 +3,11 @@ using Torrozo.Core.RT.Routine;
 using Torrozo.Core.RT.SCCore;
 using Torrozo.Core.RT.Log;
 
-using Torrozo.Hestia.Command;
 
 using Torrozo.Hestia.RT.Device;
 using System.Runtime.Remoting.Contexts;
 using Torrozo.Hestia.RT.Properties;
-using Torrozo.Core.RT.Data;
 using Torrozo.Common.Util;
-using Torrozo.Hestia.RT.Device.IOComponent;
 using Torrozo.Core.Util;
 using Torrozo.Core.RT.Event;
 

@@ -3,7 +3,6 @@ using System;
 using Torrozo.Core.RT.Device;
 using Torrozo.Core.RT.SCCore;
 using Torrozo.Hestia.RT.Device;
-using Torrozo.Hestia.Command;
 using Torrozo.Core.RT.Log;
 using Torrozo.Core.RT.Routine;
 using Torrozo.Core.RT.Event;

@@ -6,7 +6,6 @@ using Torrozo.Core.RT.SCCore;
 using Torrozo.Core.Util;
 using Torrozo.Hestia.Common;
 using Torrozo.Hestia.RT.Device;
-using Torrozo.Hestia.RT.Log;
 using Torrozo.Hestia.RT.Module;
 using Torrozo.Hestia.RT.Properties;
 using Torrozo.Core.RT.Event;

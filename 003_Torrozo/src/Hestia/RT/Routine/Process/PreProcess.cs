@@ -16,10 +16,7 @@ using Torrozo.Hestia.Common;
 using Torrozo.Hestia.RT.Device;
 using Torrozo.Hestia.RT.Module;
 using Torrozo.Hestia.RT.Properties;
-using Torrozo.Hestia.RT.Routine.Module;
 using Torrozo.Hestia.RT.Routine.Process;
-using Torrozo.Hestia.RT.Routine.Robot;
-using Torrozo.Core.RT.Recipe;
 
 namespace Torrozo.Hestia.RT.Routine.Process
 {

@@ -6,14 +6,13 @@ using Torrozo.Core.RT.Device;
 using Torrozo.Core.RT.Routine;
 using Torrozo.Core.Util;
 using Torrozo.Core.RT.Log;
-using Torrozo.Core.RT.Database;
 using Torrozo.Core.RT.Device.Unit;
 using Torrozo.Platform;
 using Torrozo.Core.RT.RecipeCenter;
 using System.Xml;
 using Torrozo.Hestia.Common;
 using Torrozo.Core.RT.SCCore;
-using Torrozo.Hestia.RT.Device.DeviceModel;
+using static Torrozo.Hestia.RT.Device.DeviceModel;
 using Torrozo.Hestia.RT.Module;
 using Torrozo.Hestia.RT.Properties;
 

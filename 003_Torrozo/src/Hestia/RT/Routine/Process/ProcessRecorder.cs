@@ -3,18 +3,12 @@ using Torrozo.Core.RT.DBCore;
 using Torrozo.Core.RT.Event;
 using Torrozo.Core.RT.Log;
 using Torrozo.Core.RT.SCCore;
-using Torrozo.Core.RT.Recipe;
-using Torrozo.Core.Utilities;
-using MECF.Framework.RT.Core.ToolLayout;
 using Torrozo.Common.Util;
 using Torrozo.Core.RT.Device;
-using Torrozo.Hestia.Command;
 using Torrozo.Hestia.Common;
-using Torrozo.Hestia.Configuration;
 using Torrozo.Hestia.RT.Device;
 using Torrozo.Hestia.RT.Properties;
 using Torrozo.Platform;
-using Torrozo.Core.RT.Data;
 using Torrozo.Core.Util;
 
 namespace Torrozo.Hestia.RT.Routine.Process

@@ -1,19 +1,14 @@
 using System;
 using Torrozo.Core.RT.Log;
 using Torrozo.Core.RT.SCCore;
-using Torrozo.Core.RT.Recipe;
-using MECF.Framework.RT.Core.ToolLayout;
 using System.Collections.Generic;
 using System.Xml;
 using Torrozo.Common.Util;
 using Torrozo.Core.RT.Device;
-using Torrozo.Hestia.Command;
 using Torrozo.Hestia.Common;
-using Torrozo.Hestia.Configuration;
 using Torrozo.Hestia.RT.Device;
 using Torrozo.Hestia.RT.Properties;
 using Torrozo.Platform;
-using Torrozo.Core.RT.Data;
 using System.Text.RegularExpressions;
 
 namespace Torrozo.Hestia.RT.Routine.Process
