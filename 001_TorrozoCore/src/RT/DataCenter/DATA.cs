@@ -67,13 +67,13 @@ namespace Torrozo.Core.RT.DataCenter
         }
 
         /// <summary>
-        /// The keys subscribed with the given flag.
+        /// The keys whose values are kept in the database: all but those flagged to be left out.
         /// </summary>
-        public static List<string> GetKeys(SubscriptionAttribute.FLAG flag)
+        public static List<string> GetRecordedKeys()
         {
             lock (_locker)
             {
-                return _flags.Where(x => x.Value == flag).Select(x => x.Key).ToList();
+                return _flags.Where(x => x.Value == SubscriptionAttribute.FLAG.NONE || x.Value == SubscriptionAttribute.FLAG.SaveDB).Select(x => x.Key).ToList();
             }
         }
     }

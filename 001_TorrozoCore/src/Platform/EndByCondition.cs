@@ -1,0 +1,12 @@
+/*
+ * What ends a recipe step.
+ */
+namespace Torrozo.Platform
+{
+    public enum EndByCondition
+    {
+        Time,
+        MFC,
+        ElectrodeTemperature,
+    }
+}

@@ -1,0 +1,73 @@
+/*
+ * The program's PostgreSQL database. Initialize sets the connection; each call opens a pooled
+ * connection, runs the SQL and closes it. Failures are logged and reported through the result
+ * (null or -1) and the Failed event.
+ */
+using System;
+using System.Data;
+using Npgsql;
+using Torrozo.Core.RT.Log;
+
+namespace Torrozo.Core.RT.DBCore
+{
+    public static class DB
+    {
+        private static string _connectionString;
+
+        public static event Action Failed;
+
+        public static void Initialize(string connectionString)
+        {
+            _connectionString = connectionString;
+        }
+
+        public static DataSet ExecuteDataset(string sql, params NpgsqlParameter[] parameters)
+        {
+            try
+            {
+                using (var connection = new NpgsqlConnection(_connectionString))
+                using (var command = new NpgsqlCommand(sql, connection))
+                using (var adapter = new NpgsqlDataAdapter(command))
+                {
+                    command.Parameters.AddRange(parameters);
+                    var data = new DataSet();
+                    adapter.Fill(data);
+                    return data;
+                }
+            }
+            catch (Exception ex)
+            {
+                OnFailure(ex, sql);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Runs an INSERT, UPDATE or DDL statement; returns the rows changed, or -1 on failure.
+        /// </summary>
+        public static int Insert(string sql, params NpgsqlParameter[] parameters)
+        {
+            try
+            {
+                using (var connection = new NpgsqlConnection(_connectionString))
+                using (var command = new NpgsqlCommand(sql, connection))
+                {
+                    command.Parameters.AddRange(parameters);
+                    connection.Open();
+                    return command.ExecuteNonQuery();
+                }
+            }
+            catch (Exception ex)
+            {
+                OnFailure(ex, sql);
+                return -1;
+            }
+        }
+
+        private static void OnFailure(Exception ex, string sql)
+        {
+            LOG.Write(ex, "DB: " + sql);
+            Failed?.Invoke();
+        }
+    }
+}
