@@ -297,6 +297,8 @@ namespace Torrozo.Hestia.Common
         AO_Product_number_of_plies,
         AO_PB_CHB__scan_position,
         AO_Replace_the_box_time,
+        AO_Box_width,
+        AO_Concave_depth_of_box_bottom,
     }
 
     public enum HestiaDevice

@@ -131,6 +131,10 @@ namespace Torrozo.Hestia.Common
 
         public double AO_PB_CHB__scan_position { get; set; }
 
+        public double AO_Box_width { get; set; }
+
+        public double AO_Concave_depth_of_box_bottom { get; set; }
+
         public List<MagazineNodeItem> Children { get; set; }
 
         /// <summary>

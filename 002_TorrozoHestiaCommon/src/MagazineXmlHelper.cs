@@ -145,7 +145,7 @@ namespace Torrozo.Hestia.Common
                 reason = string.Format(Resources.MagazineXmlHelper_Copy_MagazineCopyFailed0, ex.Message);
                 return false;
             }
-            reason = string.Format(Resources.MagazineXmlHelper_Copy_MagazineCopied);
+            reason = string.Format(Resources.MagazineXmlHelper_Copy_MagazineCopied, idFrom);
             return true;
         }
 
@@ -570,6 +570,8 @@ namespace Torrozo.Hestia.Common
                 result.AO_PB_CHB__scan_position = Convert.ToDouble(string.IsNullOrEmpty(ele.GetAttribute(TmRecipeItem.AO_PB_CHB__scan_position.ToString())) ? "0" : ele.GetAttribute(TmRecipeItem.AO_PB_CHB__scan_position.ToString()));
                 result.AO_Product_floor_space = Convert.ToDouble(string.IsNullOrEmpty(ele.GetAttribute(TmRecipeItem.AO_Product_floor_space.ToString())) ? "0" : ele.GetAttribute(TmRecipeItem.AO_Product_floor_space.ToString()));
                 result.AO_Product_number_of_plies = Convert.ToDouble(string.IsNullOrEmpty(ele.GetAttribute(TmRecipeItem.AO_Product_number_of_plies.ToString())) ? "0" : ele.GetAttribute(TmRecipeItem.AO_Product_number_of_plies.ToString()));
+                result.AO_Box_width = Convert.ToDouble(string.IsNullOrEmpty(ele.GetAttribute(TmRecipeItem.AO_Box_width.ToString())) ? "0" : ele.GetAttribute(TmRecipeItem.AO_Box_width.ToString()));
+                result.AO_Concave_depth_of_box_bottom = Convert.ToDouble(string.IsNullOrEmpty(ele.GetAttribute(TmRecipeItem.AO_Concave_depth_of_box_bottom.ToString())) ? "0" : ele.GetAttribute(TmRecipeItem.AO_Concave_depth_of_box_bottom.ToString()));
             }
             catch (Exception ex)
             {
@@ -607,6 +609,8 @@ namespace Torrozo.Hestia.Common
                 result.AO_PB_CHB__scan_position = Convert.ToDouble(string.IsNullOrEmpty(ele.GetAttribute(TmRecipeItem.AO_PB_CHB__scan_position.ToString())) ? "0" : ele.GetAttribute(TmRecipeItem.AO_PB_CHB__scan_position.ToString()));
                 result.AO_Product_floor_space = Convert.ToDouble(string.IsNullOrEmpty(ele.GetAttribute(TmRecipeItem.AO_Product_floor_space.ToString())) ? "0" : ele.GetAttribute(TmRecipeItem.AO_Product_floor_space.ToString()));
                 result.AO_Product_number_of_plies = Convert.ToDouble(string.IsNullOrEmpty(ele.GetAttribute(TmRecipeItem.AO_Product_number_of_plies.ToString())) ? "0" : ele.GetAttribute(TmRecipeItem.AO_Product_number_of_plies.ToString()));
+                result.AO_Box_width = Convert.ToDouble(string.IsNullOrEmpty(ele.GetAttribute(TmRecipeItem.AO_Box_width.ToString())) ? "0" : ele.GetAttribute(TmRecipeItem.AO_Box_width.ToString()));
+                result.AO_Concave_depth_of_box_bottom = Convert.ToDouble(string.IsNullOrEmpty(ele.GetAttribute(TmRecipeItem.AO_Concave_depth_of_box_bottom.ToString())) ? "0" : ele.GetAttribute(TmRecipeItem.AO_Concave_depth_of_box_bottom.ToString()));
             }
             catch (Exception ex)
             {

@@ -64,6 +64,15 @@ namespace Torrozo.Core.RT.Device
             return ParseScNode<int>(name, node);
         }
 
+        /// <summary>
+        /// The device, created before this one, whose id the attribute gives.
+        /// </summary>
+        protected T ParseDeviceNode<T>(string name, XmlElement node) where T : class
+        {
+            string id = node.GetAttribute(name);
+            return string.IsNullOrWhiteSpace(id) ? null : DEVICE.GetDevice<T>(id.Trim());
+        }
+
         private static T ParseIoNode<T>(string name, XmlElement node) where T : class
         {
             string ioName = node.GetAttribute(name);

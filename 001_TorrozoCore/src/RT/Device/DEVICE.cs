@@ -16,12 +16,50 @@ namespace Torrozo.Core.RT.Device
     {
         private static readonly object _locker = new object();
         private static readonly Dictionary<string, DeviceOperationFunc> _operations = new Dictionary<string, DeviceOperationFunc>();
+        private static readonly Dictionary<string, Tuple<object, Type>> _devices = new Dictionary<string, Tuple<object, Type>>();
 
         public static void Register(string key, DeviceOperationFunc op)
         {
             lock (_locker)
             {
                 _operations[key] = op;
+            }
+        }
+
+        internal static void AddDevice(string name, object device, Type type)
+        {
+            lock (_locker)
+            {
+                _devices[name] = Tuple.Create(device, type);
+            }
+        }
+
+        /// <summary>
+        /// Null when no device has that name or it is not a T.
+        /// </summary>
+        internal static T GetDevice<T>(string name) where T : class
+        {
+            lock (_locker)
+            {
+                Tuple<object, Type> item;
+                return _devices.TryGetValue(name, out item) ? item.Item1 as T : null;
+            }
+        }
+
+        /// <summary>
+        /// A new list of the devices of type T, so the caller may change it.
+        /// </summary>
+        public static List<T> GetDevice<T>()
+        {
+            lock (_locker)
+            {
+                var list = new List<T>();
+                foreach (var item in _devices.Values)
+                {
+                    if (typeof(T).IsAssignableFrom(item.Item2))
+                        list.Add((T)item.Item1);
+                }
+                return list;
             }
         }
 

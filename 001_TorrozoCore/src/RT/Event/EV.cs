@@ -4,6 +4,8 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Data;
+using Torrozo.Core.RT.DBCore;
 using Torrozo.Core.Util;
 
 namespace Torrozo.Core.RT.Event
@@ -67,6 +69,30 @@ namespace Torrozo.Core.RT.Event
         public static List<EventItem> GetAlarmEvent()
         {
             return Manager.GetAlarmEvent();
+        }
+
+        /// <summary>
+        /// The stored events that the query selects from "EventData"; empty when it fails.
+        /// </summary>
+        public static List<EventItem> QueryDBEvent(string sql)
+        {
+            var result = new List<EventItem>();
+            DataSet data = DB.ExecuteDataset(sql);
+            if (data == null || data.Tables.Count == 0)
+                return result;
+            foreach (DataRow row in data.Tables[0].Rows)
+            {
+                EventLevel level;
+                EventType type;
+                Enum.TryParse(Convert.ToString(row["Level"]), out level);
+                Enum.TryParse(Convert.ToString(row["Type"]), out type);
+                result.Add(new EventItem(Convert.ToString(row["Source"]), Convert.ToString(row["EventEnum"]), Convert.ToString(row["Description"]), level, type)
+                {
+                    Id = Convert.ToInt32(row["Id"]),
+                    OccuringTime = Convert.ToDateTime(row["OccuringTime"]),
+                });
+            }
+            return result;
         }
 
         public static void ClearAlarmEvent()

@@ -2,11 +2,13 @@
  * Keeps the program's events: every posted event is logged and kept in a bounded history,
  * alarm-level events are also kept in the alarm list and raised through OnAlarmEvent, and the
  * named events that modules subscribe are raised through FireEvent when they are notified.
- * OnEvent tells every posted event to whoever stores it (the event log in the database).
+ * With SaveToDB set, every event is also written to the table "EventData".
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Npgsql;
+using Torrozo.Core.RT.DBCore;
 using Torrozo.Core.RT.Log;
 
 namespace Torrozo.Core.RT.Event
@@ -15,7 +17,11 @@ namespace Torrozo.Core.RT.Event
     {
         public event Action<EventItem> OnAlarmEvent;
         public event Action<EventItem> FireEvent;
-        public event Action<EventItem> OnEvent;
+
+        /// <summary>
+        /// Set once the database is ready.
+        /// </summary>
+        public bool SaveToDB { get; set; }
 
         private const int HistoryLength = 1000;
         private readonly object _locker = new object();
@@ -63,7 +69,13 @@ namespace Torrozo.Core.RT.Event
             }
             LOG.Write(string.Format("[{0}] {1} {2}: {3}", item.Level, item.Source, item.EventEnum, item.Description));
 
-            OnEvent?.Invoke(item);
+            // a database failure is itself an event: it is not written, or it would fail again
+            if (SaveToDB && item.EventEnum != EventEnum.DefaultFailedDB.ToString())
+            {
+                DB.Insert("INSERT INTO \"EventData\" (\"OccuringTime\", \"Source\", \"EventEnum\", \"Description\", \"Level\", \"Type\") VALUES (@t, @s, @e, @d, @l, @y);",
+                    new NpgsqlParameter("t", item.OccuringTime), new NpgsqlParameter("s", item.Source ?? ""), new NpgsqlParameter("e", item.EventEnum ?? ""),
+                    new NpgsqlParameter("d", item.Description ?? ""), new NpgsqlParameter("l", item.Level.ToString()), new NpgsqlParameter("y", item.Type.ToString()));
+            }
             if (item.Level >= EventLevel.Alarm)
                 OnAlarmEvent?.Invoke(item);
         }

@@ -42,7 +42,7 @@ namespace Torrozo.Hestia.RT.Module
             EnterExitTransition(ChamberPlatformState.OnlineWaitLoad, FsmEnterOnlineWaitLoad, FSM_MSG.NONE, FsmExitOnlineWaitLoad);
             EnterExitTransition(ChamberPlatformState.OnlineProcess, FsmEnterOnlineProcess, FSM_MSG.NONE, FsmExitOnlineProcess);
 
-            AnyStateTransition(ChamberPlatformState.Offline, MSG.Offline, FsmEnterOffline, ChamberPlatformState.Offline);
+            AnyStateTransition(MSG.Offline, FsmEnterOffline, ChamberPlatformState.Offline);
             Transition(ChamberPlatformState.Offline, MSG.Online, FsmOnline, ChamberPlatformState.OnlineWaitLoad);
 
             Transition(ChamberPlatformState.OnlineWaitLoad, FSM_MSG.TIMER, FsmMonitorOnlineWaitLoad, ChamberPlatformState.OnlineProcess);

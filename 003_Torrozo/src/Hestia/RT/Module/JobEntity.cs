@@ -45,6 +45,16 @@ namespace Torrozo.Hestia.RT.Module
             LoadRecipe,
         }
 
+        /// <summary>
+        /// The host's remote commands, posted as the messages of the same meaning.
+        /// </summary>
+        public enum PmJobMsg
+        {
+            RecipeAutoRun = MSG.Run,
+            Abort = MSG.Stop,
+            RunRecipe = MSG.LoadRecipe,
+        }
+
         public JobEntity()
         {
             Running = false;

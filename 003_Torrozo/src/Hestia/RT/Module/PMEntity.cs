@@ -34,6 +34,8 @@ namespace Torrozo.Hestia.RT.Module
             RecoverProcessError,
         };
 
+        public static PMEntity Instance { get { return Singleton<PMEntity>.Instance; } }
+
         // 模块名称
         public string Name { get; set; }
 

@@ -764,6 +764,12 @@ namespace Torrozo.Hestia.RT.Properties {
             }
         }
         
+        internal static string PMEntity_fResumeRecipe_RunRecipeResumed {
+            get {
+                return ResourceManager.GetString("PMEntity_fResumeRecipe_RunRecipeResumed", resourceCulture);
+            }
+        }
+        
         internal static string PMEntity_fSkipStep_RunRecipeSkipped {
             get {
                 return ResourceManager.GetString("PMEntity_fSkipStep_RunRecipeSkipped", resourceCulture);

@@ -300,7 +300,7 @@ namespace Torrozo.Hestia.RT.Routine
                 {
                     Notify("Close Lid");
                     string reason = string.Empty;
-                    if (!DeviceModel.ChamberLid.SetLid(false, ref reason))
+                    if (!DeviceModel.ChamberLid.SetLid(false, out reason))
                     {
                         Stop("can not close chamber lid, " + reason);
                         return false;
@@ -337,7 +337,7 @@ namespace Torrozo.Hestia.RT.Routine
             {
                 Notify("Open Lid");
                 string reason = string.Empty;
-                if (!DeviceModel.ChamberLid.SetLid(true, ref reason))
+                if (!DeviceModel.ChamberLid.SetLid(true, out reason))
                 {
                     Stop("can not open chamber lid, " + reason);
                     return false;
@@ -1006,7 +1006,7 @@ namespace Torrozo.Hestia.RT.Routine
 
             string reason = string.Empty;
 
-                if (Hestia.RT.Device.DeviceModel.Rf.SetPowerOnOff(false, ref reason) == false)
+                if (Hestia.RT.Device.DeviceModel.Rf.SetPowerOnOff(false, out reason) == false)
                 {
                     LOG.Write(reason);
                 }
@@ -1273,7 +1273,7 @@ namespace Torrozo.Hestia.RT.Routine
             {
                 notify(name);
                 string reason = string.Empty;
-                if (!Hestia.RT.Device.DeviceModel.Rf.SetPowerOnOff(true, ref reason))
+                if (!Hestia.RT.Device.DeviceModel.Rf.SetPowerOnOff(true, out reason))
                 {
                     error(reason);
                     return false;
@@ -1288,7 +1288,7 @@ namespace Torrozo.Hestia.RT.Routine
                     string reason = string.Empty;
                     bool success = true;
 
-                    if (!Hestia.RT.Device.DeviceModel.Rf.SetPowerOnOff(false, ref reason))
+                    if (!Hestia.RT.Device.DeviceModel.Rf.SetPowerOnOff(false, out reason))
                     {
                         error(reason);
                         success = false;
@@ -1345,7 +1345,7 @@ namespace Torrozo.Hestia.RT.Routine
                 {
                     string reason = string.Empty;
 
-                    if (!Hestia.RT.Device.DeviceModel.Rf.SetPowerOnOff(false, ref reason))
+                    if (!Hestia.RT.Device.DeviceModel.Rf.SetPowerOnOff(false, out reason))
                     {
                         error(reason);
                     }
@@ -1369,7 +1369,7 @@ namespace Torrozo.Hestia.RT.Routine
             {
                 notify(name);
                 string reason = string.Empty;
-                if (!Hestia.RT.Device.DeviceModel.Rf.SetPowerOnOff(false, ref reason))
+                if (!Hestia.RT.Device.DeviceModel.Rf.SetPowerOnOff(false, out reason))
                 {
                     error(reason);
                     return false;
@@ -1465,7 +1465,7 @@ namespace Torrozo.Hestia.RT.Routine
             {
                 Notify(name);
                 string reason = string.Empty;
-                if (!Hestia.RT.Device.DeviceModel.Rf.SetMatchMode(mode, ref reason))
+                if (!Hestia.RT.Device.DeviceModel.Rf.SetMatchMode(mode, out reason))
                 {
                     Stop(reason);
                     return false;
@@ -1528,7 +1528,7 @@ namespace Torrozo.Hestia.RT.Routine
         {
             Notify("Close Lid");
             string reason = string.Empty;
-            if (!DeviceModel.ChamberLid.SetLid(false, ref reason))
+            if (!DeviceModel.ChamberLid.SetLid(false, out reason))
             {
                 Stop("can not close chamber lid, " + reason);
                 return false;
@@ -1541,7 +1541,7 @@ namespace Torrozo.Hestia.RT.Routine
         {
             Notify("Open Lid");
             string reason = string.Empty;
-            if (!DeviceModel.ChamberLid.SetLid(true, ref reason))
+            if (!DeviceModel.ChamberLid.SetLid(true, out reason))
             {
                 Stop("can not open chamber lid, " + reason);
                 return false;

@@ -137,7 +137,7 @@ namespace Torrozo.Hestia.RT.Routine.PM
             try
             {
                 string err = string.Empty;
-                if (!DeviceModel.Rf.SetPowerOnOff(false, ref err))
+                if (!DeviceModel.Rf.SetPowerOnOff(false, out err))
                 {
                     LOG.Error(err + Resources.RfPowerRoutine_AbortRf_StopRFError);
                 }

@@ -184,28 +184,28 @@ namespace Torrozo.Hestia.RT.Routine.Process
         {
 			try
             {
-                CloseLid(Routine.CloseLid, 120);//Ensure LL lid not open
+                CloseLid((int)Routine.CloseLid, 120);//Ensure LL lid not open
 
-                CheckDoor(Routine.CheckDoor, Resources.PumpDownRoutine_Monitor_CheckDoorStatus, Notify, Stop);
+                CheckDoor((int)Routine.CheckDoor, Resources.PumpDownRoutine_Monitor_CheckDoorStatus, Notify, Stop);
 
 				if (!SC.GetValue<bool>("System_IsAtmCycleMode"))
 				{
-					CheckDryPump(Routine.CheckDryPump, Resources.PumpDownRoutine_Monitor_CheckPumpStatus, Notify, Stop);//Check pump status
+					CheckDryPump((int)Routine.CheckDryPump, Resources.PumpDownRoutine_Monitor_CheckPumpStatus, Notify, Stop);//Check pump status
 
-					CloseAllValve(Routine.CloseAllVavle, Resources.PumpDownRoutine_Monitor_CloseAllTheValves, 10, Notify, Stop);//Close all vacuum valve before pumping
+					CloseAllValve((int)Routine.CloseAllVavle, Resources.PumpDownRoutine_Monitor_CloseAllTheValves, 10, Notify, Stop);//Close all vacuum valve before pumping
 
-					OpenPumpingValve(Routine.OpenPumpingValve, Resources.PumpDownRoutine_Monitor_OpenPumpingValve, 10, Notify, Stop);//Open valve ready for pumping
-					CheckVAC(Routine.CheckVAC, Resources.PreProcess_Monitor_CheckChamberPressure, BasePressure, (int)PumpDownLimit, Notify, Stop);
+					OpenPumpingValve((int)Routine.OpenPumpingValve, Resources.PumpDownRoutine_Monitor_OpenPumpingValve, 10, Notify, Stop);//Open valve ready for pumping
+					CheckVAC((int)Routine.CheckVAC, Resources.PreProcess_Monitor_CheckChamberPressure, BasePressure, (int)PumpDownLimit, Notify, Stop);
 
 					if (SC.GetValue<bool>("RfConfig_EnableC1C2Position"))
 					{
-						SetRfMatchMode(Routine.SetRfMatchMode,
+						SetRfMatchMode((int)Routine.SetRfMatchMode,
 							string.Format(Resources.PreProcess_Monitor_SetRFMatchMode, (_rfMatchModeDuringProcess == 0) ? "Manual" : "Auto"),
 							_rfMatchModeDuringProcess);
 					}
 				}
 
-                End(Routine.End, Resources.PreProcess_Monitor_PreprocessFinished, Notify, Stop);
+                End((int)Routine.End, Resources.PreProcess_Monitor_PreprocessFinished, Notify, Stop);
 			}
             catch (RoutineBreakException ex)
             {

@@ -12,7 +12,7 @@ using Torrozo.Core.RT.RecipeCenter;
 using System.Xml;
 using Torrozo.Hestia.Common;
 using Torrozo.Core.RT.SCCore;
-using static Torrozo.Hestia.RT.Device.DeviceModel;
+using Torrozo.Hestia.RT.Device;
 using Torrozo.Hestia.RT.Module;
 using Torrozo.Hestia.RT.Properties;
 

@@ -13,7 +13,7 @@ using Torrozo.Core.Util;
 
 namespace Torrozo.Hestia.RT.Routine.Process
 {
-    public class ProcessRecorder
+    public class ProcessRecorder : Singleton<ProcessRecorder>
     {
         public ProcessRecorder()
         {

@@ -1,0 +1,12 @@
+/*
+ * AI values forced in simulator mode, by IO name. The simulator applies them on every cycle.
+ */
+using System.Collections.Concurrent;
+
+namespace Torrozo.Core.RT.Simulator
+{
+    public class AiForce
+    {
+        public ConcurrentDictionary<string, float> ForceValues { get; } = new ConcurrentDictionary<string, float>();
+    }
+}
