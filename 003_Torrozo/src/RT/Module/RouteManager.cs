@@ -38,7 +38,7 @@ namespace Torrozo.RT.Module
             Name = "系统";
             fsm = new StateMachine<RouteManager>(Name, 0, 50);
             EnterExitTransition(STATE.INIT, fStartInit, FSM_MSG.ALARM);
-            Transition(STATE.INIT, FSM_MSG.INIT_SUCCEED, fInit, STATE.IDLE);
+            Transition(STATE.INIT, FSM_MSG.TIMER, fInit, STATE.IDLE);
             Transition(STATE.INIT, MSG.ERROR, fError, STATE.ERROR);
 
             AnyStateTransition(MSG.RESET, fStartReset, STATE.Reset);
