@@ -398,7 +398,7 @@ namespace Torrozo.Core.RT.IOCore
                         {
                             var err = string.Empty;
                             err = string.Format("DO-{0}({1}) can not match {2} interlock condition，force to {3}。", i.Key.Index,
-                                                _doMap[i.Key.Index], banned.Count, i.Key.IsReversed ? "ON" : "OFF");
+                                                FindDO(i.Key.Index).Item3, banned.Count, i.Key.IsReversed ? "ON" : "OFF");
                             for (int k = 0; k < banned.Count; k++)
                             {
                                 err += string.Format("{0}{1}. ", k == 0 ? "" : "\n", k + 1);
@@ -407,7 +407,7 @@ namespace Torrozo.Core.RT.IOCore
                                     var ioNode = banned[k][m];
                                     err += string.Format("{0}{1}-{2}({3})[{4}]", m == 0 ? "" : " & ",
                                           ioNode.IoTypeIsDI ? "DI" : "DO", ioNode.Index,
-                                          ioNode.IoTypeIsDI ? _diMap[ioNode.Index] : _doMap[ioNode.Index],
+                                          ioNode.IoTypeIsDI ? FindDI(ioNode.Index).Item3 : FindDO(ioNode.Index).Item3,
                                           (ioNode.IoTypeIsDI ? IO.DI[FindDI(ioNode.Index).Item3].Value : IO.DO[FindDO(ioNode.Index).Item3].Value) ? "ON" : "OFF");
                                 }
                             }
@@ -507,7 +507,7 @@ namespace Torrozo.Core.RT.IOCore
                     {
                         var ioNode = banned[k][m];
                         reason += string.Format("{0}{1}-{2}({3})[{4}]", m == 0 ? "" : " & ",
-                              ioNode.IoTypeIsDI ? "DI" : "DO", ioNode.Index, ioNode.IoTypeIsDI ? _diMap[ioNode.Index] : _doMap[ioNode.Index],
+                              ioNode.IoTypeIsDI ? "DI" : "DO", ioNode.Index, ioNode.IoTypeIsDI ? FindDI(ioNode.Index).Item3 : FindDO(ioNode.Index).Item3,
                               (ioNode.IoTypeIsDI ? IO.DI[FindDI(ioNode.Index).Item3].Value : IO.DO[FindDO(ioNode.Index).Item3].Value) ? "ON" : "OFF");
                     }
                 }
