@@ -1,7 +1,7 @@
 /*
  * The program's PostgreSQL database. Initialize sets the connection; each call opens a pooled
  * connection, runs the SQL and closes it. Failures are logged and reported through the result
- * (null or -1) and the Failed event.
+ * (null or false) and the Failed event.
  */
 using System;
 using System.Data;
@@ -43,9 +43,9 @@ namespace Torrozo.Core.RT.DBCore
         }
 
         /// <summary>
-        /// Runs an INSERT, UPDATE or DDL statement; returns the rows changed, or -1 on failure.
+        /// Runs an INSERT, UPDATE or DDL statement; false when it fails.
         /// </summary>
-        public static int Insert(string sql, params NpgsqlParameter[] parameters)
+        public static bool Insert(string sql, params NpgsqlParameter[] parameters)
         {
             try
             {
@@ -54,13 +54,14 @@ namespace Torrozo.Core.RT.DBCore
                 {
                     command.Parameters.AddRange(parameters);
                     connection.Open();
-                    return command.ExecuteNonQuery();
+                    command.ExecuteNonQuery();
+                    return true;
                 }
             }
             catch (Exception ex)
             {
                 OnFailure(ex, sql);
-                return -1;
+                return false;
             }
         }
 

@@ -57,7 +57,7 @@ namespace Torrozo.Core.RT.DataCollection
             string table = string.Format("{0:yyyyMMdd}.{1}", DateTime.Now, _callback.GetDataTablePrefix());
             if (table != _table)
             {
-                if (DB.Insert(string.Format("CREATE TABLE IF NOT EXISTS \"{0}\" (time bigint PRIMARY KEY);", table)) < 0)
+                if (!DB.Insert(string.Format("CREATE TABLE IF NOT EXISTS \"{0}\" (time bigint PRIMARY KEY);", table)))
                     return;
                 _table = table;
                 _columns.Clear();
@@ -65,7 +65,7 @@ namespace Torrozo.Core.RT.DataCollection
             foreach (var item in values.Where(x => !_columns.Contains(x.Key)))
             {
                 string type = item.Value is bool ? "boolean" : "real";
-                if (DB.Insert(string.Format("ALTER TABLE \"{0}\" ADD COLUMN IF NOT EXISTS \"{1}\" {2};", table, item.Key.Replace("\"", "\"\""), type)) < 0)
+                if (!DB.Insert(string.Format("ALTER TABLE \"{0}\" ADD COLUMN IF NOT EXISTS \"{1}\" {2};", table, item.Key.Replace("\"", "\"\""), type)))
                     return;
                 _columns.Add(item.Key);
             }

@@ -131,6 +131,50 @@ namespace Torrozo.Core.RT.SCCore
 
             public SCItem<double> ReplaceTheFeedingBoxPlace = new SCItem<double>();
             public SCItem<double> ReplaceBoxTime = new SCItem<double>();
+
+            // positions of the transfer servos S0, S1, S3, S4 written to the platform PLC
+            public SCItem<double> S0CCWLimitPosition = new SCItem<double>();
+            public SCItem<double> S0CWLimitPosition = new SCItem<double>();
+            public SCItem<double> S0NoInterferencePosition = new SCItem<double>();
+            public SCItem<double> S0InM0Position = new SCItem<double>();
+            public SCItem<double> S0InM1Position = new SCItem<double>();
+            public SCItem<double> S0InR1Position = new SCItem<double>();
+            public SCItem<double> S0InR2Position = new SCItem<double>();
+            public SCItem<double> S0InR3Position = new SCItem<double>();
+            public SCItem<double> S0InR4Position = new SCItem<double>();
+            public SCItem<double> S1CCWLimitPosition = new SCItem<double>();
+            public SCItem<double> S1CWLimitPosition = new SCItem<double>();
+            public SCItem<double> S1InM0StartPosition = new SCItem<double>();
+            public SCItem<double> S1InM0EndPosition = new SCItem<double>();
+            public SCItem<double> S1InM1StartPosition = new SCItem<double>();
+            public SCItem<double> S1InM1EndPosition = new SCItem<double>();
+            public SCItem<double> S1InM0Position = new SCItem<double>();
+            public SCItem<double> S1InM1Position = new SCItem<double>();
+            public SCItem<double> S1InR1Position = new SCItem<double>();
+            public SCItem<double> S1InR2Position = new SCItem<double>();
+            public SCItem<double> S1InR3Position = new SCItem<double>();
+            public SCItem<double> S1InR4Position = new SCItem<double>();
+            public SCItem<double> S3CCWLimitPosition = new SCItem<double>();
+            public SCItem<double> S3CWLimitPosition = new SCItem<double>();
+            public SCItem<double> S3NoInterferencePosition = new SCItem<double>();
+            public SCItem<double> S3InM0Position = new SCItem<double>();
+            public SCItem<double> S3InM1Position = new SCItem<double>();
+            public SCItem<double> S3InR1Position = new SCItem<double>();
+            public SCItem<double> S3InR2Position = new SCItem<double>();
+            public SCItem<double> S3InR3Position = new SCItem<double>();
+            public SCItem<double> S3InR4Position = new SCItem<double>();
+            public SCItem<double> S4CCWLimitPosition = new SCItem<double>();
+            public SCItem<double> S4CWLimitPosition = new SCItem<double>();
+            public SCItem<double> S4InM0StartPosition = new SCItem<double>();
+            public SCItem<double> S4InM0EndPosition = new SCItem<double>();
+            public SCItem<double> S4InM1StartPosition = new SCItem<double>();
+            public SCItem<double> S4InM1EndPosition = new SCItem<double>();
+            public SCItem<double> S4InM0Position = new SCItem<double>();
+            public SCItem<double> S4InM1Position = new SCItem<double>();
+            public SCItem<double> S4InR1Position = new SCItem<double>();
+            public SCItem<double> S4InR2Position = new SCItem<double>();
+            public SCItem<double> S4InR3Position = new SCItem<double>();
+            public SCItem<double> S4InR4Position = new SCItem<double>();
         }
 
         [Serializable]

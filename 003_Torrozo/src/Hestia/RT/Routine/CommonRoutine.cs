@@ -892,7 +892,7 @@ namespace Torrozo.Hestia.RT.Routine
             }, time * 1000);
             if (result.Item1)
             {
-                if (result.Item2 == RoutineResult.Succeed)
+                if (result.Item2 == RoutineResult.Running)
                 {
                     throw new RoutineBreakException();
                 }
@@ -908,7 +908,7 @@ namespace Torrozo.Hestia.RT.Routine
             }, time * 1000);
             if (result.Item1)
             {
-                if (result.Item2 == RoutineResult.Succeed)
+                if (result.Item2 == RoutineResult.Running)
                 {
                     throw new RoutineBreakException();
                 }
@@ -924,7 +924,7 @@ namespace Torrozo.Hestia.RT.Routine
             }, time * 1000);
             if (result.Item1)
             {
-                if (result.Item2 == RoutineResult.Succeed)
+                if (result.Item2 == RoutineResult.Running)
                 {
                     throw new RoutineBreakException();
                 }

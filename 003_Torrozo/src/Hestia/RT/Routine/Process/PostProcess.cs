@@ -158,13 +158,13 @@ namespace Torrozo.Hestia.RT.Routine.Process
             }
             catch (RoutineBreakException e)
             {
-                return RoutineResult.Done;
+                return RoutineResult.Running;
             }
             catch (RoutineFaildException e)
             {
                 return RoutineResult.Fail;
             }
-            return RoutineResult.Ready;
+            return RoutineResult.Completed;
         }
 
         public void Exit()
