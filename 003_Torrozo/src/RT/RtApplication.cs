@@ -105,6 +105,12 @@ namespace Torrozo.RT
 
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
+            Terminate();
+            base.OnFormClosed(e);
+        }
+
+        public void Terminate()
+        {
             foreach (var host in _hosts)
                 host.Close();
             Singleton<FaManager>.Instance.Terminate();
@@ -113,7 +119,6 @@ namespace Torrozo.RT
             Singleton<DataCollectionManager>.Instance.Terminate();
             Singleton<IOGroupManager>.Instance.Terminate();
             _scManager.Terminate();
-            base.OnFormClosed(e);
         }
     }
 }
