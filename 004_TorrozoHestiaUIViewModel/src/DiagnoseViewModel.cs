@@ -5,7 +5,6 @@ using System.Windows.Input;
 using Torrozo.Core.Common.DeviceData;
 using Torrozo.Core.UI.MVVM;
 using Torrozo.Core.Util;
-using Torrozo.Core.Utilities;
 using Torrozo.Hestia.Common;
 using Torrozo.Hestia.UI.Properties;
 using Torrozo.Hestia.UI.Wcf;
