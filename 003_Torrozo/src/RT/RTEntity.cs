@@ -61,6 +61,7 @@ namespace Torrozo.RT
 
         private void Instance_OnAlarmEvent(EventItem obj)
         {
+            Singleton<FaManager>.Instance.NotifyAlarm(obj.EventEnum, obj.dvid, obj.Description);
             FSM_MSG msg = FSM_MSG.ALARM;
             if (obj.Level == EventLevel.Alarm)
                 msg = FSM_MSG.WARNING;
@@ -208,24 +209,24 @@ namespace Torrozo.RT
                         EV.ClearAlarmEvent();
                         string product = (string) args[0];
                         string recipeName = (string) args[1];
-                        string filePath = Singleton<RecipeFileManager>.Instance.LoadRecipe(ModuleName.RT.ToString(), product, true);
+                        string filePath = Singleton<RecipeFileManager>.Instance.LoadRecipe(ModuleName.RT.ToString(), recipeName, true);
                         if (string.IsNullOrEmpty(filePath))
                         {
-                            EV.PostMessage(ModuleName.RT.ToString(), EventEnum.DefaultOPError, ModuleName.RT.ToString(), string.Format(Properties.Resources.RTEntity_Invoke_ErrorDuringReadRecipeFile0, product));
+                            EV.PostMessage(ModuleName.RT.ToString(), EventEnum.DefaultOPError, ModuleName.RT.ToString(), string.Format(Properties.Resources.RTEntity_Invoke_ErrorDuringReadRecipeFile0, recipeName));
                             return false;
                         }
 
                         List<string> valids;
                         if (!Singleton<RecipeFileManager>.Instance.CheckRecipe(ModuleName.RT.ToString(), filePath, out valids))
                         {
-                            EV.PostMessage(ModuleName.RT.ToString(), EventEnum.DefaultOPError, ModuleName.RT.ToString(), string.Format(Properties.Resources.RTEntity_Invoke_RecipeFileContentNotValid0, product));
+                            EV.PostMessage(ModuleName.RT.ToString(), EventEnum.DefaultOPError, ModuleName.RT.ToString(), string.Format(Properties.Resources.RTEntity_Invoke_RecipeFileContentNotValid0, recipeName));
                             string msg = "";
                             foreach (var s in valids)
                                 msg += s;
-                            EV.PostPopDialogMessage(EventLevel.Error, string.Format(Properties.Resources.RTEntity_Invoke_RecipeFileNotValid0, product), msg);
+                            EV.PostPopDialogMessage(EventLevel.Error, string.Format(Properties.Resources.RTEntity_Invoke_RecipeFileNotValid0, recipeName), msg);
                             return false;
                         }
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RunRecipe, out reason, product, filePath, recipeName);
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RunRecipe, out reason, recipeName, filePath, product);
                         break;
 
                     case RtOperation.RecipeSkipStep:
@@ -251,6 +252,7 @@ namespace Torrozo.RT
                         break;
                     case RtOperation.MCMD_RESET:
                         EV.ClearAlarmEvent();
+                        Singleton<FaManager>.Instance.ClearAlarm("");
                         b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.Reset, out reason);
                         b = PostMsg<DeviceEntity, DeviceEntity.MSG>(DeviceEntity.MSG.RESET, out reason);
                         b = PostMsg<TMEntity, TMEntity.MSG>(TMEntity.MSG.Reset, out reason);

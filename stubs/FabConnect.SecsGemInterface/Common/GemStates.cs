@@ -15,7 +15,6 @@ namespace FabConnect.SecsGemInterface.Common
     public enum ControlState
     {
         EquipmentOffline,
-        LocalOffline,
         OnlineLocal,
         OnlineRemote,
     }

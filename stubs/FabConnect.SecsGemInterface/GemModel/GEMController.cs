@@ -1,8 +1,9 @@
 /*
  * Stand-in for the commercial SECS/GEM library FabConnect.SecsGemInterface: own code written from its
  * callers (FaHost), not the maker's. The equipment side of GEM: communication, control and spooling state,
- * attributes, enabled events and alarms. It opens no socket: what it sends goes into Outbox (one line each
- * in FabConnect_yyyyMMdd.log of the log folder), and S5/S6 messages are spooled while not communicating.
+ * attributes, enabled events and alarms. It opens no socket: it listens at its HSMS address for a GemHost in
+ * the same process, what it sends goes into Outbox (one line each in FabConnect_yyyyMMdd.log of the log
+ * folder), and S5/S6 messages are spooled while not communicating.
  */
 using System;
 using System.Collections;
@@ -25,6 +26,11 @@ namespace FabConnect.SecsGemInterface.GemModel
         private readonly Queue<SECsMessage> _spool = new Queue<SECsMessage>();
         private string _logDir;
         private long _lastId;
+        private long _establishId;
+        private string _address;
+
+        // the controllers listening, by HSMS address
+        private static readonly ConcurrentDictionary<string, GEMController> Listening = new ConcurrentDictionary<string, GEMController>();
 
         // messages sent to the host, in order
         internal readonly ConcurrentQueue<SECsMessage> Outbox = new ConcurrentQueue<SECsMessage>();
@@ -32,6 +38,7 @@ namespace FabConnect.SecsGemInterface.GemModel
         public event EventHandler<SECsEventArgs> CommunicationStateChanged;
         public event EventHandler<SECsEventArgs> ControlStateChanged;
         public event EventHandler<SECsPrimaryInEventArgs> PrimaryMessageIn;
+        public event Func<SECsTransaction, bool> RemoteCommandS2F41In;
         public event Func<SECsTransaction, bool> RemoteCommandS2F49In;
 
         public bool ShowTrialMessageBox { get; set; }
@@ -88,7 +95,11 @@ namespace FabConnect.SecsGemInterface.GemModel
                 _enabledAlarms.Clear();
                 _enabledAlarms.AddRange(EquipmentModel.Alarms.Keys);
                 _setAlarms.Clear();
-                Log("Initialized " + EquipmentModel.Nameable.model + " " + EquipmentModel.Nameable.softwareRev + ", HSMS " + EquipmentModel.GemConnection.HSMS.localIPAddress + " (no network)");
+                if (_address != null)
+                    Listening.TryRemove(_address, out GEMController _);
+                _address = EquipmentModel.GemConnection.HSMS.localIPAddress;
+                Listening[_address] = this;
+                Log("Initialized " + EquipmentModel.Nameable.model + " " + EquipmentModel.Nameable.softwareRev + ", listening at HSMS " + _address + " (in process)");
             }
         }
 
@@ -107,7 +118,8 @@ namespace FabConnect.SecsGemInterface.GemModel
             request.DataItem.AddList();
             request.DataItem[0].Add("MDLN", EquipmentModel.Nameable.model, SECsFormat.Ascii);
             request.DataItem[0].Add("SOFTREV", EquipmentModel.Nameable.softwareRev, SECsFormat.Ascii);
-            Put(request, Interlocked.Increment(ref _lastId));
+            _establishId = Interlocked.Increment(ref _lastId);
+            Put(request, _establishId);
             MoveCommunication(CommunicationState.WaitCRA);
         }
 
@@ -293,6 +305,85 @@ namespace FabConnect.SecsGemInterface.GemModel
             {
                 Put(message, transactionId);
             }
+        }
+
+        internal static GEMController At(string address)
+        {
+            GEMController controller;
+            if (!Listening.TryGetValue(address, out controller))
+                throw new InvalidOperationException("No equipment listens at " + address);
+            return controller;
+        }
+
+        // a message from the host: S1F14 answering our S1F13 establishes communication; otherwise, while not
+        // communicating or offline the host gets SxF0, S1F3 is answered from the status variables, remote
+        // commands go to their handler (HCACK 1 when none takes them) and other primaries to PrimaryMessageIn
+        internal void Receive(SECsMessage message, long id)
+        {
+            Log("<- [" + id + "] " + message);
+            if (message.Stream == 1 && message.Function == 14)
+            {
+                if (id == _establishId && CommunicationState == CommunicationState.WaitCRA && Convert.ToInt32(message.DataItem[0][0].Value) == 0)
+                    MoveCommunication(CommunicationState.Communicating);
+                return;
+            }
+            if (CommunicationState != CommunicationState.Communicating || ControlState == ControlState.EquipmentOffline)
+            {
+                SendReply(new SECsMessage(message.Stream, 0), id);
+                return;
+            }
+            if (message.Stream == 1 && message.Function == 3)
+            {
+                SendReply(StatusVariableData(message), id);
+            }
+            else if (message.Stream == 2 && (message.Function == 41 || message.Function == 49))
+            {
+                Func<SECsTransaction, bool> handler = message.Function == 41 ? RemoteCommandS2F41In : RemoteCommandS2F49In;
+                if (handler == null || !handler(new SECsTransaction(id, message)))
+                {
+                    SECsMessage reply = new SECsMessage(2, message.Function + 1);
+                    reply.DataItem.AddList();
+                    reply.DataItem[0].Add("HCACK", 1, SECsFormat.Binary1);
+                    reply.DataItem[0].AddList();
+                    SendReply(reply, id);
+                }
+            }
+            else
+            {
+                PrimaryMessageIn?.Invoke(this, new SECsPrimaryInEventArgs(message, id));
+            }
+        }
+
+        // S1F4: L,n SV for the SVIDs asked (all when none), a list for a list variable, empty when unknown
+        private SECsMessage StatusVariableData(SECsMessage request)
+        {
+            List<SVID> asked = EquipmentModel.StatusVariables.SVIDCollection;
+            if (request.DataItem.Count > 0 && request.DataItem[0].Count > 0)
+            {
+                asked = new List<SVID>();
+                for (int i = 0; i < request.DataItem[0].Count; i++)
+                    asked.Add(EquipmentModel.StatusVariables.SVIDCollection.Find(v => v.id == Convert.ToInt32(request.DataItem[0][i].Value)));
+            }
+            SECsMessage data = new SECsMessage(1, 4);
+            data.DataItem.AddList();
+            SECsDataItem values = data.DataItem[0];
+            lock (_sync)
+            {
+                foreach (SVID sv in asked)
+                {
+                    object value = sv == null ? "" : _attributes[AttributeType.StatusVariable][sv.logicalName];
+                    SECsDataItem list = value as SECsDataItem;
+                    if (list == null)
+                    {
+                        values.Add("SV", Convert.ToString(value), SECsFormat.Ascii);
+                        continue;
+                    }
+                    values.AddList();
+                    for (int i = 0; i < list.Count; i++)
+                        values[values.Count - 1].Add(list[i].Name, list[i].Value, list[i].Format);
+                }
+            }
+            return data;
         }
 
         private void Spool(SECsMessage message, long id)

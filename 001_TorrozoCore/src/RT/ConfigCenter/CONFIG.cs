@@ -33,6 +33,17 @@ namespace Torrozo.Core.RT.ConfigCenter
             return getter();
         }
 
+        /// <summary>
+        /// The subscribed keys, in the order they were subscribed.
+        /// </summary>
+        public static List<string> GetKeys()
+        {
+            lock (_locker)
+            {
+                return new List<string>(_getters.Keys);
+            }
+        }
+
         public static Dictionary<string, object> PollConfig(IEnumerable<string> keys)
         {
             var result = new Dictionary<string, object>();

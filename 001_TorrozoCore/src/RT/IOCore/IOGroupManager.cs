@@ -404,6 +404,14 @@ namespace Torrozo.Core.RT.IOCore
         }
 
         /// <summary>
+        /// The groups that have a definition file, in the order Initialize got them.
+        /// </summary>
+        public List<string> GetGroupNames()
+        {
+            return new List<string>(_ioDefine.Keys);
+        }
+
+        /// <summary>
         /// If Initialize never created the job, the resulting exception is logged instead of
         /// thrown.
         /// </summary>

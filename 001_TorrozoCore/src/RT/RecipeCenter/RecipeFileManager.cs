@@ -140,18 +140,6 @@ namespace Torrozo.Core.RT.RecipeCenter
             return WriteFile(GetRecipePath(chamberId, Path.Combine(HistoryFolder, recipeRunningName)), recipeContent, overwrite);
         }
 
-        public List<string> GetSequenceNameList()
-        {
-            string dir = GetSequenceDir();
-            var names = new List<string>();
-            foreach (var file in Directory.GetFiles(dir, "*" + SequenceExtension, SearchOption.AllDirectories))
-            {
-                string name = file.Substring(dir.Length);
-                names.Add(name.Substring(0, name.LastIndexOf('.')));
-            }
-            return names;
-        }
-
         /// <summary>
         /// The sequence's content, empty on failure.
         /// </summary>
@@ -169,11 +157,11 @@ namespace Torrozo.Core.RT.RecipeCenter
             }
         }
 
-        public bool DeleteSequence(string sequenceName)
+        public bool DeleteRecipe(string chamberId, string recipeName)
         {
             try
             {
-                string path = GetSequencePath(sequenceName);
+                string path = GetRecipePath(chamberId, recipeName);
                 if (!File.Exists(path))
                     return false;
 
@@ -183,7 +171,7 @@ namespace Torrozo.Core.RT.RecipeCenter
             catch (Exception ex)
             {
                 LOG.Write(ex);
-                _context.PostWarningEvent(string.Format("Delete sequence {0} failed, {1}", sequenceName, ex.Message));
+                _context.PostWarningEvent(string.Format("Delete recipe {0} failed, {1}", recipeName, ex.Message));
                 return false;
             }
         }

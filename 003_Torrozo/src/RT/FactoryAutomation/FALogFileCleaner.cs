@@ -18,7 +18,7 @@ namespace Torrozo.RT.FactoryAutomation
         {
             try
             {
-                string path = $"{"Logs"}";
+                string path = Torrozo.Common.Util.PathManager.GetLogDir();
                 DirectoryInfo root = new DirectoryInfo(path);
                 FileInfo[] files = null;
                 files = root.GetFiles();

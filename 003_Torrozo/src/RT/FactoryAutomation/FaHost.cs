@@ -89,6 +89,7 @@ namespace Torrozo.RT.FactoryAutomation
         {
             _equipment = equipment;
             _gem.CommunicationStateChanged += OnCommunicationStateChanged;
+            _gem.RemoteCommandS2F41In += _gem_RemoteCommandS2F41In;
             _gem.RemoteCommandS2F49In += _gem_RemoteCommandS2F49In;
             _gem.PrimaryMessageIn += _gem_PrimaryMessageIn;
             _gem.ControlStateChanged += _gem_ControlStateChanged;
@@ -136,7 +137,7 @@ namespace Torrozo.RT.FactoryAutomation
             if (_state != _gem.ControlState)
             {
                 _state = _gem.ControlState;
-                if (_state == ControlState.LocalOffline)
+                if (_state == ControlState.OnlineRemote)
                 {
                     EV.PostInfoLog("FA", Resources.HostControlModeChangeTo_stateNotifySystemChangeToAutoMode, (int)EventLevel.Debug);
                     Singleton<PMEntity>.Instance.PostMsg((int)EventEnumType.PMSetRemoteMode);
@@ -179,8 +180,8 @@ namespace Torrozo.RT.FactoryAutomation
         {
             try
             {
-                bool ret = true;
-                string reason = string.Empty;
+                string reason;
+                bool ret = RemoteCommand(trans.Primary.DataItem[0][0].ToString(), trans.Primary.DataItem[0][1], out reason);
 
                 SECsMessage stream_2Sand = _gem.Services.CustomMessage.CreateMessage(2, 42);
 
@@ -193,6 +194,11 @@ namespace Torrozo.RT.FactoryAutomation
                 {
                     // S2F41 command accept
                     stream_2Sand.DataItem[0].Add("HCACK", 0, SECsFormat.Binary1);
+                }
+                else
+                {
+                    stream_2Sand.DataItem[0].Add("HCACK", 3, SECsFormat.Binary1);
+                    stream_2Sand.DataItem[0].Add("CPVALUE", reason, SECsFormat.Ascii);
                 }
                 _gem.SendReply(stream_2Sand, trans.Id);
             }
@@ -219,35 +225,7 @@ namespace Torrozo.RT.FactoryAutomation
                 string reason = string.Empty;
                 SECsMessage stream_2Sand = _gem.Services.CustomMessage.CreateMessage(2, 50);
 
-                string key = trans.Primary.DataItem[0][2].ToString();
-                switch (key.ToUpper())
-                {
-                    case "PP-SELECT":
-
-                        if (trans.Primary.DataItem[0][3][0][0].ToString() != "RecipeId" ||
-                            trans.Primary.DataItem[0][3][1][0].ToString() != "LotId")
-                            throw new Exception("PP-SELECT Command Format Not Correct");
-
-                        string workId = trans.Primary.DataItem[0][3][0][1].ToString();
-                        string lotId = trans.Primary.DataItem[0][3][1][1].ToString();
-                        string tmRecipe = "";
-                        if (trans.Primary.DataItem[0][3][2][0].ToString() == "TMRecipe")
-                        {
-                            tmRecipe = trans.Primary.DataItem[0][3][2][1].ToString();
-                        }
-                        ret = _equipment.RunRecipe(lotId, tmRecipe, workId, out reason);
-                        break;
-                    case "GOREMOTE":
-                        break;
-                    case "START":
-                        ret = _equipment.Start(out reason);
-                        break;
-                    case "STOP":
-                        ret = _equipment.Abort(out reason);
-                        break;
-                    default:
-                        break;
-                }
+                ret = RemoteCommand(trans.Primary.DataItem[0][2].ToString(), trans.Primary.DataItem[0][3], out reason);
 
                 stream_2Sand.DataItem.AddList();
                 // HCACK = 0
@@ -274,6 +252,42 @@ namespace Torrozo.RT.FactoryAutomation
                 _gem.SendReply(stream2Sand, trans.Id);
             }
             return true;
+        }
+
+        // RCMD with its L,n (L,2 CPNAME CPVAL), of S2F41 or S2F49
+        private bool RemoteCommand(string key, SECsDataItem parameters, out string reason)
+        {
+            bool ret = true;
+            reason = string.Empty;
+            switch (key.ToUpper())
+            {
+                case "PP-SELECT":
+
+                    if (parameters[0][0].ToString() != "RecipeId" ||
+                        parameters[1][0].ToString() != "LotId")
+                        throw new Exception("PP-SELECT Command Format Not Correct");
+
+                    string workId = parameters[0][1].ToString();
+                    string lotId = parameters[1][1].ToString();
+                    string tmRecipe = "";
+                    if (parameters.Count > 2 && parameters[2][0].ToString() == "TMRecipe")
+                    {
+                        tmRecipe = parameters[2][1].ToString();
+                    }
+                    ret = _equipment.RunRecipe(lotId, tmRecipe, workId, out reason);
+                    break;
+                case "GOREMOTE":
+                    break;
+                case "START":
+                    ret = _equipment.Start(out reason);
+                    break;
+                case "STOP":
+                    ret = _equipment.Abort(out reason);
+                    break;
+                default:
+                    break;
+            }
+            return ret;
         }
 
         private void _gem_PrimaryMessageIn(object sender, SECsPrimaryInEventArgs e)
@@ -335,7 +349,7 @@ namespace Torrozo.RT.FactoryAutomation
                     DeleteRecipe(lstRecipeFiles, out reason);
                 }
                 // ACK
-                stream_7Sand = _gem.Services.ProcessProgram.DeleteProcessProgramAcknowledge(0);
+                stream_7Sand = _gem.Services.ProcessProgram.DeleteProcessProgramAcknowledge(string.IsNullOrEmpty(reason) ? 0 : 4);
                 _gem.SendReply(stream_7Sand, e.TransactionID);
             }
             catch (Exception ex)
@@ -349,11 +363,12 @@ namespace Torrozo.RT.FactoryAutomation
         protected void DeleteAllRecipes(out string reason)
         {
             reason = string.Empty;
-            List<String> allRecipeList = Singleton<RecipeFileManager>.Instance.GetSequenceNameList();
+            List<String> allRecipeList = new List<String>(Singleton<RecipeFileManager>.Instance.GetRecipes(ModuleName.System.ToString(), false));
             foreach (string recipeName in allRecipeList)
             {
-                if (!Singleton<RecipeFileManager>.Instance.DeleteSequence(recipeName))
+                if (!Singleton<RecipeFileManager>.Instance.DeleteRecipe(ModuleName.System.ToString(), recipeName))
                 {
+                    reason = "Can not delete " + recipeName + ", delete all failed.";
                     EV.PostWarningLog("System", "Can not delete " + recipeName + ", delete all failed.");
                     return;
                 }
@@ -366,8 +381,9 @@ namespace Torrozo.RT.FactoryAutomation
             reason = string.Empty;
             foreach (string recipeFile in recipeFiles)
             {
-                if (!IsRelativeRecipeName(recipeFile) || !Singleton<RecipeFileManager>.Instance.DeleteSequence(recipeFile))
+                if (!IsRelativeRecipeName(recipeFile) || !Singleton<RecipeFileManager>.Instance.DeleteRecipe(ModuleName.System.ToString(), recipeFile))
                 {
+                    reason = "Can not delete " + recipeFile + ".";
                     EV.PostWarningLog("System", "Can not delete " + recipeFile + ".");
                     break;
                 }
@@ -471,7 +487,7 @@ namespace Torrozo.RT.FactoryAutomation
 
                 string sPathName = e.Inputs.DataItem[0][0].Value.ToString();
 
-                List<string> sequenceNameList = Singleton<RecipeFileManager>.Instance.GetSequenceNameList();
+                List<string> sequenceNameList = new List<string>(Singleton<RecipeFileManager>.Instance.GetRecipes(ModuleName.System.ToString(), false));
                 int res = 3;
                 if (!sequenceNameList.Contains(sPathName))
                     res = 0;
@@ -498,7 +514,7 @@ namespace Torrozo.RT.FactoryAutomation
 
                 string reason = string.Empty;
 
-                string recipeBody = IsRelativeRecipeName(pathName) ? Singleton<RecipeFileManager>.Instance.GetSequence(pathName) : null;
+                string recipeBody = IsRelativeRecipeName(pathName) ? Singleton<RecipeFileManager>.Instance.LoadRecipe(ModuleName.System.ToString(), pathName, false) : null;
                 if (!string.IsNullOrEmpty(recipeBody))
                 {
                     byte[] ppBody = Encoding.UTF8.GetBytes(recipeBody);
@@ -529,7 +545,7 @@ namespace Torrozo.RT.FactoryAutomation
             {
                 string sReason = string.Empty;
                 LOG.Write("Handle_S7F19, Request the transmission of the current equipment process program directory");
-                List<string> sequenceNameList = Singleton<RecipeFileManager>.Instance.GetSequenceNameList();
+                List<string> sequenceNameList = new List<string>(Singleton<RecipeFileManager>.Instance.GetRecipes(ModuleName.System.ToString(), false));
 
                 SECsMessage sendMSG = _gem.Services.CustomMessage.CreateMessage(7, 20);
                 sendMSG.DataItem.AddList();
@@ -565,7 +581,7 @@ namespace Torrozo.RT.FactoryAutomation
                 List<string> argument;
                 string reason;
                 argument = GetRecipe(pathName, out reason);
-                if (argument != null)
+                if (argument.Count > 0)
                 {
                     stream_7Sand.DataItem[0].Add("PPID", pathName, SECsFormat.Ascii);
                     stream_7Sand.DataItem[0].Add("MDLN", _gem.EquipmentModel.Nameable.model, SECsFormat.Ascii);
@@ -614,8 +630,10 @@ namespace Torrozo.RT.FactoryAutomation
                     if (pathName.StartsWith("PMB") && !pathName.StartsWith(@"PMB\Process") && !pathName.StartsWith(@"PMB\Clean"))
                         pathName = pathName.Replace("PMB", @"PMB\Process");
 
-                    sequenceString = Singleton<RecipeFileManager>.Instance.LoadRecipe("", pathName, false);
+                    sequenceString = Singleton<RecipeFileManager>.Instance.LoadRecipe(ModuleName.System.ToString(), pathName, false);
                 }
+                if (string.IsNullOrEmpty(sequenceString))
+                    throw new FileNotFoundException(string.Format("No recipe {0}", pathName));
 
                 items.Add(sequenceString);
             }

@@ -93,7 +93,7 @@ namespace Torrozo.RT.FactoryAutomation
 
         public bool RunRecipe(string lotId, string tmRecipe, string recipeName, out string reason)
         {
-            string recipeFile = Singleton<RecipeFileManager>.Instance.LoadRecipe(ModuleName.PM.ToString(), recipeName, true);
+            string recipeFile = Singleton<RecipeFileManager>.Instance.LoadRecipe(ModuleName.System.ToString(), recipeName, true);
             if (string.IsNullOrEmpty(recipeFile))
             {
                 reason = "Recipe file " + recipeName + " not valid";

@@ -50,7 +50,8 @@ namespace Torrozo.Core.RT.PLC
           BlockType aiBlockType,
           int aoStartPosition,
           int aoLength,
-          BlockType aoBlockType)
+          BlockType aoBlockType,
+          int port)
         {
             _ip = ip;
             _diStartPosition = diStartPosition;
@@ -65,6 +66,7 @@ namespace Torrozo.Core.RT.PLC
             _aoStartPosition = aoStartPosition;
             _aoLength = aoLength;
             _aoBlockType = aoBlockType;
+            this.port = port;
         }
 
         #region IDevice implementing

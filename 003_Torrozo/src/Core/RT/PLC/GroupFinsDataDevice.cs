@@ -1,5 +1,7 @@
 using Torrozo.Core.RT.Log;
+using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 
 namespace Torrozo.Core.RT.PLC
@@ -8,8 +10,9 @@ namespace Torrozo.Core.RT.PLC
     {
         Dictionary<string, FinsDataDevice> _devices = new Dictionary<string, FinsDataDevice>()
         {
-            { "local", new FinsDataDevice("192.168.10.10", 0, 160, BlockType.WR, 5, 160, BlockType.WR, 300, 150, BlockType.D,100,150,BlockType.D) },
-            { "remote", new FinsDataDevice("192.168.10.20", 3, 192, BlockType.WR, 20, 180, BlockType.WR, 600, 80, BlockType.D ,100,180,BlockType.D) },
+            // local AO: 100 floats, D100-D299; 150 wrote over the AIs from D300
+            { "local", new FinsDataDevice(ConfigurationManager.AppSettings["LocalPlcIpAddress"], 0, 160, BlockType.WR, 5, 160, BlockType.WR, 300, 150, BlockType.D,100,100,BlockType.D, Convert.ToInt32(ConfigurationManager.AppSettings["LocalPlcPort"])) },
+            { "remote", new FinsDataDevice(ConfigurationManager.AppSettings["RemotePlcIpAddress"], 3, 192, BlockType.WR, 20, 180, BlockType.WR, 600, 80, BlockType.D ,100,180,BlockType.D, Convert.ToInt32(ConfigurationManager.AppSettings["RemotePlcPort"])) },
         };
 
         public bool IsOpened

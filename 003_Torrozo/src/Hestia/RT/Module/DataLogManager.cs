@@ -79,7 +79,7 @@ namespace Torrozo.Hestia.RT.Module {
                     sql = sql + "," + string.Format("\"{0}\"", EscapeIdentifier(key));
                 }
 
-                sql += string.Format(" from \"{0}\" where time > {1} and time <= {2} order by time asc LIMIT 2000;", ProcessBeginTime.ToString("yyyyMMdd") + "." + ModuleName.App, ProcessBeginTime.Ticks, ProcessEndTime.Ticks);
+                sql += string.Format(" from \"{0}\" where time > {1} and time <= {2} order by time asc LIMIT 2000;", ProcessBeginTime.ToString("yyyyMMdd") + "." + ModuleName.RT, ProcessBeginTime.Ticks, ProcessEndTime.Ticks);
                 var newdataTable = DB.ExecuteDataset(sql);
                 if (newdataTable == null)
                     return data;

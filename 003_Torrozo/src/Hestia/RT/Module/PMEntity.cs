@@ -885,7 +885,7 @@ namespace Torrozo.Hestia.RT.Module
                 PostMsg(MSG.PostProcess, processRoutine.CurrentRecipeRunningName, processRoutine.CurrentRecipeContent);
                 return true;
             }
-            if (result == RoutineResult.Failed)
+            if (result == RoutineResult.Failed || result == RoutineResult.Abort)
             {
                 _processStatus = Torrozo.Hestia.RT.Properties.Resources.PMEntity_fStartProcess_RunRecipeFailed;
                 PostMsg(MSG.Error);

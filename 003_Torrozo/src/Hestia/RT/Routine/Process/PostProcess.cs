@@ -116,7 +116,7 @@ namespace Torrozo.Hestia.RT.Routine.Process
                 LOG.Write(e, "Postprocess Start has exception");
                 return RoutineResult.Fail;
             }
-            return RoutineResult.Done;
+            return RoutineResult.Running;
         }
 
         public RoutineResult Monitor()
