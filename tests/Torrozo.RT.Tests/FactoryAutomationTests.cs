@@ -95,6 +95,9 @@ namespace Torrozo.RT.Tests
             Fa("FADisableSpooling");
             Fa("FAOffline");
             Fa("FADisable");
+            // a job the host left in auto would put the chamber back in auto mode
+            OP.DoOperation("JobManual");
+            Assert.True(RtFixture.WaitFor(() => (int)DATA.Poll("App.JobState") == (int)JobState.Manual), "job stayed in auto");
             Singleton<PMEntity>.Instance.PostMsg(PMEntity.MSG.SetManualMode);
             Assert.True(RtFixture.WaitFor(() => !(bool)DATA.Poll("PMA.IsAutoMode")), "PM stayed in auto mode");
         }

@@ -23,6 +23,8 @@ namespace Torrozo.RT
     public partial class RTEntity : Singleton<RTEntity>
     {
         private RouteManager rm = null;
+        // the names the UI's "Set" gives the Rf operations
+        private static readonly Dictionary<string, string> RfSetNames = new Dictionary<string, string> { { "DeviceControl", "SetPowerOnOff" }, { "Power", "SetPower" }, { "C1", "SetMatchPositionC1" }, { "C2", "SetMatchPositionC2" }, { "MatchMode", "SetMatchMode" } };
 
         public RTEntity()
         {
@@ -151,6 +153,7 @@ namespace Torrozo.RT
                     case RtOperation.DEVICE_CMD:
                         string config = (string) args[0];
                         string method = (string) args[1];
+                        if (RfSetNames.ContainsKey(method)) method = RfSetNames[method];
                         if (!CheckDeviceOperation(config, method, out reason))
                         {
                             EV.PostMessage(ModuleName.RT.ToString(), EventEnum.AutoModeCanNotDoBecauseOfPm, reason);

@@ -256,6 +256,10 @@ namespace Torrozo.Hestia.RT.Module
             DATA.Subscribe(ModuleName.PMA.ToString(), StateData.ProcessStatus.ToString(), () => _processStatus);
             DATA.Subscribe(ModuleName.PMA.ToString(), StateData.RecipeRunningTime.ToString(), () => RecipeElapsedTime);
             DATA.Subscribe(ModuleName.PMA.ToString(), StateData.LeakCheckTime.ToString(), () => LeakCheckElapseTime);
+            // the keys the UI reads
+            DATA.Subscribe(ModuleName.System.ToString(), StateData.IsAutoMode.ToString(), () => IsAutoMode);
+            DATA.Subscribe(Name, StateData.PMStatus.ToString(), () => fsm.State);
+            DATA.Subscribe(ModuleName.System.ToString(), StateData.LeakCheckElapseTime.ToString(), () => LeakCheckElapseTime);
             DATA.Subscribe($"{ModuleName.PMA}.{StateData.AlarmStatus}", EV.GetAlarmEvent);
             DATA.Subscribe(ModuleName.PMA.ToString(), StateData.CurStepIndex.ToString(), () => processRoutine.CurStepNum + 1);
             DATA.Subscribe(ModuleName.PMA.ToString(), StateData.CurStepMode.ToString(), () => (int)processRoutine.CurStepMode);

@@ -41,7 +41,7 @@ namespace Torrozo.Hestia.RT.Routine
         protected SCItem<int> scOpenCloseSlitVavleTimeout = null;
         protected int valveOpenCloseTimeout = 2;
 
-        private IoValve[] _valvesForPumping = new IoValve[]
+        private IoValve[] _valvesForPumping => new IoValve[]
         {
             DeviceModel.ValveChamberPurge,
             DeviceModel.ValveChamberVent,

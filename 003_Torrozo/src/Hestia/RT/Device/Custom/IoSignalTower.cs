@@ -88,8 +88,8 @@ namespace Torrozo.Hestia.RT.Device.Custom
         
         public void SwitchOffBuzzer()
         {
-            var pmState = (PMState)DATA.Poll("Chamber", StateData.PMState.ToString());
-            var tmState = (TMState)DATA.Poll(ModuleName.TransferModule.ToString(), StateData.TMState.ToString());
+            var pmState = (PMState)DATA.Poll(ModuleName.PMC.ToString(), StateData.State.ToString());
+            var tmState = (TMState)DATA.Poll(ModuleName.TM.ToString(), StateData.StateMachine.ToString());
 
             //非以下模式下允许关闭buzzer _buzzerAndRed所有模式均允许关闭
             _buzzerCleared = (pmState == PMState.IdleToVacuum || tmState == TMState.Recipe || tmState == TMState.Maintanence || tmState == TMState.FaRecipe) || _buzzerAndRed;
@@ -119,9 +119,9 @@ namespace Torrozo.Hestia.RT.Device.Custom
                 binking = !binking; 
             }
 
-            var pmState1 = (PMState)DATA.Poll(ModuleName.PM1.ToString(), StateData.PMState.ToString());
-            var tmState = (TMState)DATA.Poll(ModuleName.TransferModule.ToString(), StateData.TMState.ToString());
-            var jobState = (JobState)DATA.Poll(ModuleName.System.ToString(), StateData.JobJobState.ToString());
+            var pmState1 = (PMState)DATA.Poll(ModuleName.PMC.ToString(), StateData.State.ToString());
+            var tmState = (TMState)DATA.Poll(ModuleName.TM.ToString(), StateData.StateMachine.ToString());
+            var jobState = (JobState)DATA.Poll(ModuleName.App.ToString(), StateData.JobState.ToString());
 
             var valves = DEVICE.GetDevice<IoValve>();
             valves.Remove(DeviceModel.ValveDryPumpPurge);
@@ -228,7 +228,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
         private bool? en(out string reason, int time, object[] param)
         {
             reason = "";
-            var systemState = (PMState)DATA.Poll(ModuleName.System.ToString(), StateData.PMState.ToString());
+            var systemState = (PMState)DATA.Poll(ModuleName.PMC.ToString(), StateData.State.ToString());
             _buzzerCleared = systemState == PMState.IdleToVacuum;          
             alarmBuzzer.Value = false;
             return true;

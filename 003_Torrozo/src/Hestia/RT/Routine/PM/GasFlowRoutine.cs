@@ -49,7 +49,7 @@ namespace Torrozo.Hestia.RT.Routine.PM
             int index = 0;
             foreach (var obj in objs)
             {
-                _mfcSetPoint[index++] = (double)obj;
+                _mfcSetPoint[index++] = Convert.ToDouble(obj);
             }
 
             if (!DeviceModel.ValveChamberPump.Status)
