@@ -55,7 +55,7 @@ namespace Torrozo.RT.Tests
         }
 
         // RCMD and its L,n (L,2 CPNAME CPVAL) as S2F41, or as S2F49 after DATAID and OBJSPEC
-        private static SECsMessage RemoteCommand(int function, string command, params string[] parameters)
+        internal static SECsMessage RemoteCommand(int function, string command, params string[] parameters)
         {
             var message = new SECsMessage(2, function);
             message.DataItem.AddList();
@@ -77,7 +77,7 @@ namespace Torrozo.RT.Tests
             return message;
         }
 
-        private static int Hcack(SECsMessage reply)
+        internal static int Hcack(SECsMessage reply)
         {
             return Convert.ToInt32(reply.DataItem[0][0].Value);
         }

@@ -7,6 +7,8 @@ using Torrozo.Core.RT.RecipeCenter;
 using Torrozo.Core.RT.SCCore;
 using Torrozo.Core.Util;
 using Torrozo.Hestia.Common;
+using Torrozo.Hestia.RT.Device;
+using Torrozo.Hestia.RT.Device.Custom;
 using Torrozo.Hestia.RT.Module;
 using Torrozo.Hestia.RT.Properties;
 using FabConnect.SecsGemInterface.Common;
@@ -283,6 +285,14 @@ namespace Torrozo.RT.FactoryAutomation
                     break;
                 case "STOP":
                     ret = _equipment.Abort(out reason);
+                    break;
+                case "RECIPE-RESPONSE":
+                    // the host's answer to the RecipeRequest event of a rail
+                    var values = new Dictionary<string, string>();
+                    for (int i = 0; i < parameters.Count; i++)
+                        values[parameters[i][0].ToString()] = parameters[i][1].ToString();
+                    DeviceModel.Fa.RecipeResponse(Convert.ToInt32(values["RailId"]), string.IsNullOrEmpty(values["RecipeId"]) ? HostRespStatus.Failed : HostRespStatus.Successful,
+                        values["RecipeId"], Convert.ToInt32(values["Priority"]), Convert.ToBoolean(values["Valid"]));
                     break;
                 default:
                     break;

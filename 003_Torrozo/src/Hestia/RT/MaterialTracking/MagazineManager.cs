@@ -31,7 +31,12 @@ namespace Torrozo.Hestia.RT.MaterialTracking
         {
             _typeConfigFile.Init();
             _type = _typeConfigFile.GetCurrentMagazineType();
-            ResetMagazine();
+            // the inventory persisted by the last run, else empty magazines of the current type
+            var saved = _serializer.Deserializer();
+            foreach (var item in saved)
+                _magazines[item.Key] = item.Value;
+            if (saved.Count == 0)
+                ResetMagazine();
 
             //subscribe type
             DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazineType.ToString(), () => _typeConfigFile.GetCurrentMagazineType());

@@ -59,7 +59,7 @@ namespace Torrozo.Hestia.RT.Module
         {
             Running = false;
             Name = "JobEntity";
-            fsm = new StateMachine<JobEntity>(Name, (int)JobState.Manual, (int)JobState.Error);
+            fsm = new StateMachine<JobEntity>(Name, (int)JobState.Manual, 100);
 
             EnterExitTransition<JobState, FSM_MSG>(JobState.Running, FsmEnterAutoRunning, FSM_MSG.NONE, FsmExitAutoRunning);
 
@@ -107,6 +107,7 @@ namespace Torrozo.Hestia.RT.Module
             OP.Subscribe(RtOperation.JobPmOffline.ToString(), InvokeJobPmOffline);
             OP.Subscribe(RtOperation.JobPmProcessDone.ToString(), InvokeJobPmProcessDone);
             OP.Subscribe(RtOperation.JobTmRecoveredRun.ToString(), InvokeJobTmRecovered);
+            OP.Subscribe(nameof(RtOperation.JobTmRecoveredRun), InvokeJobTmRecovered);
         }
 
         public bool Check(int msg, out string reason, params object[] args)
@@ -128,6 +129,7 @@ namespace Torrozo.Hestia.RT.Module
 
         private bool InvokeJobPmOffline(string arg1, object[] arg2)
         {
+            Singleton<ChamberPlatformEntity>.Instance.PostMsg(ChamberPlatformEntity.MSG.Offline);
             return true;
         }
 
@@ -157,6 +159,7 @@ namespace Torrozo.Hestia.RT.Module
 
         private bool InvokeJobAbort(string arg1, object[] arg2)
         {
+            PostMsg(MSG.Stop);
             return true;
         }
 

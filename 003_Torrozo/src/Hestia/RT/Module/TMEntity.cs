@@ -238,8 +238,6 @@ namespace Torrozo.Hestia.RT.Module
             }
             EV.PostMessage(TMEntity.SCANNER, EventEnum.DefaultNormal, "扫码过程已完成");
             TransferPlatform.RequestRecipeFromHost();// send recipe request to Host.
-            TransferPlatform.ClearRailScanner();//先完成查询再清空轨道
-            EV.PostMessage(ModuleName.TM.ToString(), EventEnum.DefaultNormal, "清除所有轨道信息");
             _commTickCount = Environment.TickCount;
             return true;
         }
@@ -276,6 +274,8 @@ namespace Torrozo.Hestia.RT.Module
                 {
                     EV.PostMessage(ModuleName.TM.ToString(), EventEnum.DefaultNormal, "与HOST 通信完成");
                     TransferPlatform.NotifyPLC(true);
+                    TransferPlatform.ClearRailScanner();//先完成查询再清空轨道
+                    EV.PostMessage(ModuleName.TM.ToString(), EventEnum.DefaultNormal, "清除所有轨道信息");
                     return true;
                 }
             }

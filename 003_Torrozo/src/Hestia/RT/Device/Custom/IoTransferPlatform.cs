@@ -711,6 +711,8 @@ namespace Torrozo.Hestia.RT.Device.Custom
 						item.Value.Start(500);
 					}
 				}
+				else
+					item.Value.Stop();
 			}
 			#endregion
 
@@ -1078,7 +1080,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
 			{
 				if (r == null)
 					continue;
-				if (r.StopSignal && !string.IsNullOrEmpty(r.MaterialTag))
+				if (!string.IsNullOrEmpty(r.MaterialTag))
 				{
 					switch (r.HostStatus)
 					{
