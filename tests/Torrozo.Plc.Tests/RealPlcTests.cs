@@ -6,7 +6,6 @@
  * reconnected when it is back.
  */
 using System;
-using System.Collections.Generic;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
@@ -15,8 +14,8 @@ using FinsPlc;
 using Torrozo.Common.Util;
 using Torrozo.Core.RT.IOCore;
 using Torrozo.Core.Util;
-using Torrozo.Hestia.RT;
 using Torrozo.Hestia.RT.PLC;
+using Torrozo.RT;
 using Xunit;
 
 namespace Torrozo.Plc.Tests
@@ -33,21 +32,7 @@ namespace Torrozo.Plc.Tests
             Local.Start();
             Remote.Start();
 
-            // the IO groups as RtApplication sets them up
-            string cfg = PathManager.GetCfgDir();
-            Singleton<IOGroupManager>.Instance.Initialize(
-                new Dictionary<string, string>
-                {
-                    { "local", cfg + RtInstance.LocalIoDefineFileName },
-                    { "remote", cfg + RtInstance.RemoteIoDefineFileName },
-                },
-                cfg + RtInstance.InterlockFileName,
-                new Dictionary<string, int[]>
-                {
-                    { "local", new[] { RtInstance.LocalPlcIoBaseDi, RtInstance.LocalPlcIoBaseDo, RtInstance.LocalPlcIoBaseAi, RtInstance.LocalPlcIoBaseAo } },
-                    { "remote", new[] { RtInstance.RemotePlcIoBaseDi, RtInstance.RemotePlcIoBaseDo, RtInstance.RemotePlcIoBaseAi, RtInstance.RemotePlcIoBaseAo } },
-                },
-                new List<string> { "LogicProcessGasFlowing", "LogicSystemError", "LogicAtm" });
+            RtApplication.InitializeIoGroups();
             Assert.True(Singleton<PLCEntity>.Instance.Initialize(), "the PLC entity did not connect");
         }
 

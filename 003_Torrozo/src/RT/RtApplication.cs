@@ -61,14 +61,12 @@ namespace Torrozo.RT
             Properties.Resources.Culture = new CultureInfo(cultureName);
         }
 
-        private void Initialize()
+        /// <summary>
+        /// The IO groups of the two PLCs with their definition files and base addresses, the
+        /// interlocks and the logic DIs.
+        /// </summary>
+        public static void InitializeIoGroups()
         {
-            OP.InnerOperationManager = new OperationManager();
-
-            _scManager = new SCManager();
-            _scManager.Initialize();
-            UpdateCultureResource(SC.GetValue<int>("System_Language") == 2 ? "zh-CN" : "en-US");
-
             string cfg = PathManager.GetCfgDir();
             Singleton<IOGroupManager>.Instance.Initialize(
                 new Dictionary<string, string>
@@ -83,6 +81,17 @@ namespace Torrozo.RT
                     { "remote", new[] { RtInstance.RemotePlcIoBaseDi, RtInstance.RemotePlcIoBaseDo, RtInstance.RemotePlcIoBaseAi, RtInstance.RemotePlcIoBaseAo } },
                 },
                 new List<string> { "LogicProcessGasFlowing", "LogicSystemError", "LogicAtm" });
+        }
+
+        private void Initialize()
+        {
+            OP.InnerOperationManager = new OperationManager();
+
+            _scManager = new SCManager();
+            _scManager.Initialize();
+            UpdateCultureResource(SC.GetValue<int>("System_Language") == 2 ? "zh-CN" : "en-US");
+
+            InitializeIoGroups();
 
             DB.Initialize(ConfigurationManager.ConnectionStrings[RtInstance.DbName].ConnectionString);
             Singleton<EventManager>.Instance.SaveToDB = true;
