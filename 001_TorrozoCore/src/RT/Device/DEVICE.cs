@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Torrozo.Core.RT.Event;
 using Torrozo.Core.RT.Log;
 
@@ -16,7 +17,7 @@ namespace Torrozo.Core.RT.Device
     {
         private static readonly object _locker = new object();
         private static readonly Dictionary<string, DeviceOperationFunc> _operations = new Dictionary<string, DeviceOperationFunc>();
-        private static readonly Dictionary<string, Tuple<object, Type>> _devices = new Dictionary<string, Tuple<object, Type>>();
+        private static readonly Dictionary<string, object> _devices = new Dictionary<string, object>();
 
         public static void Register(string key, DeviceOperationFunc op)
         {
@@ -26,11 +27,11 @@ namespace Torrozo.Core.RT.Device
             }
         }
 
-        internal static void AddDevice(string name, object device, Type type)
+        internal static void AddDevice(string name, object device)
         {
             lock (_locker)
             {
-                _devices[name] = Tuple.Create(device, type);
+                _devices[name] = device;
             }
         }
 
@@ -41,8 +42,8 @@ namespace Torrozo.Core.RT.Device
         {
             lock (_locker)
             {
-                Tuple<object, Type> item;
-                return _devices.TryGetValue(name, out item) ? item.Item1 as T : null;
+                object device;
+                return _devices.TryGetValue(name, out device) ? device as T : null;
             }
         }
 
@@ -53,13 +54,7 @@ namespace Torrozo.Core.RT.Device
         {
             lock (_locker)
             {
-                var list = new List<T>();
-                foreach (var item in _devices.Values)
-                {
-                    if (typeof(T).IsAssignableFrom(item.Item2))
-                        list.Add((T)item.Item1);
-                }
-                return list;
+                return _devices.Values.OfType<T>().ToList();
             }
         }
 

@@ -45,7 +45,7 @@ namespace Torrozo.Core.RT.Device
             var dev = (IDevice)device;
             if (!dev.Initialize())
                 LOG.Error(string.Format("Device {0} failed to initialize", name));
-            Add(name, dev, type);
+            Add(name, dev);
             return device;
         }
 
@@ -85,7 +85,7 @@ namespace Torrozo.Core.RT.Device
                     }
                     var device = (IDevice)Activator.CreateInstance(type, node.GetAttribute("module"), node);
                     string name = node.GetAttribute("id");
-                    Add(name, device, type);
+                    Add(name, device);
                     created.Add(Tuple.Create(name, device));
                 }
             }
@@ -125,10 +125,10 @@ namespace Torrozo.Core.RT.Device
             return types.FirstOrDefault(t => t != null && t.Name == className && typeof(IDevice).IsAssignableFrom(t));
         }
 
-        private void Add(string name, IDevice device, Type type)
+        private void Add(string name, IDevice device)
         {
             _devices.Add(device);
-            DEVICE.AddDevice(name, device, type);
+            DEVICE.AddDevice(name, device);
         }
 
         /// <summary>
