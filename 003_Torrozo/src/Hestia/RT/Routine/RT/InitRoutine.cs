@@ -112,6 +112,11 @@ namespace Torrozo.Hestia.RT.Routine.RT
                 _jobEntity.Terminate();
                 _jobEntity = null;
             }            
+            if (_deviceEntity != null)
+            {
+                _deviceEntity.Terminate();
+                _deviceEntity = null;
+            }
             if ( _plcEntitySimulator != null ) {
                 _plcEntitySimulator.Terminate();
                 _plcEntitySimulator = null;
