@@ -2,9 +2,9 @@
  * Stand-in for the MES server, written from the client's calls (Torrozo.Core.MES.JC.JCFabAuto).
  * Listens on 127.0.0.1 only and is reached as an HTTP proxy (WebRequest.DefaultWebProxy), so it
  * takes absolute request URIs whatever their host and answers by path: the lot lookup from the lots
- * it keeps, check-in with a new batch ID it records, check-out of a recorded batch. A TcpListener
- * with a minimal HTTP/1.1 handler, since HttpListener refuses foreign hosts unless bound to all
- * interfaces.
+ * it keeps, check-in of known lots with a new batch ID it records, check-out of a recorded batch.
+ * Unknown lots and batches get a failure reply. A TcpListener with a minimal HTTP/1.1 handler,
+ * since HttpListener refuses foreign hosts unless bound to all interfaces.
  */
 using System;
 using System.Collections.Generic;
@@ -240,6 +240,12 @@ namespace MesStandIn
 
         private string CheckIn(Dictionary<string, string> form)
         {
+            string unknown;
+            lock (_lots)
+                unknown = (Field(form, "sLots") ?? "").Split(',').FirstOrDefault(l => !_lots.ContainsKey(l));
+            if (unknown != null)
+                return Envelope(false, "data", null, "Lot " + unknown + " not found");
+
             MesCheckIn checkIn;
             lock (_checkIns)
             {

@@ -1,7 +1,7 @@
 /*
- * Shape of the check-in reply, filled by Json.NET by property name. CheckIn reads only
- * data.BATCHID and keeps it for CheckOut; a reply without data makes that read throw, and CheckIn
- * turns the exception into false.
+ * Shape of the check-in reply, filled by Json.NET by property name. CheckIn reads Success and
+ * data.BATCHID, keeping the latter for CheckOut; a reply without data makes that read throw, and
+ * CheckIn turns the exception into false.
  */
 namespace Torrozo.Core.MES.JC
 {

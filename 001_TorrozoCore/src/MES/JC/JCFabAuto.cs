@@ -21,8 +21,7 @@ namespace Torrozo.Core.MES.JC
         public  List<string> m_lotList = new List<string>();
 
         /// <summary>
-        /// Entries are only appended, so replies from earlier GetRecipeByLot calls stay ahead of
-        /// newer ones and are all included in CheckIn.
+        /// The successful replies of the latest GetRecipeByLot call; CheckIn includes them all.
         /// </summary>
         private List<LotInformation> m_lotInformationList = new List<LotInformation>();
 
@@ -34,22 +33,25 @@ namespace Torrozo.Core.MES.JC
 
         public override string GetRecipeByLot(List<string> list)
         {
+            m_lotInformationList.Clear();
             list.ForEach(x =>
             {
                 string url = "http://api.fabhost.example/WIP/GetLotByLot";
                 IDictionary<string, string> para = new Dictionary<string, string>();
                 para.Add("lot", x);
                 string jsonStr = Torrozo.Core.MES.HttpClient.HttpPost(url, para);
-                // A lot whose lookup failed is skipped, so the list can hold fewer entries than
-                // the lots requested.
+                // A lot whose lookup failed or that the MES answers with a failure is skipped, so
+                // the list can hold fewer entries than the lots requested.
                 if (jsonStr != "")
                 {
-                    m_lotInformationList.Add(JsonConvert.DeserializeObject<LotInformation>(jsonStr)); 
+                    LotInformation lotInformation = JsonConvert.DeserializeObject<LotInformation>(jsonStr);
+                    if (lotInformation.Success)
+                        m_lotInformationList.Add(lotInformation);
                 }
             });
-            // The recipe comes from the first stored reply only; if no lookup has succeeded, the
-            // list is empty and this indexing throws to the caller.
-            m_recipe = m_lotInformationList[0].Data.Lot.RuncardRecipe;
+            // The recipe comes from the first stored reply only; if no lookup has succeeded, there
+            // is no recipe (null).
+            m_recipe = m_lotInformationList.Count > 0 ? m_lotInformationList[0].Data.Lot.RuncardRecipe : null;
             return m_recipe;
         }
 
@@ -69,13 +71,13 @@ namespace Torrozo.Core.MES.JC
                 m_lotInformationList.ForEach(lotInformation =>
                 {
                     // For every lot except the last, each component ID and the tag are followed by
-                    // a comma; the last lot's component IDs and tag are appended with no
-                    // separators.
+                    // a comma; the last lot's component IDs are separated by commas, and its last
+                    // component ID and its tag are followed by none.
                     if (lotInformation == m_lotInformationList[m_lotInformationList.Count - 1])
                     {
                         lotInformation.Data.Components.ForEach(x =>
                         {
-                            sComponents.Append(x.ComponentID);
+                            sComponents.Append(x == lotInformation.Data.Components[lotInformation.Data.Components.Count - 1] ? x.ComponentID : x.ComponentID + ",");
                         });
                         sLotTags.Append(lotInformation.Data.Lot.TAG);
                     }
@@ -106,10 +108,10 @@ namespace Torrozo.Core.MES.JC
                 if (jsonStr != "")
                 {
                     CheckInInformation checkInInformation = JsonConvert.DeserializeObject<CheckInInformation>(jsonStr);
-                    // The result depends only on getting a non-empty reply; a reply without data
-                    // throws here, and the catch returns false.
+                    // The result is the reply's success flag; a reply without data throws here, and
+                    // the catch returns false.
                     m_batchID = checkInInformation.data.BATCHID;
-                    return true;
+                    return checkInInformation.Success;
                 }
                 return false;
             }
@@ -131,7 +133,8 @@ namespace Torrozo.Core.MES.JC
                 string jsonStr = Torrozo.Core.MES.HttpClient.HttpPost(url, para);
                 if (jsonStr != "")
                 {
-                    return true;
+                    // the check-out reply carries its success flag as a string
+                    return bool.Parse(JsonConvert.DeserializeObject<CheckOutInformation>(jsonStr).Success);
                 }
                 return false;
             }
