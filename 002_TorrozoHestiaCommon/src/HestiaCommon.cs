@@ -122,7 +122,7 @@ namespace Torrozo.Hestia.Common
         PushBarInExtend, CreateMagazine, DeleteMagazine, EditMagazine, StartAutoRun, StopAutoRun, PauseAutoRun,
         ResumeAutoRun, InitAll, AckError, TmRun, TmStop, PmAuto, PmManual, PmOnline, PmOffline, JobAuto, JobManual,
         JobRun, JobStop, JobAbort, JobPmLoadRecipe, JobTmLoadRecipe, JobTmRun, JobTmStop, JobPmOnline, JobPmOffline,
-        JobPmProcessDone, JobTmRecovered,
+        JobPmProcessDone, JobTmRecovered, RecoverProcessError,
         // names used by the RT and UI for the operations above; RTEntity subscribes every name
         DEVICE_CMD = DeviceOperation, Set = DeviceOperation, PumpDown = Pump, StopPumpDown = StopPump,
         CyclePurge = Purge, LeakCheckAbort = Abort, UpdateSC = SetConfig, RecipeSkipStep = SkipCurrentStep,

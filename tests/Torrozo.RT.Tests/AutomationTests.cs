@@ -348,6 +348,22 @@ namespace Torrozo.RT.Tests
         }
 
         [Fact]
+        public void MagazinesAreDeletedCreatedAndEditedAndReadBack()
+        {
+            OP.DoOperation(RtOperation.SaveMagazineType.ToString(), MagazineXml);
+            OP.DoOperation(RtOperation.DeleteMagazine.ToString(), "LoadRobot", "1");
+            Assert.Null(DATA.Poll("MaterialTracking.MagazineFM2"));
+            Assert.Null(new MagazineSerializer().Deserializer()[ModuleName.LoadRobot][1]);
+
+            OP.DoOperation(RtOperation.CreateMagazine.ToString(), "LoadRobot", "1");
+            OP.DoOperation(RtOperation.EditMagazine.ToString(), "LoadRobot", "1", "2", "true");
+            var magazine = (Core.Equipment.MagazineDefine.Magazine)DATA.Poll("MaterialTracking.MagazineFM2");
+            Assert.Equal(Core.Equipment.MagazineDefine.SubstrateType.Normal, magazine.SubstrateTypeArray[2]);
+            Assert.Equal(Core.Equipment.MagazineDefine.SubstrateType.Normal,
+                new MagazineSerializer().Deserializer()[ModuleName.LoadRobot][1].SubstrateTypeArray[2]);
+        }
+
+        [Fact]
         public void SusceptorIsPersistedAndReadBack()
         {
             var serializer = new SusceptorSerializer();

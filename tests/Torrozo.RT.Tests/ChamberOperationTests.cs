@@ -11,9 +11,11 @@ using System.Linq;
 using System.Threading;
 using Torrozo.Core.Common.DeviceData;
 using Torrozo.Core.RT.DataCenter;
+using Torrozo.Core.RT.Device.Unit;
 using Torrozo.Core.RT.Event;
 using Torrozo.Core.RT.Fsm;
 using Torrozo.Core.RT.OperationCenter;
+using Torrozo.Core.RT.RecipeCenter;
 using Torrozo.Core.RT.SCCore;
 using Torrozo.Core.Util;
 using Torrozo.Hestia.Common;
@@ -380,6 +382,44 @@ namespace Torrozo.RT.Tests
             Assert.True(WaitState(PMState.Idle));
             Assert.Empty(EV.GetAlarmEvent());
             Assert.True(RtFixture.WaitFor(() => !DeviceModel.SignalTowerBuzzer.Value), "buzzer still sounds");
+        }
+
+        [Fact]
+        public void PmOnlineAndPmOfflineSetTheChamberOnlineFlag()
+        {
+            Assert.True(WaitState(PMState.Idle));
+            OP.DoOperation("PmOnline");
+            Assert.True(RtFixture.WaitFor(() => (bool)DATA.Poll("PMC.IsOnlineMode")), "not online");
+            OP.DoOperation("PmOffline");
+            Assert.True(RtFixture.WaitFor(() => !(bool)DATA.Poll("PMC.IsOnlineMode")), "still online");
+        }
+
+        [Fact]
+        public void RecoverProcessErrorVentsAndOpensTheLidAfterAFailedPreProcess()
+        {
+            // a base pressure that the pumping cannot reach within its 2 s limit
+            Assert.True(RecipeFileManager.Instance.SaveAsRecipe("RT", "RecoverProcessError",
+                "<TableRecipeData PressureMode=\"Pressure\" BasePressure=\"1\" PumpDownLimit=\"2\" PurgeActive=\"false\" ElectrodeTemp=\"50\" MatchPositionC1=\"50\" MatchPositionC2=\"50\" Barcode=\"\">"
+                + "<Step StepNo=\"1\" Name=\"Step1\" Loop=\"\" EndBy=\"None\" Time=\"00:00:01\" Rf.SetPowerOnTime=\"00:00:00\" PressureControl.SetChamberPressure=\"200\" MfcGas1=\"0\" MfcGas2=\"0\" MfcGas3=\"0\" MfcGas4=\"0\" Rf.SetMode=\"ContinuousWaveMode\" Rf.SetPower=\"0\" /></TableRecipeData>"));
+            using (var config = new Config())
+            {
+                config.Set("System_VentTime", 1);
+                Assert.True(WaitState(PMState.Idle));
+                OP.DoOperation("RunRecipe", "LOT-RECOVER", "RecoverProcessError");
+                Assert.True(WaitState(PMState.Error, 30000), "the pre-process did not fail");
+                OP.DoOperation("MCMD_RESET");
+                Assert.True(WaitState(PMState.Idle));
+                Assert.True(DeviceModel.ValveChamberPump.Status, "the failed pre-process left the pump valve closed");
+
+                double start = Pressure;
+                OP.DoOperation("RecoverProcessError", "RecoverProcessError");
+                Assert.True(WaitState(PMState.PostProcess), "no PostProcess");
+                Assert.True(RtFixture.WaitFor(() => DeviceModel.ValveChamberVent.Status), "vent valve did not open");
+                Assert.True(WaitState(PMState.Idle, 60000), "no Idle after the recovery");
+                Assert.False(DeviceModel.ValveChamberPump.Status);
+                Assert.True(Pressure > start + 5000, "pressure " + Pressure);
+                Assert.Equal(LidState.Open, DeviceModel.ChamberLid.LidStatus);
+            }
         }
 
         [Fact]

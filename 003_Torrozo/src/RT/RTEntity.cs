@@ -269,6 +269,25 @@ namespace Torrozo.RT
                     case RtOperation.Manual:
                         b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.SetManualMode, out reason);
                         break;
+                    case RtOperation.PmOnline:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.SetOnLineMode, out reason);
+                        break;
+                    case RtOperation.PmOffline:
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.SetOfflineMode, out reason);
+                        break;
+                    case RtOperation.CreateMagazine:
+                        Singleton<MagazineManager>.Instance.CreateMagazine((ModuleName)Enum.Parse(typeof(ModuleName), (string)args[0]), int.Parse(args[1].ToString()));
+                        break;
+                    case RtOperation.DeleteMagazine:
+                        Singleton<MagazineManager>.Instance.DeleteMagazine((ModuleName)Enum.Parse(typeof(ModuleName), (string)args[0]), int.Parse(args[1].ToString()));
+                        break;
+                    case RtOperation.EditMagazine:
+                        Singleton<MagazineManager>.Instance.MoveMagazineLine((ModuleName)Enum.Parse(typeof(ModuleName), (string)args[0]), int.Parse(args[1].ToString()), int.Parse(args[2].ToString()), bool.Parse(args[3].ToString()));
+                        break;
+                    case RtOperation.RecoverProcessError:
+                        string recoverRecipe = (string)args[0];
+                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RecoverProcessError, out reason, recoverRecipe, Singleton<RecipeFileManager>.Instance.LoadRecipe(ModuleName.RT.ToString(), recoverRecipe, true));
+                        break;
                 }
             }
             catch (Exception e)
