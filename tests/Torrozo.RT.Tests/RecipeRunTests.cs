@@ -115,6 +115,8 @@ namespace Torrozo.RT.Tests
                 Assert.True(WaitForEvent(query, since, name, 1000), name + " was not stored");
 
             Assert.Contains("RecipeRunTwoSteps", query.GetHistoryRecipeList(since, DateTime.Now.AddMinutes(1)));
+            // the run's recipe kept under LLA/HistoryRecipe stays out of the recipe list
+            Assert.DoesNotContain(RecipeFileManager.Instance.GetRecipes("LLA", false), x => x.Contains("HistoryRecipe"));
             var run = Run(query, since, "RecipeRunTwoSteps");
             Assert.NotEqual("", run.ProcessEndTime);
             Assert.EndsWith("-RecipeRunTwoSteps", run.DataLogName);

@@ -63,9 +63,11 @@ namespace Torrozo.RT.Tests
             foreach (var file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*", SearchOption.AllDirectories))
             {
                 string target = dir + file.Substring(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/').Length);
+                // a fresh copy: no log, saved configuration or configuration copies of earlier starts
+                if (target.Contains("/Logs/") || target.Contains("/Config/PmConfig.xml") || target.Contains("/Config/Bak/"))
+                    continue;
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
-                if (!target.Contains("/Logs/") && !target.Contains("/Config/PmConfig.xml"))
-                    File.Copy(file, target);
+                File.Copy(file, target);
             }
             string config = Path.Combine(dir, "Torrozo.Hestia.RT.exe.config");
             File.WriteAllText(config, File.ReadAllText(config).Replace(":8760/", ":8770/").Replace(":8761/", ":8771/")
@@ -93,6 +95,8 @@ namespace Torrozo.RT.Tests
                 string log = Path.Combine(dir, "Logs", DateTime.Today.ToString("yyyyMMdd") + ".log");
                 Assert.True(RtFixture.WaitFor(() => File.Exists(log) && ReadShared(log).Contains("RT initialization finished"), 60000),
                     "the RT did not start");
+                // the start copies its configuration into the new Config/Bak
+                Assert.Single(Directory.GetFiles(Path.Combine(dir, "Config", "Bak"), "*.PmConfig.xml"));
                 Assert.True(RtFixture.WaitFor(() => CloseWindow(display, "Hestia RT"), 10000), "no RT window");
                 Assert.True(rt.WaitForExit(10000), "the RT process is still running after its window was closed");
             }

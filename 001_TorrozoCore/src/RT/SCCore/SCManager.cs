@@ -321,6 +321,7 @@ namespace Torrozo.Core.RT.SCCore
                     if (!folderInfo.Exists)
                     {
                         folderInfo.Create();
+                        folderInfo.Refresh(); // Mono keeps the state read before Create, so setting the attributes would throw
                     }
                     folderInfo.Attributes = FileAttributes.Hidden;
                     File.Copy(_backupConfigFileName, string.Format(@"{0}{1}.{2}", folderName, DateTime.Now.ToString("yyyyMMdd_HHmmss"), "PmConfig.xml"), true);

@@ -310,7 +310,7 @@ namespace Torrozo.RT.Module
                     name = name.Substring(0, name.LastIndexOf('.'));
                     //证明已经使用的
                     if (includingUsedRecipe
-                        || (!includingUsedRecipe && !name.Contains(@"HistoryRecipe\")))
+                        || (!includingUsedRecipe && !name.Contains("HistoryRecipe" + Path.DirectorySeparatorChar)))
                     {
                         list.Add(name);
                     }

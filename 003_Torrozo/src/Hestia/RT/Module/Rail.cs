@@ -62,7 +62,7 @@ namespace Torrozo.Hestia.RT.Module
 
             //扫描枪出简
             string port = SC.GetItemValue(SCANNER_PORT_NAME[Number - 1]) as string;
-            _scanner = new IoBarcodeScanner(0, port, 15000, 1);
+            _scanner = new IoBarcodeScanner((byte)Number, port, 15000, 1);
             if (_scanner != null)
             {
                 _scanner.Initialize();
