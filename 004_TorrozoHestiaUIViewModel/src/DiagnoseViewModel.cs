@@ -30,7 +30,7 @@ namespace Torrozo.Hestia.UI.ViewModel
         [Subscription(StateData.IsAutoMode, "System")]
         public bool IsAutoMode { get; set; }
 
-        [Subscription(HestiaDevice.System, "Device.System")]
+        [Subscription(HestiaDevice.PressureMeterChamber, "Device.System")]
         public AITPressureMeterData ChamberPressure { get; set; }
 
         [Subscription(HestiaDevice.Rf, "Device.System")]
