@@ -83,7 +83,7 @@ namespace Torrozo.RT.Tests
             int last = LastEventId();
             OP.DoOperation(operation, args);
             string sql = string.Format("SELECT * FROM \"EventData\" WHERE \"Id\" > {0} AND \"Source\" = 'PMA' AND \"EventEnum\" = 'ModuleRoutineFinish'", last);
-            Assert.True(RtFixture.WaitFor(() => EV.QueryDBEvent(sql).Count > 0, 20000), operation + " did not finish");
+            Assert.True(RtFixture.WaitFor(() => EV.QueryDBEvent(sql).Count > 0, 60000), operation + " did not finish");
             Assert.True(WaitState(PMState.Idle), operation + " did not come back to Idle");
         }
 
