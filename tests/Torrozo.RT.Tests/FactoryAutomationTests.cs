@@ -95,6 +95,8 @@ namespace Torrozo.RT.Tests
             Fa("FADisableSpooling");
             Fa("FAOffline");
             Fa("FADisable");
+            // the host's control-mode changes reach the system asynchronously; let them land first
+            System.Threading.Thread.Sleep(1000);
             // a job the host left in auto would put the chamber back in auto mode
             OP.DoOperation("JobManual");
             Assert.True(RtFixture.WaitFor(() => (int)DATA.Poll("App.JobState") == (int)JobState.Manual), "job stayed in auto");
