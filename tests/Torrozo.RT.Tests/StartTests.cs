@@ -3,7 +3,12 @@
  * through the query service, refuses operations without a licence, and the simulator behind
  * the PLC dummy entity answers the devices' outputs.
  */
+using System;
+using System.Collections.Generic;
+using System.Configuration;
 using System.ServiceModel;
+using System.ServiceModel.Configuration;
+using Torrozo.Core.Common.DeviceData;
 using Torrozo.Core.RT.DataCenter;
 using Torrozo.Core.RT.Event;
 using Torrozo.Hestia.Common;
@@ -18,7 +23,9 @@ namespace Torrozo.RT.Tests
     {
         private static T Client<T>(string address)
         {
-            return ChannelFactory<T>.CreateChannel(new NetTcpBinding(SecurityMode.None), new EndpointAddress(address));
+            // a reply the service fails to send fails the call after 20 s instead of hanging it
+            var binding = new NetTcpBinding(SecurityMode.None) { SendTimeout = TimeSpan.FromSeconds(20) };
+            return ChannelFactory<T>.CreateChannel(binding, new EndpointAddress(address));
         }
 
         [Fact]
@@ -29,6 +36,34 @@ namespace Torrozo.RT.Tests
             var query = Client<IQueryDataService>("net.tcp://127.0.0.1:8761/QueryDataService");
             Assert.Equal((int)PMState.Idle, query.PollData(new[] { "PMC.State" })["PMC.State"]);
             ((ICommunicationObject)query).Close();
+        }
+
+        [Fact]
+        public void ServesListsAndDeviceDataOverNetTcp()
+        {
+            var services = (ServicesSection)ConfigurationManager.GetSection("system.serviceModel/services");
+            var query = Client<IQueryDataService>(services.Services["Torrozo.Hestia.RT.WCF.QueryDataService"].Endpoints[0].Address.ToString());
+            EV.PostMessage("StartTests", EventEnum.DefaultAlarm, "an alarm the UI lists");
+            try
+            {
+                var recipes = (List<string>)DATA.Poll("RecipeList");
+                Assert.NotEmpty(recipes);
+                Assert.Equal(recipes, (List<string>)query.GetData("RecipeList"));
+                Assert.Equal(DeviceModel.Rf.ScalePower, ((AITRfData)query.GetData("Device.System.Rf")).ScalePower);
+
+                var data = query.PollData(new[] { "PMC.State", "RecipeList", "PMA.AlarmStatus", "Device.System.Rf", "Device.System.PressureMeterChamber" });
+                Assert.Equal(DATA.Poll("PMC.State"), data["PMC.State"]);
+                Assert.Equal(recipes, (List<string>)data["RecipeList"]);
+                Assert.Contains((List<EventItem>)data["PMA.AlarmStatus"], e => e.Source == "StartTests");
+                Assert.Equal(DeviceModel.Rf.Name, ((AITRfData)data["Device.System.Rf"]).DeviceName);
+                double pressure = DeviceModel.PressureMeterChamber.Value;
+                Assert.InRange(((AITPressureMeterData)data["Device.System.PressureMeterChamber"]).FeedBack, pressure * 0.9, pressure * 1.1);
+            }
+            finally
+            {
+                EV.ClearAlarmEvent();
+                ((ICommunicationObject)query).Abort();
+            }
         }
 
         [Fact]

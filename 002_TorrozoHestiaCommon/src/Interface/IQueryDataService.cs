@@ -13,6 +13,7 @@ namespace Torrozo.Hestia.Common.Interface
     [ServiceKnownType(typeof(SignalTowerDataItem))]
     [ServiceKnownType(typeof(GateValveDataItem))]
     [ServiceKnownType(typeof(List<EventItem>))]
+    [ServiceKnownType(typeof(List<string>))]
     [ServiceKnownType(typeof(AITValveData))]
     [ServiceKnownType(typeof(AITMfcData))]
     [ServiceKnownType(typeof(AITHeaterData))]
@@ -40,9 +41,11 @@ namespace Torrozo.Hestia.Common.Interface
     public interface IQueryDataService
     {
         [OperationContract]
+        [KnownTypesBehavior]
         object GetData(string key);
 
         [OperationContract]
+        [KnownTypesBehavior]
         Dictionary<string, object> PollData(IEnumerable<string> keys);
 
         [OperationContract]
