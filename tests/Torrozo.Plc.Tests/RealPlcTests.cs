@@ -2,8 +2,8 @@
  * Real PLC mode: the RT's PLC entity (GroupFinsDataDevice, two FINS/TCP connections at the addresses
  * of App.config) against two PLC stand-ins (stubs/FinsPlc) with the shipped IO definitions. Outputs
  * set in the RT reach the stand-in's WR and D areas; inputs written into the stand-in reach the RT's
- * IO and stay (the RT's writes do not cover them); a PLC that goes away is reported in the log and
- * reconnected when it is back.
+ * IO and stay (the RT's writes do not cover them); a read or write that the PLC ends with an error
+ * code fails; a PLC that goes away is reported in the log and reconnected when it is back.
  */
 using System;
 using System.Configuration;
@@ -12,6 +12,7 @@ using System.IO;
 using System.Threading;
 using FinsPlc;
 using Torrozo.Common.Util;
+using Torrozo.Core.RT.PLC;
 using Torrozo.Core.RT.IOCore;
 using Torrozo.Core.Util;
 using Torrozo.Hestia.RT.PLC;
@@ -111,6 +112,19 @@ namespace Torrozo.Plc.Tests
             // DI_Signal_LS_IN_motor_origin W3.00 of the platform PLC
             _plc.Remote.SetWrBit(3, 0, true);
             Assert.True(WaitFor(() => Io<DIAccessor>("DI_Signal_LS_IN_motor_origin").Value), "DI W3.00 not in the RT");
+        }
+
+        [Fact]
+        public void AnErrorEndCodeOfThePlcFailsTheReadAndTheWrite()
+        {
+            // the stand-in ends a frame for the CIO area with an error code
+            var device = new FinsDataDevice("127.0.0.1", 0, 8, BlockType.CIO, 0, 8, BlockType.CIO, 0, 2, BlockType.D, 0, 2, BlockType.D, _plc.Local.Port);
+            Assert.True(device.Open());
+            Assert.Null(device.Read<PLC_INPUT_DATA>());
+            Assert.False(device.IsOpened);
+            Assert.True(device.Open());
+            Assert.False(device.Write(new PLC_OUTPUT_DATA { DO = new byte[8], AO = new float[2] }));
+            device.Close();
         }
 
         [Fact]

@@ -1,7 +1,7 @@
 /*
  * Automatic production in the running RT, with SimHestia as the transfer module's PLC:
  * each Job operation moves JobEntity, TMEntity and the chamber platform; an auto run takes a load
- * into the chamber and runs the PM recipe; the transfer module follows its DIs; a barcode sent
+ * into the chamber and runs the PM recipe; an error before the run starts returns the job to manual; the transfer module follows its DIs; a barcode sent
  * through a pseudo-terminal reaches the rail and the host's answer ends the scan; a magazine
  * type is saved and read back; carrier load and unload are notified.
  */
@@ -194,8 +194,39 @@ namespace Torrozo.RT.Tests
             Feed(true);
             Assert.True(RtFixture.WaitFor(() => Platform == (int)ChamberPlatformState.OnlineProcessError), "the platform did not stop on the missing recipe");
             Feed(false);
+            // the missing recipe's alarm took the chamber to Error
+            ResetChamber();
             OP.DoOperation(RtOperation.JobPmProcessDone.ToString());
             Assert.True(RtFixture.WaitFor(() => Platform == (int)ChamberPlatformState.OnlineWaitLoad), "the platform was not released");
+        }
+
+        private static void ResetChamber()
+        {
+            Assert.True(RtFixture.WaitFor(() => Singleton<PMEntity>.Instance.IsError), "the alarm did not take the chamber to Error");
+            OP.DoOperation(RtOperation.MCMD_RESET.ToString());
+            Assert.True(RtFixture.WaitFor(() => Singleton<PMEntity>.Instance.IsIdle), "the reset did not bring the chamber back to Idle");
+        }
+
+        [Fact]
+        public void AnErrorBeforeTheRunStartsReturnsTheJobToManual()
+        {
+            ToAuto();
+            SelectRecipes(PmRecipe);
+            Singleton<DiForce>.Instance.ForceValues["DI_TM_Alarm__Model"] = true;
+            try
+            {
+                Assert.True(RtFixture.WaitFor(() => Singleton<TMEntity>.Instance.IsErrorState), "TM did not show the error");
+                OP.DoOperation(RtOperation.JobRun.ToString());
+                Assert.True(RtFixture.WaitFor(() => Job == (int)JobState.Manual, 10000), "the job did not go back to manual: " + (JobState)Job);
+            }
+            finally
+            {
+                Singleton<DiForce>.Instance.ForceValues["DI_TM_Alarm__Model"] = false;
+            }
+            Assert.True(RtFixture.WaitFor(() => Tm == (int)TMState.Manual), "TM did not leave the error");
+            // the transfer module's alarm took the chamber to Error, where it stayed in auto mode
+            ResetChamber();
+            OP.DoOperation(RtOperation.Manual.ToString());
         }
 
         [Fact]
@@ -228,6 +259,8 @@ namespace Torrozo.RT.Tests
                 Singleton<DiForce>.Instance.ForceValues["DI_TM_Alarm__Model"] = false;
             }
             Assert.True(RtFixture.WaitFor(() => Tm == (int)TMState.Manual), "TM did not leave the error");
+            // the transfer module's alarm takes the chamber to Error too
+            ResetChamber();
         }
 
         [Fact]
@@ -301,6 +334,12 @@ namespace Torrozo.RT.Tests
                     Assert.True(DeviceModel.TransferPlatform._doScanSucceeded.Value);
                     Assert.Equal(HostRespStatus.Successful, rail.HostStatus);
                     Assert.Equal("", rail.MaterialTag);
+
+                    // a scan started now waits for a new read, not for the one already received
+                    Assert.True(scanner.Scan());
+                    scanner.Monitor();
+                    scanner.Monitor();
+                    Assert.Equal(ScanResult.Unknown, scanner.Result);
                 }
                 finally
                 {
@@ -352,15 +391,23 @@ namespace Torrozo.RT.Tests
         {
             OP.DoOperation(RtOperation.SaveMagazineType.ToString(), MagazineXml);
             OP.DoOperation(RtOperation.DeleteMagazine.ToString(), "LoadRobot", "1");
-            Assert.Null(DATA.Poll("MaterialTracking.MagazineFM2"));
+            Assert.Null(DATA.Poll("MaterialTracking.MagazineTM2"));
             Assert.Null(new MagazineSerializer().Deserializer()[ModuleName.LoadRobot][1]);
 
             OP.DoOperation(RtOperation.CreateMagazine.ToString(), "LoadRobot", "1");
             OP.DoOperation(RtOperation.EditMagazine.ToString(), "LoadRobot", "1", "2", "true");
-            var magazine = (Core.Equipment.MagazineDefine.Magazine)DATA.Poll("MaterialTracking.MagazineFM2");
+            var magazine = (Core.Equipment.MagazineDefine.Magazine)DATA.Poll("MaterialTracking.MagazineTM2");
             Assert.Equal(Core.Equipment.MagazineDefine.SubstrateType.Normal, magazine.SubstrateTypeArray[2]);
             Assert.Equal(Core.Equipment.MagazineDefine.SubstrateType.Normal,
                 new MagazineSerializer().Deserializer()[ModuleName.LoadRobot][1].SubstrateTypeArray[2]);
+
+            // the FM magazines are shown under the FM keys of both chambers
+            OP.DoOperation(RtOperation.DeleteMagazine.ToString(), "FM", "1");
+            Assert.Null(DATA.Poll("MaterialTracking.MagazineFM2"));
+            Assert.Null(DATA.Poll("MaterialTracking.MagazinePM1FM2"));
+            Assert.Null(DATA.Poll("MaterialTracking.MagazinePM2FM2"));
+            OP.DoOperation(RtOperation.CreateMagazine.ToString(), "FM", "1");
+            Assert.NotNull(DATA.Poll("MaterialTracking.MagazineFM2"));
         }
 
         [Fact]

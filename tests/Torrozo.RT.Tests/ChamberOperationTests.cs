@@ -13,7 +13,6 @@ using Torrozo.Core.Common.DeviceData;
 using Torrozo.Core.RT.DataCenter;
 using Torrozo.Core.RT.Device.Unit;
 using Torrozo.Core.RT.Event;
-using Torrozo.Core.RT.Fsm;
 using Torrozo.Core.RT.OperationCenter;
 using Torrozo.Core.RT.RecipeCenter;
 using Torrozo.Core.RT.SCCore;
@@ -170,6 +169,13 @@ namespace Torrozo.RT.Tests
 
                 Run("StopGasFlow");
                 Assert.True(RtFixture.WaitFor(() => !DeviceModel.ValveMfc1.Status && !DeviceModel.ValveMfc3.Status), "MFC valves stayed open");
+
+                // a later gas flow with fewer set points leaves the others closed
+                GasFlow("50");
+                Assert.True(RtFixture.WaitFor(() => DeviceModel.ValveMfc1.Status), "MFC valve 1 did not open");
+                Assert.False(DeviceModel.ValveMfc3.Status);
+                Run("StopGasFlow");
+                Assert.True(RtFixture.WaitFor(() => !DeviceModel.ValveMfc1.Status), "MFC valve 1 stayed open");
                 StopPumping();
             }
         }
@@ -370,9 +376,8 @@ namespace Torrozo.RT.Tests
         {
             ResetTower();
             OP.DoOperation("BuzzerOn");
+            // the alarm takes the PM to Error
             EV.PostMessage("System", EventEnum.DefaultAlarm, "chamber operation test alarm");
-            // the PM's alarm transition takes it to Error
-            Singleton<PMEntity>.Instance.PostMsg(FSM_MSG.ALARM);
             Assert.True(WaitState(PMState.Error));
             Assert.NotEmpty(EV.GetAlarmEvent());
             Assert.True(RtFixture.WaitFor(() => DeviceModel.SignalTowerBuzzer.Value), "buzzer did not sound");

@@ -9,8 +9,10 @@ using System.IO;
 using Torrozo.Common.Util;
 using Torrozo.Core.RT.DBCore;
 using Torrozo.Core.RT.Job;
+using Torrozo.Core.RT.OperationCenter;
 using Torrozo.Core.RT.RecipeCenter;
 using Torrozo.Core.Util;
+using Torrozo.Hestia.RT.Module;
 using Torrozo.Hestia.RT.Routine.Process;
 using Torrozo.Platform;
 using Xunit;
@@ -51,6 +53,10 @@ namespace Torrozo.RT.Tests
             var records = DB.ExecuteDataset(string.Format("SELECT * FROM \"SusceptorData\" WHERE \"SusceptorId\" = '{0}'", job.RecipeRunId));
             Assert.Equal("step it's on", records.Tables[0].Rows[0]["ItemRemark"]);
             Assert.Null(DB.ExecuteDataset("SELECT * FROM \"NoSuchTable\""));
+            // the failure is an alarm that takes the chamber to Error until the reset
+            Assert.True(RtFixture.WaitFor(() => Singleton<PMEntity>.Instance.IsError), "the database failure raised no alarm");
+            OP.DoOperation("MCMD_RESET");
+            Assert.True(RtFixture.WaitFor(() => Singleton<PMEntity>.Instance.IsIdle), "PM did not come back to Idle");
         }
 
         [Fact]

@@ -2,7 +2,8 @@
  * Recipe runs (issue 9): RunRecipe [product, recipe] takes a recipe written through the recipe
  * file manager from loading through pre-process, process and post-process back to idle, with its
  * history read back through the query service; skip, error pause, resume and abort act on a
- * running recipe; an invalid recipe is refused with its pop-up.
+ * running recipe and a later run's loop runs all its times; an invalid recipe is refused with its
+ * pop-up.
  */
 using System;
 using System.Configuration;
@@ -10,6 +11,7 @@ using System.Linq;
 using System.ServiceModel;
 using System.ServiceModel.Configuration;
 using Torrozo.Core.RT.DataCenter;
+using Torrozo.Core.RT.Event;
 using Torrozo.Core.RT.OperationCenter;
 using Torrozo.Core.RT.RecipeCenter;
 using Torrozo.Core.RT.SCCore;
@@ -42,10 +44,10 @@ namespace Torrozo.RT.Tests
         private const string Header = "<TableRecipeData PressureMode=\"Pressure\" BasePressure=\"700000\" PumpDownLimit=\"120\" PurgeActive=\"false\" ElectrodeTemp=\"50\" MatchPositionC1=\"50\" MatchPositionC2=\"50\" Barcode=\"\">";
 
         // a step of the recipe format: EndBy None lasts Time
-        private static string Step(int no, string time, int mfc1, int mfc2)
+        private static string Step(int no, string time, int mfc1, int mfc2, string loop = "")
         {
-            return string.Format("<Step StepNo=\"{0}\" Name=\"Step{0}\" Loop=\"\" EndBy=\"None\" Time=\"{1}\" Rf.SetPowerOnTime=\"00:00:00\" PressureControl.SetChamberPressure=\"200\" MfcGas1=\"{2}\" MfcGas2=\"{3}\" MfcGas3=\"0\" MfcGas4=\"0\" Rf.SetMode=\"ContinuousWaveMode\" Rf.SetPower=\"0\" />",
-                no, time, mfc1, mfc2);
+            return string.Format("<Step StepNo=\"{0}\" Name=\"Step{0}\" Loop=\"{4}\" EndBy=\"None\" Time=\"{1}\" Rf.SetPowerOnTime=\"00:00:00\" PressureControl.SetChamberPressure=\"200\" MfcGas1=\"{2}\" MfcGas2=\"{3}\" MfcGas3=\"0\" MfcGas4=\"0\" Rf.SetMode=\"ContinuousWaveMode\" Rf.SetPower=\"0\" />",
+                no, time, mfc1, mfc2, loop);
         }
 
         private static void Save(string name, params string[] steps)
@@ -91,7 +93,9 @@ namespace Torrozo.RT.Tests
         [Fact]
         public void TwoStepRecipeRunsToIdleAndItsHistoryIsReadBack()
         {
-            Save("RecipeRunTwoSteps", Step(1, "00:00:01", 100, 0), Step(2, "00:00:02", 0, 50));
+            // the electrode temperature of the recipe's head is optional
+            Assert.True(RecipeFileManager.Instance.SaveAsRecipe("RT", "RecipeRunTwoSteps",
+                Header.Replace(" ElectrodeTemp=\"50\"", "") + Step(1, "00:00:01", 100, 0) + Step(2, "00:00:02", 0, 50) + "</TableRecipeData>"));
             Assert.Contains("RecipeRunTwoSteps", RecipeFileManager.Instance.GetRecipes("RT", false));
             var query = Query();
             DateTime since = DateTime.Now.AddSeconds(-1);
@@ -134,7 +138,7 @@ namespace Torrozo.RT.Tests
         [Fact]
         public void SkipErrorPauseResumeAndAbortActOnTheRunningRecipe()
         {
-            Save("RecipeRunControl", Step(1, "00:01:00", 100, 0), Step(2, "00:01:00", 0, 50), Step(3, "00:01:00", 0, 0));
+            Save("RecipeRunControl", Step(1, "00:01:00", 100, 0, "Loop 2"), Step(2, "00:01:00", 0, 50, "Loop End"), Step(3, "00:01:00", 0, 0));
             var query = Query();
             DateTime since = DateTime.Now.AddSeconds(-1);
 
@@ -147,10 +151,13 @@ namespace Torrozo.RT.Tests
             // the skipped step's time was rewritten: a new running name
             Assert.Contains("-RecipeRunControl-(", (string)Poll("PMA.CurrentRecipeRun"));
 
-            // an error during Process pauses the recipe
-            Singleton<PMEntity>.Instance.PostMsg(PMEntity.MSG.Error);
-            Assert.True(WaitForEvent(query, since, "DefaultRecipePause"), "the error did not pause the recipe");
+            // an alarm during Process pauses the recipe, once
+            EV.PostMessage("System", EventEnum.DefaultAlarm, "recipe run test alarm");
+            Assert.True(WaitForEvent(query, since, "DefaultRecipePause"), "the alarm did not pause the recipe");
             Assert.True(IsState(PMState.Process));
+            System.Threading.Thread.Sleep(500);
+            string pauses = string.Format("SELECT * FROM \"EventData\" WHERE \"EventEnum\" = 'ChamberErrorPauseRecipe' AND \"OccuringTime\" >= '{0:yyyy-MM-dd HH:mm:ss.fff}'", since);
+            Assert.Single(query.QueryDBEvent(pauses));
 
             OP.DoOperation(RtOperation.RecipeResume.ToString());
             Assert.True(WaitForEvent(query, since, "DefaultRecipeResume"), "no resume");
@@ -164,6 +171,14 @@ namespace Torrozo.RT.Tests
             var run = Run(query, since, "RecipeRunControl");
             string aborted = string.Format("SELECT * FROM \"SusceptorData\" WHERE \"SusceptorId\" = '{0}' AND \"ItemType\" = 'ProcErrorInfo'", run.RecipeRunGuid);
             Assert.Equal(1, Torrozo.Core.RT.DBCore.DB.ExecuteDataset(aborted).Tables[0].Rows.Count);
+
+            // the next run's loop, after this one was aborted within its loop, runs all its times
+            Save("RecipeRunLoop", Step(1, "00:00:01", 100, 0, "Loop 2"), Step(2, "00:00:01", 0, 50, "Loop End"));
+            since = DateTime.Now.AddSeconds(-1);
+            StartAndWaitForProcess("LOT-LOOP", "RecipeRunLoop");
+            Assert.True(RtFixture.WaitFor(() => IsState(PMState.Idle), 60000), "no Idle after the loop");
+            string loopStarts = string.Format("SELECT * FROM \"EventData\" WHERE \"EventEnum\" = 'DefaultRecipeStepBegin' AND \"Description\" LIKE '%RecipeRunLoop%, 1, Step1' AND \"OccuringTime\" >= '{0:yyyy-MM-dd HH:mm:ss.fff}'", since);
+            Assert.Equal(2, query.QueryDBEvent(loopStarts).Count);
             ((ICommunicationObject)query).Close();
         }
 
@@ -182,7 +197,10 @@ namespace Torrozo.RT.Tests
             var popUp = query.QueryDBEvent(sql).Last();
             Assert.Contains("RecipeRunInvalid", popUp.Source);
             Assert.Contains("MfcGas1", popUp.Description);
-            Assert.True(IsState(PMState.Idle));
+            // the refusal is an alarm: the chamber waits in Error for the reset
+            Assert.True(RtFixture.WaitFor(() => IsState(PMState.Error)), "no Error");
+            OP.DoOperation(RtOperation.MCMD_RESET.ToString());
+            Assert.True(RtFixture.WaitFor(() => IsState(PMState.Idle)), "no Idle after the reset");
             Assert.Empty(query.GetHistoryDataLogList(since, DateTime.Now.AddMinutes(1), "RecipeRunInvalid"));
             ((ICommunicationObject)query).Close();
         }

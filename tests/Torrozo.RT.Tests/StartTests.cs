@@ -1,7 +1,8 @@
 /*
  * The start: the program's composition reaches idle with the chamber idle, serves live data
- * through the query service, refuses operations without a licence, and the simulator behind
- * the PLC dummy entity answers the devices' outputs.
+ * through the query service (a client's event query only reads), refuses operations without a
+ * licence, comes back to idle after a reset, and the simulator behind the PLC dummy entity
+ * answers the devices' outputs.
  */
 using System;
 using System.Collections.Generic;
@@ -11,9 +12,12 @@ using System.ServiceModel.Configuration;
 using Torrozo.Core.Common.DeviceData;
 using Torrozo.Core.RT.DataCenter;
 using Torrozo.Core.RT.Event;
+using Torrozo.Core.RT.OperationCenter;
+using Torrozo.Core.Util;
 using Torrozo.Hestia.Common;
 using Torrozo.Hestia.Common.Interface;
 using Torrozo.Hestia.RT.Device;
+using Torrozo.RT.Module;
 using Xunit;
 
 namespace Torrozo.RT.Tests
@@ -61,9 +65,46 @@ namespace Torrozo.RT.Tests
             }
             finally
             {
-                EV.ClearAlarmEvent();
+                ResetAlarms();
                 ((ICommunicationObject)query).Abort();
             }
+        }
+
+        // an alarm takes the chamber to Error; the reset brings it back to Idle
+        private static void ResetAlarms()
+        {
+            OP.DoOperation(RtOperation.MCMD_RESET.ToString());
+            Assert.True(RtFixture.WaitFor(() => (int)DATA.Poll("PMC.State") == (int)PMState.Idle), "PM did not come back to Idle");
+        }
+
+        [Fact]
+        public void EventQueriesOfAClientOnlyRead()
+        {
+            var query = Client<IQueryDataService>("net.tcp://127.0.0.1:8761/QueryDataService");
+            EV.PostMessage("StartTests", EventEnum.DefaultInfo, "an event a client cannot delete");
+            string row = "SELECT * FROM \"EventData\" WHERE \"Id\" = " + EV.QueryDBEvent("SELECT * FROM \"EventData\" ORDER BY \"Id\" DESC LIMIT 1")[0].Id;
+            try
+            {
+                Assert.Single(query.QueryDBEvent(row));
+                query.QueryDBEvent(row.Replace("SELECT *", "DELETE") + " RETURNING *");
+                query.QueryDBEvent(row + "; " + row.Replace("SELECT *", "DELETE"));
+                Assert.Single(query.QueryDBEvent(row));
+            }
+            finally
+            {
+                ResetAlarms();
+                ((ICommunicationObject)query).Abort();
+            }
+        }
+
+        [Fact]
+        public void ResetOfTheSystemReturnsItToIdle()
+        {
+            var route = Singleton<RouteManager>.Instance;
+            string idle = route.Status;
+            route.PostMsg(RouteManager.MSG.RESET);
+            Assert.True(RtFixture.WaitFor(() => route.Status != idle), "no reset");
+            Assert.True(RtFixture.WaitFor(() => route.Status == idle), "the reset did not end");
         }
 
         [Fact]

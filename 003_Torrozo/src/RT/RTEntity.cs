@@ -41,8 +41,6 @@ namespace Torrozo.RT
 
             Singleton<EventManager>.Instance.FireEvent += InstanceOnOnEvent;
 
-            Singleton<EventManager>.Instance.OnAlarmEvent += Instance_OnAlarmEvent;
-
             //注册需要显示的视图
             UserLoginView.AddCustomView("IO", new IoDataView());
             UserLoginView.AddCustomView("Config", new SystemConfigView());
@@ -64,9 +62,9 @@ namespace Torrozo.RT
         private void Instance_OnAlarmEvent(EventItem obj)
         {
             Singleton<FaManager>.Instance.NotifyAlarm(obj.EventEnum, obj.dvid, obj.Description);
-            FSM_MSG msg = FSM_MSG.ALARM;
+            FSM_MSG msg = FSM_MSG.WARNING;
             if (obj.Level == EventLevel.Alarm)
-                msg = FSM_MSG.WARNING;
+                msg = FSM_MSG.ALARM;
             else if (obj.Level == EventLevel.Error)
                 msg = FSM_MSG.ERROR;
 

@@ -43,6 +43,40 @@ namespace Torrozo.Core.RT.DBCore
         }
 
         /// <summary>
+        /// Runs one query in a read-only transaction, as a client's query text must; null when it
+        /// fails, holds more than one statement or would change data.
+        /// </summary>
+        public static DataSet ExecuteReadOnlyDataset(string sql)
+        {
+            try
+            {
+                using (var connection = new NpgsqlConnection(_connectionString))
+                {
+                    connection.Open();
+                    using (var transaction = connection.BeginTransaction())
+                    using (var command = new NpgsqlCommand("SET TRANSACTION READ ONLY", connection, transaction))
+                    using (var adapter = new NpgsqlDataAdapter(command))
+                    {
+                        command.ExecuteNonQuery();
+                        command.CommandText = sql;
+                        command.Prepare();
+                        if (command.Statements.Count != 1)
+                            throw new ArgumentException("one statement expected");
+                        command.Unprepare();
+                        var data = new DataSet();
+                        adapter.Fill(data);
+                        return data;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                OnFailure(ex, sql);
+                return null;
+            }
+        }
+
+        /// <summary>
         /// Runs an INSERT, UPDATE or DDL statement; false when it fails.
         /// </summary>
         public static bool Insert(string sql, params NpgsqlParameter[] parameters)

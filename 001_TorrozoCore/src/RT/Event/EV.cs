@@ -72,12 +72,13 @@ namespace Torrozo.Core.RT.Event
         }
 
         /// <summary>
-        /// The stored events that the query selects from "EventData"; empty when it fails.
+        /// The stored events that the query selects from "EventData"; empty when it fails. The query
+        /// runs read-only.
         /// </summary>
         public static List<EventItem> QueryDBEvent(string sql)
         {
             var result = new List<EventItem>();
-            DataSet data = DB.ExecuteDataset(sql);
+            DataSet data = DB.ExecuteReadOnlyDataset(sql);
             if (data == null || data.Tables.Count == 0)
                 return result;
             foreach (DataRow row in data.Tables[0].Rows)

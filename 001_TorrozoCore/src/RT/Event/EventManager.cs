@@ -36,7 +36,6 @@ namespace Torrozo.Core.RT.Event
             EventEnum.DefaultOPError, EventEnum.DefaultFailedDB, EventEnum.OperationFail, EventEnum.ToleranceAlarm,
             EventEnum.MachineAbormal, EventEnum.SwInterlock, EventEnum.SafePlcInterlock, EventEnum.RfOverTemp,
             EventEnum.RFInterlockFailed, EventEnum.RecipeSyntaxError, EventEnum.HostRespFailed,
-            EventEnum.ChamberErrorPauseRecipe,
         };
 
         private static readonly HashSet<EventEnum> WarningEvents = new HashSet<EventEnum>
@@ -45,6 +44,8 @@ namespace Torrozo.Core.RT.Event
             EventEnum.DefaultSoftwareExpired, EventEnum.InvalidOperation, EventEnum.AutoModeCanNotDoBecauseOfPm,
             EventEnum.GUIMessageBoxWarning, EventEnum.RecipeFileContentNotValid, EventEnum.RecipeContentInvalid,
             EventEnum.ControlModuleWarningPost,
+            // posted by the chamber's error pause itself, so it must not raise the alarm again
+            EventEnum.ChamberErrorPauseRecipe,
         };
 
         public static EventLevel GetLevel(EventEnum id)

@@ -42,7 +42,7 @@ namespace Torrozo.RT.Module
             Transition(STATE.INIT, MSG.ERROR, fError, STATE.ERROR);
 
             AnyStateTransition(MSG.RESET, fStartReset, STATE.Reset);
-            Transition(STATE.Reset, FSM_MSG.INIT_SUCCEED, fReset, STATE.IDLE);
+            Transition(STATE.Reset, FSM_MSG.TIMER, fReset, STATE.IDLE);
 
             AnyStateTransition(MSG.ERROR, fError, STATE.ERROR);
             AnyStateTransition(FSM_MSG.ERROR, fError, STATE.ERROR);
@@ -158,7 +158,8 @@ namespace Torrozo.RT.Module
             }
             else if (rst == RoutineResult.Error)
             {
-                return true;
+                PostMsg(MSG.ERROR);
+                return false;
             }
 
             return false;
@@ -181,7 +182,7 @@ namespace Torrozo.RT.Module
         {
             if (fsm.ElapsedTime > 500)
             {
-                if (fsm.State == (int)STATE.ERROR)
+                if (fsm.State == (int)STATE.Reset)
                     return true;
                 return false;
             }

@@ -663,7 +663,7 @@ namespace Torrozo.Core.RT.PLC
 
         private void RaiseException(string p)
         {
-            _isOpened = false;
+            throw new Exception(p);
         }
 
         private bool CheckEndCode(byte Main, byte Sub)

@@ -42,10 +42,10 @@ namespace Torrozo.Hestia.RT.MaterialTracking
             DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazineType.ToString(), () => _typeConfigFile.GetCurrentMagazineType());
 
             //subscribe magazine FM
-            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazineFM1.ToString(), () => _magazines[ModuleName.LoadRobot] == null ? null : _magazines[ModuleName.LoadRobot][0]);
-            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazineFM2.ToString(), () => _magazines[ModuleName.LoadRobot] == null ? null : _magazines[ModuleName.LoadRobot][1]);
-            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazineFM3.ToString(), () => _magazines[ModuleName.LoadRobot] == null ? null : _magazines[ModuleName.LoadRobot][2]);
-            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazineFM4.ToString(), () => _magazines[ModuleName.LoadRobot] == null ? null : _magazines[ModuleName.LoadRobot][3]);
+            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazineFM1.ToString(), () => _magazines[ModuleName.FM] == null ? null : _magazines[ModuleName.FM][0]);
+            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazineFM2.ToString(), () => _magazines[ModuleName.FM] == null ? null : _magazines[ModuleName.FM][1]);
+            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazineFM3.ToString(), () => _magazines[ModuleName.FM] == null ? null : _magazines[ModuleName.FM][2]);
+            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazineFM4.ToString(), () => _magazines[ModuleName.FM] == null ? null : _magazines[ModuleName.FM][3]);
 
 
             //subscribe magazine TM
@@ -68,10 +68,10 @@ namespace Torrozo.Hestia.RT.MaterialTracking
             DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazinePM1TM3.ToString(), () => _magazines[ModuleName.LoadRobot] == null ? null : _magazines[ModuleName.LoadRobot][2]);
             DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazinePM1TM4.ToString(), () => _magazines[ModuleName.LoadRobot] == null ? null : _magazines[ModuleName.LoadRobot][3]);
             //subscribe magazine PM2
-            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazinePM2FM1.ToString(), () => _magazines[ModuleName.LoadRobot] == null ? null : _magazines[ModuleName.LoadRobot][0]);
-            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazinePM2FM2.ToString(), () => _magazines[ModuleName.LoadRobot] == null ? null : _magazines[ModuleName.LoadRobot][1]);
-            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazinePM2FM3.ToString(), () => _magazines[ModuleName.LoadRobot] == null ? null : _magazines[ModuleName.LoadRobot][2]);
-            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazinePM2FM4.ToString(), () => _magazines[ModuleName.LoadRobot] == null ? null : _magazines[ModuleName.LoadRobot][3]);
+            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazinePM2FM1.ToString(), () => _magazines[ModuleName.FM] == null ? null : _magazines[ModuleName.FM][0]);
+            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazinePM2FM2.ToString(), () => _magazines[ModuleName.FM] == null ? null : _magazines[ModuleName.FM][1]);
+            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazinePM2FM3.ToString(), () => _magazines[ModuleName.FM] == null ? null : _magazines[ModuleName.FM][2]);
+            DATA.Subscribe(ModuleName.MaterialTracking.ToString(), StateData.MagazinePM2FM4.ToString(), () => _magazines[ModuleName.FM] == null ? null : _magazines[ModuleName.FM][3]);
 
         }
 

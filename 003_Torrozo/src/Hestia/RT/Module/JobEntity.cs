@@ -73,6 +73,7 @@ namespace Torrozo.Hestia.RT.Module
             Transition<JobState,MSG>(JobState.Auto, MSG.LoadRecipe, FsmLoadRecipe,JobState.Auto);
 
             Transition<JobState, MSG>(JobState.PrepareAutoRun, MSG.Stop, FsmStop, JobState.Auto);
+            Transition<JobState, MSG>(JobState.PrepareAutoRun, MSG.Manual, FsmEnterManual, JobState.Manual);
             Transition<JobState, FSM_MSG>(JobState.PrepareAutoRun, FSM_MSG.TIMER, FsmMonitorPrepareAutoRun, JobState.Running);
 
             Transition<JobState, MSG>(JobState.Running, MSG.Stop, FsmStop, JobState.Auto);

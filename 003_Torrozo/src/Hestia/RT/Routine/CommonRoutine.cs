@@ -290,6 +290,10 @@ namespace Torrozo.Hestia.RT.Routine
                 }, time * 1000);
             if (result.Item1)
             {
+                if (result.Item2 == RoutineResult.Error || result.Item2 == RoutineResult.Timeout)
+                {
+                    throw new RoutineFaildException();
+                }
                 throw new RoutineBreakException();
             }
         }
@@ -1241,6 +1245,7 @@ namespace Torrozo.Hestia.RT.Routine
         private bool CloseAllGasLine(out string reason)
         {
             reason = "";
+            bool closed = true;
 
             IoValve[] valves = new IoValve[]
                 {
@@ -1258,13 +1263,17 @@ namespace Torrozo.Hestia.RT.Routine
                 };
             for (int i = 0; i < Mfcs.Length; i++)
             {
-                if (valves[i] != null)
-                    valves[i].TurnValve(false, out reason);
+                string valveReason;
+                if (valves[i] != null && !valves[i].TurnValve(false, out valveReason))
+                {
+                    reason = valveReason;
+                    closed = false;
+                }
                 if (Mfcs[i] != null)
                     Mfcs[i].Ramp(0, 0);
             }
 
-            return true;
+            return closed;
         }
 
         public void RFPowerOn(int id, string name, int rfOnTime, float alarmRange,float alarmTime, Action<string> notify, Action<string> error)

@@ -437,6 +437,7 @@ namespace Torrozo.Hestia.RT.Simulator
         {
             _bufferRemote.SetDI("DI_EMO", ExceptionCase.ExTransferEmoPushed);
 
+            _trigResetStickIn.CLK = _trigResetStickChamber.CLK = _trigResetStickOut.CLK = _bufferRemote.GetDO("DO_TM_reset_PC_") == 1;
             if (_trigResetStickIn.Q) {
                 _bufferRemote.SetDI("DI_Sensor_PB_IN_prevent_sticking", 0);
             }

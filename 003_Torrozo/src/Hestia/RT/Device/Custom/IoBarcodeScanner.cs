@@ -163,6 +163,8 @@ namespace Torrozo.Hestia.RT.Device.Custom
                     {
                         _cmdScan = false;
                         _isScanning = true;
+                        _msgScanned = false;
+                        Result = ScanResult.Unknown;
                         PerformTriggerScan();
                         _scanTimer.Start(0);
                     }

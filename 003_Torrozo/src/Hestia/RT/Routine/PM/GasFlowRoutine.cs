@@ -47,6 +47,7 @@ namespace Torrozo.Hestia.RT.Routine.PM
             _pressureAlarmRange = SC.GetSC<double>("System_GasFlowPressureAlarmRange").Value;
             _pressureAlarmTime = SC.GetSC<double>("System_GasFlowPressureAlarmTime").Value;
             int index = 0;
+            Array.Clear(_mfcSetPoint, 0, _mfcSetPoint.Length);
             foreach (var obj in objs)
             {
                 _mfcSetPoint[index++] = Convert.ToDouble(obj);

@@ -287,7 +287,7 @@ namespace Torrozo.Hestia.RT.Routine.Process
                     _recipeTotalCycle.Remove(key);
             }
 
-            CurStepNum = CurStepTotalLoopCount = 0;
+            CurStepNum = CurStepTotalLoopCount = CurrentLoopCount = 0;
             CurStepMode = EndByCondition.Time;
 
             _estimatedTimeCalcTimer.Start(1000);
@@ -306,7 +306,7 @@ namespace Torrozo.Hestia.RT.Routine.Process
             DeviceModel.PressureControl.EnableTolerance = false;
             
             TimeSpan timeSpan = DateTime.Now - RecipeStartTime;
-            string esclapseTime = string.Format("{0}:{1}:{2}", Convert.ToInt32(timeSpan.TotalHours), timeSpan.Minutes, timeSpan.Seconds);
+            string esclapseTime = string.Format("{0}:{1}:{2}", (int)timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds);
 
             bool recipeIsEnded = (_state == RecipeEngineState.RecipeCompleted);
 

@@ -99,7 +99,7 @@ namespace Torrozo.Hestia.RT.Routine.Process
                 recipeHead.MatchPositionC1 = recipedoc.DocumentElement.HasAttribute("MatchPositionC1") ? recipedoc.DocumentElement.Attributes["MatchPositionC1"].Value : "";
                 recipeHead.MatchPositionC2 = recipedoc.DocumentElement.HasAttribute("MatchPositionC2") ? recipedoc.DocumentElement.Attributes["MatchPositionC2"].Value : "";
                 recipeHead.Barcode = recipedoc.DocumentElement.HasAttribute("Barcode") ? recipedoc.DocumentElement.Attributes["Barcode"].Value : "";
-                if (Convert.ToDouble(recipeHead.ElectrodeTemp) > SC.GetValue<double>(string.Format("ProcessConfig_ElectrodeTemperatureCriticalDefault")))
+                if (recipeHead.ElectrodeTemp != "" && Convert.ToDouble(recipeHead.ElectrodeTemp) > SC.GetValue<double>(string.Format("ProcessConfig_ElectrodeTemperatureCriticalDefault")))
                 {
                     LOG.Error($"The recipe critical temperature {recipeHead.ElectrodeTemp} is exceed the default max value {SC.GetValue<double>(string.Format("ProcessConfig_ElectrodeTemperatureCriticalDefault"))}");
                     return false;

@@ -81,7 +81,7 @@ namespace Torrozo.Hestia.RT.Routine.TM
             }, timeout * 1000);
             if (result.Item1)
             {
-                if (result.Item2 == RoutineResult.Fail)
+                if (result.Item2 == RoutineResult.Fail || result.Item2 == RoutineResult.Timeout)
                 {
                     Notify(string.Format(Resources.TmRecoveredRoutine_ResetError_CanNotClearTMErrorIn0Seconds, timeout));
                     throw new RoutineFaildException();
@@ -103,7 +103,7 @@ namespace Torrozo.Hestia.RT.Routine.TM
             }, timeout * 1000);
             if (result.Item1)
             {
-                if (result.Item2 == RoutineResult.Fail)
+                if (result.Item2 == RoutineResult.Fail || result.Item2 == RoutineResult.Timeout)
                 {
                     Notify(string.Format(Resources.TmRecoveredRoutine_StartRun_CanNotStartAutoRunningTransferPlatformIn0Seconds, timeout));
                     throw new RoutineFaildException();
