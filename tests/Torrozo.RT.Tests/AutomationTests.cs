@@ -1,8 +1,9 @@
 /*
  * Automatic production in the running RT, with SimHestia as the transfer module's PLC:
  * each Job operation moves JobEntity, TMEntity and the chamber platform; an auto run takes a load
- * into the chamber and runs the PM recipe; an error before the run starts returns the job to manual; the transfer module follows its DIs; a barcode sent
- * through a pseudo-terminal reaches the rail and the host's answer ends the scan; a magazine
+ * into the chamber and runs the PM recipe; an error before the run starts returns the job to
+ * manual; a servo moves at the speed it is given; the transfer module follows its DIs; a barcode
+ * sent through a pseudo-terminal reaches the rail and the host's answer ends the scan; a magazine
  * type is saved and read back; carrier load and unload are notified.
  */
 using FabConnect.SecsGemInterface.GemModel;
@@ -240,6 +241,29 @@ namespace Torrozo.RT.Tests
             Assert.Equal((int)JobState.Running, Job);
             OP.DoOperation("JobTmRecoveredRun");
             Assert.True(RtFixture.WaitFor(() => Tm == (int)TMState.AutoRunning, 10000), "TM was not recovered");
+        }
+
+        [Fact]
+        public void AServoMovesAtTheSpeedItIsGiven()
+        {
+            var motor = DeviceModel.MotorPushBarIn;
+            Singleton<DiForce>.Instance.ForceValues["DI_Sign_PB_IN_motor_with_origin_"] = true;
+            try
+            {
+                Assert.True(DEVICE.Do("MotorPushBarIn.SetServoOn", 0, false));
+                Assert.True(RtFixture.WaitFor(() => motor.State == (int)Core.RT.Device.Unit.ServoState.Homed), "the motor was not homed");
+                Assert.True(DEVICE.Do("MotorPushBarIn.MoveOffset", 0, false, "7", "10"));
+                Assert.True(RtFixture.WaitFor(() => motor.State == (int)Core.RT.Device.Unit.ServoState.Moving), "the motor did not move");
+                // the device layer's monitor runs meanwhile
+                System.Threading.Thread.Sleep(500);
+                Assert.Equal(7f, motor.ServoSpeedSetPoint);
+            }
+            finally
+            {
+                DEVICE.Do("MotorPushBarIn.Stop", 0, false);
+                DEVICE.Do("MotorPushBarIn.SetServoOff", 0, false);
+                Singleton<DiForce>.Instance.ForceValues["DI_Sign_PB_IN_motor_with_origin_"] = false;
+            }
         }
 
         [Fact]

@@ -22,9 +22,9 @@ namespace Torrozo.Tests
         // "CIO 201.<i>" (base 200), AIs at "D<110 + 2i>" (base 100 -> slot 5 + i), AOs at "D<310 + 2i>".
         public static readonly string[] Di = { "IlkDI", "PumpAlarm", "PumpRunning", "PumpType", "Pump2Remote", "Pump2Warning",
             "RfIntlk", "CylUp", "CylDown", "ServoOnFb", "ServoAlarm", "ServoWithOrigin", "BoostAlarm" };
-        public static readonly string[] Do = { "IlkDO", "PumpStart", "RfOn", "CylUpOut", "CylDownOut", "ServoOn", "ServoToSlot" };
+        public static readonly string[] Do = { "IlkDO", "PumpStart", "RfOn", "CylUpOut", "CylDownOut", "ServoOn", "ServoToSlot", "PumpWaterAlarmOut" };
         public static readonly string[] Ai = { "RawAI" };
-        public static readonly string[] Ao = { "RfPower", "BoostEnable", "BoostSetPoint", "ServoSlot" };
+        public static readonly string[] Ao = { "RfPower", "BoostEnable", "BoostSetPoint", "ServoSlot", "RfC2" };
 
         public SCManager Sc { get; }
 
@@ -36,7 +36,10 @@ namespace Torrozo.Tests
             File.WriteAllText(dir + "SCDefaultConfig.xml", ScXml(
                 Section("System", Item("RfPowerAlarmRange", 10, 0, 100), Item("RfPowerAlarmTime", 5, 0, 100),
                     Item("RfReflectPowerAlarmRange", 10, 0, 100), Item("RfReflectPowerAlarmTime", 5, 0, 100),
-                    Item("IsMesMode", "false", "false", "true"), Item("BoostPumpPressureSetPointMaxValue", 500, 0, 760000)),
+                    Item("IsMesMode", "false", "false", "true"), Item("BoostPumpPressureSetPointMaxValue", 500, 0, 760000),
+                    Item("MatchPositionC1", 50, 0, 100), Item("MatchPositionC2", 50, 0, 80)),
+                Section("PressureControlConfig", Item("PumpEnableWaterFlow", "true", "false", "true"), Item("PumpWaterFlowMinValue", 10, 0, 100),
+                    Item("PumpWaterFlowMaxValue", 100, 0, 1000), Item("PumpWaterFlowOutOfToleranceAlarmTime", 0, 0, 100)),
                 Section("RfConfig", Item("PowerRange", 1000, 0, 5000)),
                 Section("TransferConfig", Item("MotorPushBarInServoOnTimeout", 10, 0, 100), Item("MotorPushBarInAcceleration", 1, 0, 100),
                     Item("MotorPushBarInDeceleration", 1, 0, 100), Item("MotorPushBarInStartFrequency", 1, 0, 100),
@@ -54,7 +57,7 @@ namespace Torrozo.Tests
             string interlock = dir + "test_interlock.cfg";
             File.WriteAllText(interlock, "# IlkDO is forced off while IlkDI is on\nDO0: DI0\n");
             Singleton<IOGroupManager>.Instance.Initialize(new Dictionary<string, string> { { "plc", io } }, interlock,
-                new Dictionary<string, int[]> { { "plc", new[] { 100, 200, 100, 300 } } }, new List<string> { "LogicDI" });
+                new Dictionary<string, int[]> { { "plc", new[] { 100, 200, 100, 300 } } }, new List<string> { "LogicDI", "PumpWaterAlarm" });
         }
 
         public void Dispose()

@@ -29,8 +29,8 @@ namespace Torrozo.Tests
         [Fact]
         public void DryPumpSwitchesItsStartOutputUnlessInError()
         {
-            var pump = new IoPump("PM", CoreFixture.Node("id=\"Pump\" diAlarm=\"PumpAlarm\" diRunning=\"PumpRunning\" diPumpType=\"PumpType\" "
-                + "diPump2RemoteMode=\"Pump2Remote\" diPump2Warning=\"Pump2Warning\" doStartStop=\"PumpStart\""));
+            // the pump type and second pump inputs are optional
+            var pump = new IoPump("PM", CoreFixture.Node("id=\"Pump\" diAlarm=\"PumpAlarm\" diRunning=\"PumpRunning\" doStartStop=\"PumpStart\""));
             Assert.True(pump.Initialize());
             Assert.True(DEVICE.Do("Pump.SetOnOff", 0, false, "true"));
             Assert.True(IO.DO["PumpStart"].Value);
@@ -47,22 +47,36 @@ namespace Torrozo.Tests
             {
                 IO.DI["PumpAlarm"].Value = false;
             }
+
+            // a water flow out of its band for the alarm time raises the logic alarm and its output
+            var cooled = new IoPump("PM", CoreFixture.Node("id=\"CooledPump\" diLogicWaterFlowAlarm=\"PumpWaterAlarm\" doWaterFlowAlarm=\"PumpWaterAlarmOut\" "
+                + "scEnableWaterFlow=\"PressureControlConfig_PumpEnableWaterFlow\" scWaterFlowMinValue=\"PressureControlConfig_PumpWaterFlowMinValue\" "
+                + "scWaterFlowMaxValue=\"PressureControlConfig_PumpWaterFlowMaxValue\" scWaterFlowOutOfToleranceAlarmTime=\"PressureControlConfig_PumpWaterFlowOutOfToleranceAlarmTime\""));
+            cooled.Monitor();
+            Assert.True(cooled.WaterFlowAlarm);
+            Assert.True(IO.DO["PumpWaterAlarmOut"].Value);
         }
 
         [Fact]
         public void RfPowerFollowsOperationsOnlyWithItsInterlock()
         {
-            var rf = new IoRf("PM", CoreFixture.Node("id=\"Rf\" diInterlock=\"RfIntlk\" doOnOff=\"RfOn\" aoPower=\"RfPower\" scPowerRange=\"RfConfig_PowerRange\""));
+            var rf = new IoRf("PM", CoreFixture.Node("id=\"Rf\" diInterlock=\"RfIntlk\" doOnOff=\"RfOn\" aoPower=\"RfPower\" scPowerRange=\"RfConfig_PowerRange\" "
+                + "aoMatchPositionC2=\"RfC2\" scMatchPositionC1=\"System_MatchPositionC1\" scMatchPositionC2=\"System_MatchPositionC2\""));
             Assert.True(rf.Initialize());
             IO.DI["RfIntlk"].Value = true;
             Assert.True(DEVICE.Do("Rf.SetPowerOnOff", 0, false, "true"));
             Assert.True(IO.DO["RfOn"].Value);
             Assert.True(DEVICE.Do("Rf.SetPower", 0, false, "1200"));
             Assert.Equal(1000f, Ao("RfPower").Value);   // clamped to RfConfig_PowerRange
-            Assert.True(DEVICE.Do("Rf.SetPowerOnOff", 0, false, "false"));
-            Assert.False(IO.DO["RfOn"].Value);
+            Assert.True(DEVICE.Do("Rf.SetMatchPositionC2", 0, false, "90"));
+            Assert.Equal(80f, Ao("RfC2").Value);   // clamped to the C2 range
 
+            // without its interlock the RF still goes off, as its alarms and the operator switch it, but not on
             IO.DI["RfIntlk"].Value = false;
+            string reason;
+            Assert.True(rf.SetPowerOnOff(false, out reason), reason);
+            Assert.False(IO.DO["RfOn"].Value);
+            Assert.True(DEVICE.Do("Rf.SetPowerOnOff", 0, false, "false"));
             Assert.False(DEVICE.Do("Rf.SetPowerOnOff", 0, false, "true"));
             Assert.False(IO.DO["RfOn"].Value);
         }

@@ -33,6 +33,10 @@ namespace Torrozo.Tests
             Assert.Null(carrier.GetZoneDisplayNumber(2));
             Assert.Null(new Susceptor().GetZoneNotch(0));
             Assert.Empty(new Susceptor().GetZoneNameList());
+
+            // a section named other than A to D
+            config = (SusceptorConfig)new XmlSerializer(typeof(SusceptorConfig)).Deserialize(new StringReader(Layout.Replace("\"A\"", "\"Left\"")));
+            Assert.Equal(new[] { 0, 1 }, new Susceptor { Config = config }.GetZoneNotch(1).Select(n => n.Index));
         }
 
         [Fact]

@@ -134,11 +134,8 @@ public class Susceptor
 
   private Notch[] GetSectionNotch(string section)
   {
-    List<string> SectionName =new List<string>{"A","B","C","D"};
-    // The position among A–D also serves as the index into Config.Sections, so Sections must be
-    // listed A, B, C, D and Notches grouped in the same order. A name outside A–D gives -1, which
-    // the final indexing rejects with an exception.
-    int SectionIndex = SectionName.FindIndex( x => x == section );  //返回第section section的index
+    // The section's position in Config.Sections; Notches are grouped in the same order.
+    int SectionIndex = Config.Sections.FindIndex( x => x.Name == section );  //返回第section section的index
     int SectionStart = 0;
     for (int i = 0; i< SectionIndex; i++)
     {

@@ -18,7 +18,7 @@ namespace Torrozo.Core.UI.ValidationRules
             string pattern = @"\b[A-Z0-9._%-]+@[A-Z0-9.-]+\.[A-Z]{2,4}\b";
             Match match = Regex.Match(valueToCheck, pattern, RegexOptions.IgnoreCase);
 
-            if (match.Value.Equals(valueToCheck))
+            if (match.Success && match.Value.Equals(valueToCheck))
             {
                 return new ValidationResult(true, null);
             }

@@ -18,7 +18,7 @@ namespace Torrozo.Core.UI.ValidationRules
 
             // Comparing the match with the whole input rejects extra characters: an input of 15
             // digits matches only its first 13, which then differ from the input.
-            if (match.Value.Equals(valueToCheck))
+            if (match.Success && match.Value.Equals(valueToCheck))
             {
                 return new ValidationResult(true, null);
             }

@@ -152,7 +152,7 @@ namespace Torrozo.Core.RT.Device.Unit
         {
             get
             {
-                return _diPumpType.Value;
+                return _diPumpType != null && _diPumpType.Value;
             }
         }
 
@@ -161,7 +161,7 @@ namespace Torrozo.Core.RT.Device.Unit
         {
             get
             {
-                return _dipump2RemoteMode.Value ? "Remote" : "Local";
+                return _dipump2RemoteMode != null && _dipump2RemoteMode.Value ? "Remote" : "Local";
             }
         }
 
@@ -170,7 +170,7 @@ namespace Torrozo.Core.RT.Device.Unit
         {
             get
             {
-                return _dipump2Warning.Value;
+                return _dipump2Warning != null && _dipump2Warning.Value;
             }
         }
 
@@ -719,7 +719,7 @@ namespace Torrozo.Core.RT.Device.Unit
 
             if (_diLogicN2PressureAlarm != null)
             {
-                _diLogicN2PressureAlarm.RawData = N2PressureAlarm;
+                _diLogicN2PressureAlarm.RawData = _checkN2PressureAlarm.Result;
             }
             N2PressureAlarmSetPoint = N2PressureAlarm;
         }
@@ -746,7 +746,7 @@ namespace Torrozo.Core.RT.Device.Unit
 
             if (_diLogicWaterFlowAlarm != null)
             {
-                _diLogicWaterFlowAlarm.RawData = WaterFlowAlarm;
+                _diLogicWaterFlowAlarm.RawData = _checkWaterFlowAlarm.Result;
             }
             WaterFlowAlarmSetPoint = WaterFlowAlarm;
         }

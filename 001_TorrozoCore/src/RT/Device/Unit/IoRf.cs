@@ -262,7 +262,7 @@ namespace Torrozo.Core.RT.Device.Unit
                 // Convert.ToBoolean accepts "True" or "False" in any case and throws on any other
                 // text.
                 bool isOn = Convert.ToBoolean((string)param[0]);
-                if (!_diIntlk.Value)
+                if (isOn && !_diIntlk.Value)
                 {
                     reason = string.Format("RF interlock is not satisfied,can not power on");
                     return false;
@@ -395,8 +395,8 @@ namespace Torrozo.Core.RT.Device.Unit
             {
                 float val = (float)Convert.ToDouble((string)param[0]);
 
-                val = Math.Max((float)this._scMatchPositionC1.RangeLowLimit, val);
-                val = Math.Min((float)this._scMatchPositionC1.RangeUpLimit, val);
+                val = Math.Max((float)this._scMatchPositionC2.RangeLowLimit, val);
+                val = Math.Min((float)this._scMatchPositionC2.RangeUpLimit, val);
 
                 _aoMatchPositionC2.Value = val;
 
@@ -610,7 +610,7 @@ namespace Torrozo.Core.RT.Device.Unit
         public bool SetPowerOnOff(bool isOn, out string reason)
         {
             _bRfOn = isOn;
-            if (!_diIntlk.Value)
+            if (isOn && !_diIntlk.Value)
             {
                 reason = string.Format("RF interlock is not satisfied,can not be on");
                 return false;

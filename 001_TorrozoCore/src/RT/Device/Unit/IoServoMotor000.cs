@@ -361,6 +361,7 @@ namespace Torrozo.Core.RT.Device.Unit
             Transition(ServoState.Error, FSM_MSG.TIMER, MonitorError, ServoState.NotHomed);
             Transition(ServoState.Error, ServoMsg.ServoOff, DoServoOff, ServoState.Error);
             Transition(ServoState.Error, ServoMsg.TrigServoOff, null, ServoState.ServoOff);
+            Transition(ServoState.Error, ServoMsg.Reset, DoReset, ServoState.Reseting);
 
             this.Module = module;
             this.Name = node.GetAttribute("id");
@@ -817,7 +818,8 @@ namespace Torrozo.Core.RT.Device.Unit
             this.Deceleration = (float)_scDeceleration.Value;
             this.StartFrequency = (float)_scStartFrequency.Value;
             this.ManualSpeedSetPoint = (float)_scDefaultManualSpeed.Value;
-            this.ServoSpeedSetPoint = (float)_scDefaultServoSpeed.Value;
+            if (_fsm.State != (int)ServoState.Moving)
+                this.ServoSpeedSetPoint = (float)_scDefaultServoSpeed.Value;
 
             _aoDefaultOriginSpeed.Value = (float)_scDefaultOriginSpeed.Value;
             _aoAccDecTime.Value = (float)_scAccDecTime.Value;

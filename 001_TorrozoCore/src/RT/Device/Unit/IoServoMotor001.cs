@@ -922,7 +922,8 @@ namespace Torrozo.Core.RT.Device.Unit
             //ccw limit 负方向软件限位 “－”
             //correction value 补偿值（线性补偿值）
             ManualSpeedSetPoint = (float)_scDefaultManualSpeed.Value;
-            ServoSpeedSetPoint = (float)_scDefaultServoSpeed.Value;
+            if (_fsm.State != (int)ServoState.Moving)
+                ServoSpeedSetPoint = (float)_scDefaultServoSpeed.Value;
             _aoDefaultOriginSpeed.Value = (float)_scDefaultOriginSpeed.Value;
             _aoAccDecTime.Value = (float)_scAccDecTime.Value;
             _aoCwLimitPosition.Value = (float)_scCwLimitPosition.Value;
