@@ -43,9 +43,9 @@ namespace Torrozo.Core.MES
                 foreach (var key in para.Keys)
                 {
                     if (i > 0)
-                        builder.AppendFormat("&{0}={1}", key, para[key]);
+                        builder.AppendFormat("&{0}={1}", key, WebUtility.UrlEncode(para[key]));
                     else
-                        builder.AppendFormat("{0}={1}", key, para[key]);
+                        builder.AppendFormat("{0}={1}", key, WebUtility.UrlEncode(para[key]));
                     i++;
                 }
                 byte[] data = encode.GetBytes(builder.ToString());

@@ -181,8 +181,8 @@ namespace Torrozo.Core.RT.IOCore
 
         /// <summary>
         /// Each point type uses its own base-address slot, and entries with an empty Name are
-        /// skipped. A negative index, or a failed DI Expected check, is logged and the point is not
-        /// registered.
+        /// skipped. An index outside the buffer, or a failed DI Expected check, is logged and the point
+        /// is not registered.
         /// </summary>
         private void IOMapping(string group, int[] plcIoBaseAddress)
         {
@@ -196,14 +196,14 @@ namespace Torrozo.Core.RT.IOCore
                     }
                     int idx = GetIndex(di.Addr, plcIoBaseAddress[0]);
 
-                    if (idx > _di[group].Length)
+                    if (idx >= _di[group].Length)
                     {
                         LOG.Write(string.Format("DI {0} mapping index larger than buffer, addr is {1}", di.Index, di.Addr));
                     }
 
                     // A DI is registered only when its Expected flag is set. GetIONameList applies
                     // the same filter.
-                    if (idx >= 0 && di.Expected)
+                    if (idx >= 0 && di.Expected && idx < _di[group].Length)
                     {
                         DIAccessor dacc = new DIAccessor(di.Name, idx, _di[group], _di[group]);
                         
@@ -223,12 +223,12 @@ namespace Torrozo.Core.RT.IOCore
                     }
                     int idx = GetIndex(dout.Addr, plcIoBaseAddress[1]);
 
-                    if (idx > _do[group].Length)
+                    if (idx >= _do[group].Length)
                     {
                         LOG.Write(string.Format("DO {0} mapping index larger than buffer, addr is {1}", dout.Index, dout.Addr));
                     }
 
-                    if (idx >= 0)
+                    if (idx >= 0 && idx < _do[group].Length)
                     {
                         DOAccessor dacc = new DOAccessor(dout.Name, idx, _do[group]);
                         
@@ -247,12 +247,12 @@ namespace Torrozo.Core.RT.IOCore
                     }
                     int idx = GetIndex(ain.Addr, plcIoBaseAddress[2]);
                     
-                    if (idx > _ai[group].Length)
+                    if (idx >= _ai[group].Length)
                     {
                         LOG.Write(string.Format("AI {0} mapping index larger than buffer, addr is {1}", ain.Index, ain.Addr));
                     }
 
-                    if (idx >= 0)
+                    if (idx >= 0 && idx < _ai[group].Length)
                     {
                         AIAccessor acc = new AIAccessor(ain.Name, idx, _ai[group]);
                         _ioMap[ain.Name] = acc;
@@ -270,12 +270,12 @@ namespace Torrozo.Core.RT.IOCore
                     }
                     int idx = GetIndex(aout.Addr, plcIoBaseAddress[3]);
                     
-                    if (idx > _ao[group].Length)
+                    if (idx >= _ao[group].Length)
                     {
                         LOG.Write(string.Format("AO {0} mapping index larger than buffer, addr is {1}", aout.Index, aout.Addr));
                     }
 
-                    if (idx >= 0)
+                    if (idx >= 0 && idx < _ao[group].Length)
                     {
                         AOAccessor acc = new AOAccessor(aout.Name, idx, _ao[group]);
                         _ioMap[aout.Name] = acc;
@@ -307,7 +307,7 @@ namespace Torrozo.Core.RT.IOCore
                 string st = add[0].TrimStart('D');
                 UInt16 ui = Convert.ToUInt16(st);
                 // Two address units map to one slot, and integer division drops an odd remainder.
-                int index = (ui - first) / 2;
+                int index = ui < first ? -1 : (ui - first) / 2;
                 return index;
             }
             else if (ia == 2)
@@ -347,7 +347,7 @@ namespace Torrozo.Core.RT.IOCore
         {
             List<Tuple<int, int, string>> lst = new List<Tuple<int, int, string>>();
             
-            if (!_dicPlcIoBaseAddress.ContainsKey(group))
+            if (!_dicPlcIoBaseAddress.ContainsKey(group) || !_ioDefine.ContainsKey(group))
                 return lst;
 
             var ioBaseAddress = _dicPlcIoBaseAddress[group];

@@ -554,7 +554,7 @@ namespace Torrozo.Core.RT.IOCore
             // exception into a false result.
             interlockNode.Index = Convert.ToInt32(ioName);
 
-            if (interlockNode.Index < 0 && interlockNode.Index >= 1000)
+            if (interlockNode.Index < 0 || interlockNode.Index >= 1000)
             {
                 throw new Exception(string.Format("{0} index out of range", ioName));
             }

@@ -331,6 +331,7 @@ namespace Torrozo.Core.RT.SCCore
             catch (Exception ex)
             {
                 LOG.Write(ex, "保存参数文件出错");
+                _autoSaveCfg.RST = true;
             }
         }
 
@@ -458,6 +459,7 @@ namespace Torrozo.Core.RT.SCCore
             try
             {
                 XmlDocument doc = new XmlDocument();
+                bool found = false;
 
                 //find out the field
                 FieldInfo[] datas = typeof(SCData).GetFields();
@@ -471,6 +473,7 @@ namespace Torrozo.Core.RT.SCCore
                         {
                             if (item.Name == elementName)
                             {
+                                found = true;
                                 object tmpItem = item.GetValue(tmpobj);
                                 FieldInfo[] values = tmpItem.GetType().GetFields();
                                 foreach (var value in values)
@@ -498,8 +501,8 @@ namespace Torrozo.Core.RT.SCCore
                     }
                 }
 
-                failReason = "";
-                return true;
+                failReason = found ? "" : string.Format("{0}.{1} not found", groupName, elementName);
+                return found;
             }
             catch (Exception ex)
             {

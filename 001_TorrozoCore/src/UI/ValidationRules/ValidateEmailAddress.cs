@@ -15,7 +15,7 @@ namespace Torrozo.Core.UI.ValidationRules
         {
 
             string valueToCheck = (string)value;
-            string pattern = @"\b[A-Z0-9._%-]+@[A-Z0-9.-]+\.[A-Z]{2,4}\b";
+            string pattern = @"\b[A-Z0-9._%-]+@[A-Z0-9.-]+\.[A-Z]{2,}\b";
             Match match = Regex.Match(valueToCheck, pattern, RegexOptions.IgnoreCase);
 
             if (match.Success && match.Value.Equals(valueToCheck))

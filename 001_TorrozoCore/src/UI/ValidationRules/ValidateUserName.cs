@@ -14,7 +14,7 @@ namespace Torrozo.Core.UI.ValidationRules
             Match match = Regex.Match(valueToCheck, pattern);
 
             // The match must cover the whole input, so "9ab" matches only "ab" and fails.
-            if (match.Value.Equals(valueToCheck))
+            if (match.Success && match.Value.Equals(valueToCheck))
             {
                 return new ValidationResult(true, null);
             }

@@ -162,7 +162,8 @@ namespace Torrozo.Core.RT.Device.Unit
                 return false;
             }
             reason = string.Empty;
-            _aoBoosterSetPoint.Value = (float)setpoint;
+            if (_aoBoosterSetPoint != null)
+                _aoBoosterSetPoint.Value = (float)setpoint;
             return true;
         }
 
@@ -214,7 +215,8 @@ namespace Torrozo.Core.RT.Device.Unit
                 return false;
             }
             reason = string.Empty;
-            _aoBoosterEnable.Value = enable;
+            if (_aoBoosterEnable != null)
+                _aoBoosterEnable.Value = enable;
             return true;
         }
 
@@ -231,7 +233,8 @@ namespace Torrozo.Core.RT.Device.Unit
                 reason = string.Format("boost pump pressure set to {0} is not valid, should be less than {1}", pressure, this.PressureSetPointMax);
                 return false;
             }
-            _aoBoosterSetPoint.Value = (float)pressure;
+            if (_aoBoosterSetPoint != null)
+                _aoBoosterSetPoint.Value = (float)pressure;
             reason = string.Empty;
             return true;
         }

@@ -905,7 +905,7 @@ namespace Torrozo.Core.RT.Device.Unit
             {
                 if (IsRfOn)
                     _powerOnElapsedTime = DateTime.Now - _powerOnStartTime;
-                return $"{((int)_powerOnElapsedTime.TotalHours).ToString("00")}:{_powerOnElapsedTime.Minutes.ToString("00")}:{(_powerOnElapsedTime.Seconds > 0 ? _powerOnElapsedTime.Seconds + 1 : 0).ToString("00")}";
+                return $"{((int)_powerOnElapsedTime.TotalHours).ToString("00")}:{_powerOnElapsedTime.Minutes.ToString("00")}:{_powerOnElapsedTime.Seconds.ToString("00")}";
             }
         }
 
