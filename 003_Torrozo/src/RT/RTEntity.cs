@@ -255,8 +255,8 @@ namespace Torrozo.RT
                         EV.ClearAlarmEvent();
                         Singleton<FaManager>.Instance.ClearAlarm("");
                         b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.Reset, out reason);
-                        b = PostMsg<DeviceEntity, DeviceEntity.MSG>(DeviceEntity.MSG.RESET, out reason);
-                        b = PostMsg<TMEntity, TMEntity.MSG>(TMEntity.MSG.Reset, out reason);
+                        b &= PostMsg<DeviceEntity, DeviceEntity.MSG>(DeviceEntity.MSG.RESET, out reason);
+                        b &= PostMsg<TMEntity, TMEntity.MSG>(TMEntity.MSG.Reset, out reason);
                         break;
                     case RtOperation.SaveMagazineType:
                         Singleton<MagazineManager>.Instance.SaveType((string)args[0]);

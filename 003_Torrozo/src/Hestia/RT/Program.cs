@@ -57,7 +57,7 @@ namespace Torrozo.Hestia.RT
             }
             finally
             {
-                Environment.Exit(0);
+                Environment.Exit(1);
             }
         }
     }

@@ -295,6 +295,8 @@ namespace Torrozo.RT.FactoryAutomation
                         values["RecipeId"], Convert.ToInt32(values["Priority"]), Convert.ToBoolean(values["Valid"]));
                     break;
                 default:
+                    ret = false;
+                    reason = string.Format("Unknown command {0}", key);
                     break;
             }
             return ret;

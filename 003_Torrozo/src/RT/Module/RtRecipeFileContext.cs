@@ -343,6 +343,8 @@ namespace Torrozo.RT.Module
         public string GetRecipeTemplate(string chamberId)
         {
             var definition = GetRecipeDefiniton(chamberId);
+            if (string.IsNullOrEmpty(definition))
+                return "";
             var doc = new XmlDocument();
             doc.LoadXml(definition);
             var element = doc.SelectSingleNode("/Torrozo/TableRecipeData");

@@ -101,6 +101,7 @@ namespace Torrozo.Core.RT.PLC
             }
             catch (Exception e)
             {
+                msender?.Close();
                 _failedTrigger.CLK = true;
                 if (_failedTrigger.Q)
                 {

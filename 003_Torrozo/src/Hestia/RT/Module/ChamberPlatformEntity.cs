@@ -190,7 +190,8 @@ namespace Torrozo.Hestia.RT.Module
             {
                 PostMsg(MSG.Error);
             }
-            ProcessedCount++;
+            else
+                ProcessedCount++;
             _trigRecipeFinished.RST = true;
             return true;
         }

@@ -221,7 +221,7 @@ namespace Torrozo.Hestia.RT.Simulator
             if (_trigPushBarChamberServoOff.Q)
             {
                 A3pos = 999;
-                _bufferRemote.SetDI("DI_Sign_PB_IN_motor_with_origin_", 0);
+                _bufferRemote.SetDI("DI_Sign_PB_CHB_motor_with_origin_", 0);
             }
 
             if (_trigPushBarChamberMoveTo.Q)

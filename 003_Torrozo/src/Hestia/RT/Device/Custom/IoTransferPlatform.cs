@@ -656,8 +656,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
 			DEVICE.Register(string.Format("{0}.{1}", this.Name, AITTransferPlatformOperation.InitDevice), (out string reason, int time, object[] param) =>
 			{
 				var init = Convert.ToBoolean((string)param[0]);
-				InitDevice(init, out reason);
-				return true;
+				return InitDevice(init, out reason);
 			});
 			DEVICE.Register(string.Format("{0}.{1}", this.Name, AITTransferPlatformOperation.TMRecipeUploaded), (out string reason, int time, object[] param) =>
 			{
@@ -818,17 +817,19 @@ namespace Torrozo.Hestia.RT.Device.Custom
 			this.DO_TM_Ask__auto_start.Value = discharge;
 		}
 
-		internal void InitDevice(bool init, out string reason)
+		internal bool InitDevice(bool init, out string reason)
 		{
 			if (init && this.DI_TM_Auto_Running.Value)
 			{
 				// 运行中的时候，不允许初始化
 				reason = Resources.IoTransferPlatform_InitDevice_TMRunningCanNotInitialize;
+				return false;
 			}
 			else
 			{
 				this.DO_TM_Init.Value = init;
 				reason = string.Format(Resources.IoTransferPlatform_InitDevice_SetTMInitialize + (init ? "ON" : "OFF"));
+				return true;
 			}
 		}
 
@@ -986,7 +987,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
 		internal int GetScanResult()
 		{
 			// 如果没有配置轨道，返回-1
-			if (this._Rails.Any() == false)
+			if (this._Rails.Any(r => r != null) == false)
 				return -1;
 
 			// 如果没有扫描到，则返回加载机
@@ -1051,7 +1052,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
 
 		internal void RequestRecipeFromHost()
 		{
-			if (this._Rails.Any() == false)
+			if (this._Rails.Any(r => r != null) == false)
 				return ;
 
 			foreach (var r in this._Rails)
@@ -1073,7 +1074,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
 
 		internal bool IsHostRequestDone()
 		{
-			if (this._Rails.Any() == false)
+			if (this._Rails.Any(r => r != null) == false)
 				return false;
 
 			foreach (var r in this._Rails)

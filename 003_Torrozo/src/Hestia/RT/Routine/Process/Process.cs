@@ -303,7 +303,8 @@ namespace Torrozo.Hestia.RT.Routine.Process
 
         public void Exit()
         {
-            DeviceModel.PressureControl.EnableTolerance = false;
+            if (DeviceModel.PressureControl != null)
+                DeviceModel.PressureControl.EnableTolerance = false;
             
             TimeSpan timeSpan = DateTime.Now - RecipeStartTime;
             string esclapseTime = string.Format("{0}:{1}:{2}", (int)timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds);
