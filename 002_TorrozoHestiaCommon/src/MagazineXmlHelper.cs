@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using Torrozo.Core.RT.Log;
 using Torrozo.Core.Equipment.MagazineDefine;
@@ -475,6 +476,9 @@ namespace Torrozo.Hestia.Common
                     {
                         return new MagazineType() { Id = eleMagazineItem.GetAttribute("id"), Name = eleMagazineItem.GetAttribute("name"), Description = eleMagazineItem.GetAttribute("description"),
                             #region Product size info
+                            ProductLength = string.IsNullOrEmpty(eleMagazineItem.GetAttribute("length")) ? 0 : double.Parse(eleMagazineItem.GetAttribute("length")),
+                            ProductMargin = string.IsNullOrEmpty(eleMagazineItem.GetAttribute("margin")) ? 0 : double.Parse(eleMagazineItem.GetAttribute("margin")),
+                            ProductWidth = string.IsNullOrEmpty(eleMagazineItem.GetAttribute("width")) ? 0 : double.Parse(eleMagazineItem.GetAttribute("width")),
                             Slot = GetLoadStationInSlot(eleMagazineItem)
                             #endregion
                         
@@ -547,7 +551,7 @@ namespace Torrozo.Hestia.Common
             MagazineNodeItem result = new MagazineNodeItem();
             try
             {
-                XmlElement ele = _dom.SelectSingleNode(string.Format("/MagazineList/Magazine[@name='{0}']", name)) as XmlElement;
+                XmlElement ele = _dom.SelectNodes("/MagazineList/Magazine").Cast<XmlElement>().FirstOrDefault(x => x.GetAttribute("name") == name);
                 if (ele == null)
                 {
                     LOG.Write(string.Format(Resources.MagazineXmlHelper_GetLoadStationOutPosition_Magazine0NotExist, name));

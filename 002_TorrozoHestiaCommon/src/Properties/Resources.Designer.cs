@@ -255,7 +255,7 @@ namespace Torrozo.Hestia.Common.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Push Bar Out.
+        ///   Looks up a localized string similar to Push Bar In.
         /// </summary>
         internal static string ModuleNameLocalizer_Display_PushBarIn {
             get {
