@@ -42,7 +42,8 @@ namespace Torrozo.Tests
                 m.PostMsg(M.Start, "no");
                 Assert.False(IoInterlockTests.WaitFor(() => m.State == (int)S.Busy, 300));
                 m.PostMsg(M.Start, "go");
-                Assert.True(IoInterlockTests.WaitFor(() => m.State == (int)S.Busy));
+                // Busy lasts three ticks of 10 ms; its monitor counts them
+                Assert.True(IoInterlockTests.WaitFor(() => m.State == (int)S.Busy || m.Ticks > 0));
                 Assert.True(IoInterlockTests.WaitFor(() => m.State == (int)S.Idle), "the timer monitor did not end Busy");
                 Assert.Equal(3, m.Ticks);
                 m.PostMsg(M.Fail);
