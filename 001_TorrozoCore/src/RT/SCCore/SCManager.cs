@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Security;
 using System.Xml;
 using System.IO;
 using System.Threading;
@@ -353,7 +354,7 @@ namespace Torrozo.Core.RT.SCCore
                     foreach (var item in items)
                     {
                         if (item.FieldType.Name == "String")
-                            tempSection = string.Format("  <Section Name=\"{0}\" Description=\"{1}\">", data.Name, item.GetValue(tmpobj));
+                            tempSection = string.Format("  <Section Name=\"{0}\" Description=\"{1}\">", data.Name, SecurityElement.Escape((string)item.GetValue(tmpobj)));
                         else
                             tmp.Append(getXMLString(item.GetValue(tmpobj), item.Name));
                     }
@@ -377,29 +378,29 @@ namespace Torrozo.Core.RT.SCCore
         {
             if (data as SCItem<double> != null) //SCItem<double>
             {
-                return string.Format(entryString, fieldName, typeof(SCItem<double>).GetField("Description").GetValue(data), "Double",
-                                    typeof(SCItem<double>).GetField("Unit").GetValue(data), typeof(SCItem<double>).GetField("Value").GetValue(data),
+                return string.Format(entryString, fieldName, SecurityElement.Escape((string)typeof(SCItem<double>).GetField("Description").GetValue(data)), "Double",
+                                    SecurityElement.Escape((string)typeof(SCItem<double>).GetField("Unit").GetValue(data)), typeof(SCItem<double>).GetField("Value").GetValue(data),
                                     typeof(SCItem<double>).GetField("Default").GetValue(data), typeof(SCItem<double>).GetField("RangeLowLimit").GetValue(data),
                                     typeof(SCItem<double>).GetField("RangeUpLimit").GetValue(data));
             }
             else if (data as SCItem<bool> != null) //SCItem<bool>
             {
-                return string.Format(entryString, fieldName, typeof(SCItem<bool>).GetField("Description").GetValue(data), "Int32", "",
+                return string.Format(entryString, fieldName, SecurityElement.Escape((string)typeof(SCItem<bool>).GetField("Description").GetValue(data)), "Int32", "",
                                     (bool)typeof(SCItem<bool>).GetField("Value").GetValue(data) ? 1 : 0,
                                     (bool)typeof(SCItem<bool>).GetField("Default").GetValue(data) ? 1 : 0, 0, 1);
             }
             else if (data as SCItem<int> != null) //SCItem<int>
             {
-                return string.Format(entryString, fieldName, typeof(SCItem<int>).GetField("Description").GetValue(data), "Int32",
-                                    typeof(SCItem<int>).GetField("Unit").GetValue(data), typeof(SCItem<int>).GetField("Value").GetValue(data),
+                return string.Format(entryString, fieldName, SecurityElement.Escape((string)typeof(SCItem<int>).GetField("Description").GetValue(data)), "Int32",
+                                    SecurityElement.Escape((string)typeof(SCItem<int>).GetField("Unit").GetValue(data)), typeof(SCItem<int>).GetField("Value").GetValue(data),
                                     typeof(SCItem<int>).GetField("Default").GetValue(data), typeof(SCItem<int>).GetField("RangeLowLimit").GetValue(data),
                                     typeof(SCItem<int>).GetField("RangeUpLimit").GetValue(data));
             }
             else if (data as SCString != null)
             {
-                return string.Format(entryString, fieldName, typeof(SCString).GetField("Description").GetValue(data), "String",
-                                    typeof(SCString).GetField("Unit").GetValue(data), typeof(SCString).GetField("Value").GetValue(data),
-                                    typeof(SCString).GetField("Default").GetValue(data), "", "");
+                return string.Format(entryString, fieldName, SecurityElement.Escape((string)typeof(SCString).GetField("Description").GetValue(data)), "String",
+                                    SecurityElement.Escape((string)typeof(SCString).GetField("Unit").GetValue(data)), SecurityElement.Escape((string)typeof(SCString).GetField("Value").GetValue(data)),
+                                    SecurityElement.Escape((string)typeof(SCString).GetField("Default").GetValue(data)), "", "");
             }
             else if (data as SCItem<double>[] != null) //SCItem<double>[]
             {
@@ -410,9 +411,9 @@ namespace Torrozo.Core.RT.SCCore
                     foreach (var item in items)
                     {
                         sb.Append(string.Format(entryString, fieldName + (pid++).ToString(),
-                                            typeof(SCItem<double>).GetField("Description").GetValue(item),
+                                            SecurityElement.Escape((string)typeof(SCItem<double>).GetField("Description").GetValue(item)),
                                             "Double",
-                                            typeof(SCItem<double>).GetField("Unit").GetValue(item),
+                                            SecurityElement.Escape((string)typeof(SCItem<double>).GetField("Unit").GetValue(item)),
                                             typeof(SCItem<double>).GetField("Value").GetValue(item),
                                             typeof(SCItem<double>).GetField("Default").GetValue(item),
                                             typeof(SCItem<double>).GetField("RangeLowLimit").GetValue(item),
@@ -484,6 +485,13 @@ namespace Torrozo.Core.RT.SCCore
                                         if (targetType.Name.ToLower() == "boolean")
                                             cfgValue = cfgValue == "0" ? "false" : "true";    //firsd: xml -> boolean,
                                         object t = Convert.ChangeType(cfgValue, targetType);   //second: string -> target type, last check same as old value ?
+                                        object low = tmpItem.GetType().GetField("RangeLowLimit")?.GetValue(tmpItem);
+                                        object up = tmpItem.GetType().GetField("RangeUpLimit")?.GetValue(tmpItem);
+                                        if ((t is double || t is int) && (((IComparable)t).CompareTo(low) < 0 || ((IComparable)t).CompareTo(up) > 0))
+                                        {
+                                            failReason = string.Format(Resources.SCManager_SetItemValue_0SetpointShouldBeIn1And2SettingValue3IsNotValid, ((SCItem)tmpItem).Description, low, up, t);
+                                            return false;
+                                        }
                                         string oldValue = value.GetValue(tmpItem) == null ? "" : value.GetValue(tmpItem).ToString();
                                         string newValue = t == null ? "" : t.ToString();
 

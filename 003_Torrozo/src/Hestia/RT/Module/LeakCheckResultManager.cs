@@ -32,7 +32,7 @@ namespace Torrozo.Hestia.RT.Module
             }
         }
 
-        public void AddLeakCheck(DateTime date, int leakCheckTime, int beginPressure, int endPressure, double leakRate, string status, string mode)
+        public bool AddLeakCheck(DateTime date, int leakCheckTime, int beginPressure, int endPressure, double leakRate, string status, string mode)
         {
             try
             {
@@ -48,10 +48,12 @@ namespace Torrozo.Hestia.RT.Module
                 XmlElement root = _dom.SelectSingleNode("/LeakCheckResult") as XmlElement;
                 root.AppendChild(node);
                 _dom.Save(_fileName);
+                return true;
             }
             catch (Exception ex)
             {
                 LOG.Write(ex);
+                return false;
             }
         }
 
@@ -65,17 +67,25 @@ namespace Torrozo.Hestia.RT.Module
                 {
                     foreach (XmlElement node in nodes)
                     {
-                        result.Add(new LeakCheckResultItem()
+                        try
                         {
-                            Id = node.GetAttribute("Id"),
-                            Date = Convert.ToDateTime(node.GetAttribute("Date")),
-                            LeakCheckStatus = node.GetAttribute("LeakCheckStatus"),
-                            LeakRate = Convert.ToDouble(node.GetAttribute("LeakRate")),
-                            StartPressure = Convert.ToInt32(node.GetAttribute("StartPressure")),
-                            StopPressure = Convert.ToInt32(node.GetAttribute("StopPressure")),
-                            LeakCheckMode = node.GetAttribute("LeakCheckMode"),
-                            LeakCheckTime = Convert.ToInt32(node.GetAttribute("LeakCheckTime")),
-                        });
+                            result.Add(new LeakCheckResultItem()
+                            {
+                                Id = node.GetAttribute("Id"),
+                                Date = Convert.ToDateTime(node.GetAttribute("Date")),
+                                LeakCheckStatus = node.GetAttribute("LeakCheckStatus"),
+                                LeakRate = Convert.ToDouble(node.GetAttribute("LeakRate")),
+                                StartPressure = Convert.ToInt32(node.GetAttribute("StartPressure")),
+                                StopPressure = Convert.ToInt32(node.GetAttribute("StopPressure")),
+                                LeakCheckMode = node.GetAttribute("LeakCheckMode"),
+                                LeakCheckTime = Convert.ToInt32(node.GetAttribute("LeakCheckTime")),
+                            });
+                        }
+                        catch (Exception ex)
+                        {
+                            // an entry that does not parse is passed over, the others are listed
+                            LOG.Write(ex);
+                        }
                     }
                 }
             }

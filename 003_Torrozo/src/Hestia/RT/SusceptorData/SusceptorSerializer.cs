@@ -51,9 +51,9 @@ namespace Torrozo.Hestia.RT.SusceptorData
 
         public void Persist(Dictionary<ModuleName, Susceptor> susceptors)
         {
-            try
+            foreach (var item in susceptors)
             {
-                foreach (var item in susceptors)
+                try
                 {
                     var fileInfo = new FileInfo(PathManager.GetCfgDir() + @"\Susceptor\" + item.Key + ".bak");
                     if (!fileInfo.Directory.Exists)
@@ -69,10 +69,11 @@ namespace Torrozo.Hestia.RT.SusceptorData
                     ObjectSerializer.SerializeObjectToXmlFile(PathManager.GetCfgDir() + @"\Susceptor\" + item.Key + ".bak",
                                                              item.Value);
                 }
-            }
-            catch (Exception ex)
-            {
-                LOG.Write(ex, "序列化托盘信息失败");
+                catch (Exception ex)
+                {
+                    // one module's failure does not keep the others from being saved
+                    LOG.Write(ex, "序列化托盘信息失败");
+                }
             }
         }
     }

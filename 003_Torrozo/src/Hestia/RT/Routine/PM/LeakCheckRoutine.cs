@@ -108,6 +108,10 @@ namespace Torrozo.Hestia.RT.Routine.PM
                 this.OpenPumpingValve((int)RoutineStep.OpenPumpingValve,
                     Resources.PumpDownRoutine_Monitor_OpenPumpingValve, 10, this.Notify,
                     this.Stop);
+                this.OpenValve((int)RoutineStep.OpenGasFinalValve, Resources.LeakCheckRoutine_Monitor_OpenGasFinalValve,
+                    new[] { _enableGasLine[0] ? DeviceModel.ValveMfc1 : null, _enableGasLine[1] ? DeviceModel.ValveMfc2 : null,
+                        _enableGasLine[2] ? DeviceModel.ValveMfc3 : null, _enableGasLine[3] ? DeviceModel.ValveMfc4 : null },
+                    this.valveOpenCloseTimeout, this.Notify, this.Stop);
                 this.CheckVAC((int)RoutineStep.CheckVAC,
                     string.Format(Resources.PumpDownRoutine_Monitor_WaitChamberPressureUntilBelow0, this._basePressure),
                     this._basePressure, (int)this._pumpTimeLimit, Notify, Stop);
@@ -159,13 +163,18 @@ namespace Torrozo.Hestia.RT.Routine.PM
             {
                 var endPressure = DeviceModel.PressureMeterChamber.Value;
                 var leakRate = (endPressure - _beginPressure) / (time / 60.0);
-                Singleton<LeakCheckResultManager>.Instance.AddLeakCheck(DateTime.Now, (int)time / 60, (int)_beginPressure, (int)endPressure, leakRate, LeakCheckStatus.Pass.ToString(), _mode.ToString());
+                var saved = Singleton<LeakCheckResultManager>.Instance.AddLeakCheck(DateTime.Now, (int)time / 60, (int)_beginPressure, (int)endPressure, leakRate, LeakCheckStatus.Pass.ToString(), _mode.ToString());
                 EV.PostMessage("System", EventEnum.DefaultWarningEvent, 
                     string.Format(Resources.LeakCheckRoutine_CalcLeakCheck_LeakCheckTime0StartPressure1StopPressure2LeakTime3LeakRate4,
                         DateTime.Now.ToString("F"), _beginPressure, endPressure, time, leakRate));
 
-                return true;
+                return saved;
             });
+            if (result.Item1)
+            {
+                // the result could not be saved
+                throw new RoutineFaildException();
+            }
         }
 
 
