@@ -115,8 +115,8 @@ namespace Torrozo.Hestia.Common
                 ele.SetAttribute("description", description.Trim());
                 ele.SetAttribute("slot", slot.ToString());
 
-                XmlElement ele2 = _dom.SelectSingleNode("/MagazineList") as XmlElement;
-                ele2.AppendChild(ele);
+                XmlElement magazineList = _dom.SelectSingleNode("/MagazineList") as XmlElement;
+                magazineList.AppendChild(ele);
             }
             catch (Exception ex)
             {
@@ -132,13 +132,13 @@ namespace Torrozo.Hestia.Common
         {
             try
             {
-                XmlElement cloneNode = _dom.SelectSingleNode(string.Format("/MagazineList/Magazine[@id='{0}']", idFrom)) as XmlElement;
-                XmlElement ele = cloneNode.CloneNode(true) as XmlElement;
-                ele.SetAttribute("name", "Copied " + cloneNode.GetAttribute("name"));
+                XmlElement sourceNode = _dom.SelectSingleNode(string.Format("/MagazineList/Magazine[@id='{0}']", idFrom)) as XmlElement;
+                XmlElement ele = sourceNode.CloneNode(true) as XmlElement;
+                ele.SetAttribute("name", "Copied " + sourceNode.GetAttribute("name"));
                 ele.SetAttribute("id", idTo);
 
-                XmlElement ele2 = _dom.SelectSingleNode("/MagazineList") as XmlElement;
-                ele2.AppendChild(ele);
+                XmlElement magazineList = _dom.SelectSingleNode("/MagazineList") as XmlElement;
+                magazineList.AppendChild(ele);
             }
             catch (Exception ex)
             {
