@@ -33,8 +33,8 @@ namespace Torrozo.Hestia.Common
         /// </summary>
         public void InvokePropertyChanged()
         {
-            var infops = GetType().GetProperties();
-            foreach (var prop in infops)
+            var infoProps = GetType().GetProperties();
+            foreach (var prop in infoProps)
             {
                 InvokePropertyChanged(prop.Name);
                 // Only members whose declared type is exactly ICommand are checked, and
