@@ -64,10 +64,10 @@ namespace Torrozo.Core.RT.Device.Unit
         protected void Transition<T, V>(T state, V msg, FsmFunc func, T next)
         {
             Debug.Assert(typeof(T).IsEnum && typeof(V).IsEnum);
-            int s = Convert.ToInt32(state);
-            int n = Convert.ToInt32(next);
-            int v = Convert.ToInt32(msg);
-            Transition(s, v, func, n);
+            int stateInt = Convert.ToInt32(state);
+            int nextInt = Convert.ToInt32(next);
+            int msgInt = Convert.ToInt32(msg);
+            Transition(stateInt, msgInt, func, nextInt);
         }
 
         protected void Transition(int state, int msg, FsmFunc func, int next)
@@ -83,18 +83,18 @@ namespace Torrozo.Core.RT.Device.Unit
         protected void AnyStateTransition<T, V>(V msg, FsmFunc func, T next)
         {
             Debug.Assert(typeof(T).IsEnum && typeof(V).IsEnum);
-            int s = Convert.ToInt32(next);
-            int v = Convert.ToInt32(msg);
-            AnyStateTransition(v, func, s);
+            int nextInt = Convert.ToInt32(next);
+            int msgInt = Convert.ToInt32(msg);
+            AnyStateTransition(msgInt, func, nextInt);
         }
 
         protected void EnterExitTransition<T, V>(T state, FsmFunc enter, V? msg, FsmFunc exit)
             where V : struct
         {
             Debug.Assert(typeof(T).IsEnum && (msg == null || typeof(V).IsEnum));
-            int s = Convert.ToInt32(state);
-            int v = (msg == null) ? 268435441 : Convert.ToInt32(msg);
-            EnterExitTransition(s, enter, v, exit);
+            int stateInt = Convert.ToInt32(state);
+            int msgInt = (msg == null) ? (int)FSM_MSG.NONE : Convert.ToInt32(msg);
+            EnterExitTransition(stateInt, enter, msgInt, exit);
         }
 
         protected void EnterExitTransition(int state, FsmFunc enter, int msg, FsmFunc exit)
@@ -106,8 +106,8 @@ namespace Torrozo.Core.RT.Device.Unit
             where T : struct
         {
             Debug.Assert(typeof(T).IsEnum);
-            int v = Convert.ToInt32(msg);
-            PostMsg(v, args);
+            int msgInt = Convert.ToInt32(msg);
+            PostMsg(msgInt, args);
         }
 
         public void PostMsg(int msg, params object[] args)
