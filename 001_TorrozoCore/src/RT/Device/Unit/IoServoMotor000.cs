@@ -621,7 +621,7 @@ namespace Torrozo.Core.RT.Device.Unit
 
         private bool MonitorMoving(object[] objs)
         {
-            bool isMoving = Math.Abs(ServoSpeedSetPoint - ServoSpeedFeedback) < 0.0001 && Math.Abs(PositionSetPoint - PositionFeedback) < 0.0001;
+            bool isSetPointMatched = Math.Abs(ServoSpeedSetPoint - ServoSpeedFeedback) < 0.0001 && Math.Abs(PositionSetPoint - PositionFeedback) < 0.0001;
             bool isStoppedAtPosition = Math.Abs(PositionSetPoint - PulseFeedback) < 0.0001;
 
             string sError = string.Empty;
@@ -634,7 +634,7 @@ namespace Torrozo.Core.RT.Device.Unit
                 return true;
             }
 
-            if (isMoving && !_doMoveToPosition.Value)
+            if (isSetPointMatched && !_doMoveToPosition.Value)
             {
                 _doMoveToPosition.SetValue(true, out sError);
                 _timerMove.Start(_scMoveTimeout.Value * 1000);
