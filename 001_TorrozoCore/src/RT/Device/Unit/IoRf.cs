@@ -194,7 +194,7 @@ namespace Torrozo.Core.RT.Device.Unit
             // runs, so subscribers always get live readings rather than a copy taken here.
             DATA.Subscribe(String.Format("Device.{0}.{1}", Module, Name), () =>
             {
-                var tp = new AITRfData
+                return new AITRfData
                 {
                     DeviceName = Name,
                     DeviceSchematicId = DeviceID,
@@ -227,7 +227,6 @@ namespace Torrozo.Core.RT.Device.Unit
                     Voltage = this.Voltage,
                     Current = this.Current
                 };
-                return tp;
 
             }, SubscriptionAttribute.FLAG.IgnoreSaveDB);
 

@@ -788,7 +788,7 @@ namespace Torrozo.Core.RT.Device.Unit
             _triggers.Add(_diAlarm, Display + Resources.IoServoMotor001_Initialize_ErrorMotorAlarm, EventEnum.DefaultAlarm, true);
             DATA.Subscribe(string.Format("Device.{0}.{1}", Module, Name), () =>
             {
-                AITServoMotorData st = new AITServoMotorData()
+                return new AITServoMotorData()
                 {
                     DeviceName = Name,
                     DeviceSchematicId = DeviceID,
@@ -817,7 +817,6 @@ namespace Torrozo.Core.RT.Device.Unit
                     ServoSpeedFeedback = ServoSpeedFeedback,
                     ServoSpeedSetPoint = ServoSpeedSetPoint
                 };
-                return st;
             }, SubscriptionAttribute.FLAG.IgnoreSaveDB);
 
             DEVICE.Register(string.Format("{0}.{1}", Name, "SetServoOn"), ExecServoSetServoOn);
