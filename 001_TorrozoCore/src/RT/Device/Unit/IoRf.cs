@@ -321,7 +321,7 @@ namespace Torrozo.Core.RT.Device.Unit
                 var pw = (float)Convert.ToDouble((string)param[0]);
                 pw = Math.Max(0, pw);
                 pw = Math.Min(ScalePower, pw);
-                _aoPower.Value = (float)pw;
+                _aoPower.Value = pw;
 
                 reason = string.Format("RF set Frequency:{0}, Duty:{1}, Power:{2}", freq, duty, pw);
                 return true;
@@ -369,7 +369,7 @@ namespace Torrozo.Core.RT.Device.Unit
                 pw = Math.Max(0, pw);
                 pw = Math.Min(ScalePower, pw);
 
-                _aoPower.Value = (float)pw;
+                _aoPower.Value = pw;
                 _setPoint = pw;
 
                 reason = string.Format("RF set Power:{0}", pw);
@@ -811,7 +811,7 @@ namespace Torrozo.Core.RT.Device.Unit
                 // A value within 0.1 of the PulsingMode enum's integer is read as pulsing; every
                 // other value, including the 1 that SetMode writes for continuous wave, is read as
                 // continuous wave.
-                return (RfMode)(Math.Abs(_aoWorkMode.Value - (int)RfMode.PulsingMode) < 0.1 ? RfMode.PulsingMode : RfMode.ContinuousWaveMode);
+                return Math.Abs(_aoWorkMode.Value - (int)RfMode.PulsingMode) < 0.1 ? RfMode.PulsingMode : RfMode.ContinuousWaveMode;
             }
         }
 
