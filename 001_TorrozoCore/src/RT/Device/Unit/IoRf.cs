@@ -283,7 +283,7 @@ namespace Torrozo.Core.RT.Device.Unit
                 {
                     // Continuous wave writes 1 and every other mode writes 2. The handler returns
                     // true even when no work mode output exists.
-                    _aoWorkMode.Value = mode == RfMode.ContinuousWaveMode ? 1 : 2;
+                    _aoWorkMode.Value = mode == RfMode.ContinuousWaveMode ? (int)RfMode.ContinuousWaveMode : (int)RfMode.PulsingMode;
                 }
                 reason = string.Format("Set RF work mode to " + mode);
                 return true;
