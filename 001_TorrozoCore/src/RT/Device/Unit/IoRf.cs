@@ -306,7 +306,7 @@ namespace Torrozo.Core.RT.Device.Unit
             // The argument order is power, frequency, duty. Frequency is clamped to [0, 1000] and
             // duty to [0, 100] through ScaleFrequency and ScaleDuty, and all three outputs are
             // written without null checks.
-            DEVICE.Register(this.Name + "." + AITRfOperation.SetPulsingPower, (out string reason, int t, object[] param) =>
+            DEVICE.Register(this.Name + "." + AITRfOperation.SetPulsingPower, (out string reason, int time, object[] param) =>
             {
                 float freq = (float)Convert.ToDouble((string)param[1]);
                 freq = Math.Max(0, freq);
@@ -327,7 +327,7 @@ namespace Torrozo.Core.RT.Device.Unit
                 return true;
             });
 
-            DEVICE.Register(this.Name + "." + AITRfOperation.SetPulsingFrequency, (out string reason, int t, object[] param) =>
+            DEVICE.Register(this.Name + "." + AITRfOperation.SetPulsingFrequency, (out string reason, int time, object[] param) =>
             {
                 reason = string.Empty;
                 // When no frequency output is configured, the handler still returns true, with an
@@ -343,7 +343,7 @@ namespace Torrozo.Core.RT.Device.Unit
                 return true;
             });
 
-            DEVICE.Register(this.Name + "." + AITRfOperation.SetPulsingDuty, (out string reason, int t, object[] param) =>
+            DEVICE.Register(this.Name + "." + AITRfOperation.SetPulsingDuty, (out string reason, int time, object[] param) =>
             {
                 reason = string.Empty;
                 // Like the frequency handler, a missing duty output yields true with an empty
