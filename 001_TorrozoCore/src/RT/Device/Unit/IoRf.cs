@@ -68,7 +68,7 @@ namespace Torrozo.Core.RT.Device.Unit
 
         private AOAccessor _aoPower = null;
         private AOAccessor _aoWorkMode = null;
-        private AOAccessor _aoPulsingFrency = null;
+        private AOAccessor _aoPulsingFrequency = null;
         private AOAccessor _aoPulsingDutyCycle = null;
         private AOAccessor _aoMatchPresetMode = null;
         private AOAccessor _aoMatchMode = null;
@@ -151,7 +151,7 @@ namespace Torrozo.Core.RT.Device.Unit
 
             _aoPower = this.ParseAoNode("aoPower", node);
             _aoWorkMode = this.ParseAoNode("aoWorkMode", node);
-            _aoPulsingFrency = this.ParseAoNode("aoFrequency", node);
+            _aoPulsingFrequency = this.ParseAoNode("aoFrequency", node);
             _aoPulsingDutyCycle = this.ParseAoNode("aoDuty", node);
             _aoMatchPresetMode = this.ParseAoNode("aoMatchPresetMode", node);
             _aoMatchMode = this.ParseAoNode("aoMatchMode", node);
@@ -311,7 +311,7 @@ namespace Torrozo.Core.RT.Device.Unit
                 float freq = (float)Convert.ToDouble((string)param[1]);
                 freq = Math.Max(0, freq);
                 freq = Math.Min(ScaleFrequency, freq);
-                _aoPulsingFrency.Value = freq;
+                _aoPulsingFrequency.Value = freq;
 
                 float duty = (float)Convert.ToDouble((string)param[2]);
                 duty = Math.Max(0, duty);
@@ -332,12 +332,12 @@ namespace Torrozo.Core.RT.Device.Unit
                 reason = string.Empty;
                 // When no frequency output is configured, the handler still returns true, with an
                 // empty reason.
-                if (this._aoPulsingFrency != null)
+                if (this._aoPulsingFrequency != null)
                 {
                     float freq = (float)Convert.ToDouble((string)param[0]);
                     freq = Math.Max(0, freq);
                     freq = Math.Min(ScaleFrequency, freq);
-                    _aoPulsingFrency.Value = freq;
+                    _aoPulsingFrequency.Value = freq;
                     reason = string.Format("RF set Frequency:{0}", freq);
                 }
                 return true;
@@ -761,7 +761,7 @@ namespace Torrozo.Core.RT.Device.Unit
         [Subscription("RFFrequency", 0)]
         public float FrequencySetPoint
         {
-            get { return _aoPulsingFrency == null ? 0 : _aoPulsingFrency.Value; }
+            get { return _aoPulsingFrequency == null ? 0 : _aoPulsingFrequency.Value; }
         }
 
         [Subscription("RFForwardPower", 0)]
