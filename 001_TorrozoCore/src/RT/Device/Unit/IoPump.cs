@@ -847,11 +847,11 @@ namespace Torrozo.Core.RT.Device.Unit
 
         private bool? InvokeSetOnOff(out string reason, int time, object[] param)
         {
-            bool data = Convert.ToBoolean((string)param[0]);
+            bool isOn = Convert.ToBoolean((string)param[0]);
 
             if (IsError)
             {
-                reason = string.Format("Pump is in error state, reset before turn {0}", data ? "ON" : "OFF");
+                reason = string.Format("Pump is in error state, reset before turn {0}", isOn ? "ON" : "OFF");
                 return false;
             }
 
@@ -859,11 +859,11 @@ namespace Torrozo.Core.RT.Device.Unit
 
             if (_doStart != null)
             {
-                _doStart.Value = data;
+                _doStart.Value = isOn;
             }
             else
             {
-                reason = string.Format("Pump designed for using in manual control mode, can not turn {0}", data ? "ON" : "OFF");
+                reason = string.Format("Pump designed for using in manual control mode, can not turn {0}", isOn ? "ON" : "OFF");
                 return false;
             }
 
