@@ -376,7 +376,7 @@ namespace Torrozo.Core.RT.Device.Unit
                 return false;
             if (_doRightPosition != null && !_doRightPosition.SetValue(true, out reason))
                 return false;
-            _timer.Start(20000f);
+            _timer.Start(20000);
             _operation = CylinderState.Right;
             return true;
         }
