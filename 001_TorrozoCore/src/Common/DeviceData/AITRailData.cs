@@ -34,12 +34,12 @@ namespace Torrozo.Core.Common.DeviceData
         public void InvokePropertyChanged()
         {
 
-            foreach (PropertyInfo piProertyInfo in GetType().GetProperties())
+            foreach (PropertyInfo propertyInfo in GetType().GetProperties())
             {
-                InvokePropertyChanged(piProertyInfo.Name);
-                if (piProertyInfo.PropertyType == typeof(ICommand))
+                InvokePropertyChanged(propertyInfo.Name);
+                if (propertyInfo.PropertyType == typeof(ICommand))
                 {
-                    DelegateCommand<string> command = piProertyInfo.GetValue(this, null) as DelegateCommand<string>;
+                    DelegateCommand<string> command = propertyInfo.GetValue(this, null) as DelegateCommand<string>;
                     if (command != null) command.RaiseCanExecuteChanged();
                 }
             }

@@ -52,16 +52,16 @@ namespace Torrozo.Core.Common.DeviceData
 
             // GetType() yields the runtime type, so a derived record's public properties are
             // announced too, and GetProperties() with no flags also returns public static ones.
-            foreach (PropertyInfo piProertyInfo in GetType().GetProperties())
+            foreach (PropertyInfo propertyInfo in GetType().GetProperties())
             {
-                InvokePropertyChanged(piProertyInfo.Name);
+                InvokePropertyChanged(propertyInfo.Name);
                 // The comparison is exact: a member declared as DelegateCommand<string> or any
                 // other ICommand subtype gets only its name notification and no command refresh.
-                if (piProertyInfo.PropertyType == typeof(ICommand))
+                if (propertyInfo.PropertyType == typeof(ICommand))
                 {
                     // The as-cast yields null for an unset member or for an ICommand of another
                     // class, and the null check then skips the refresh instead of throwing.
-                    DelegateCommand<string> command = piProertyInfo.GetValue(this, null) as DelegateCommand<string>;
+                    DelegateCommand<string> command = propertyInfo.GetValue(this, null) as DelegateCommand<string>;
                     if (command != null) command.RaiseCanExecuteChanged();
                 }
             }
