@@ -50,13 +50,13 @@ namespace Torrozo.Core.Common.DeviceData
             }
             // Only public fields are returned, so the private field behind the PropertyChanged
             // event is never announced.
-            FieldInfo[] fs = this.GetType().GetFields();
-            foreach (FieldInfo f in fs)
+            FieldInfo[] fields = this.GetType().GetFields();
+            foreach (FieldInfo field in fields)
             {
-                InvokePropertyChanged(f.Name);
-                if (f.FieldType == typeof(ICommand))
+                InvokePropertyChanged(field.Name);
+                if (field.FieldType == typeof(ICommand))
                 {
-                    var cmd = f.GetValue(this) as DelegateCommand<string>;
+                    var cmd = field.GetValue(this) as DelegateCommand<string>;
                     cmd?.RaiseCanExecuteChanged();
                 }
 
