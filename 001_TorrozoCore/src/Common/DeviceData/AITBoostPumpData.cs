@@ -1,5 +1,5 @@
 /*
- * Snapshot of a boost pump, published by IOBoostPump under Device.<module>.<name>.
+ * Snapshot of a boost pump, published by IoBoostPump under Device.<module>.<name>.
  */
 using System;
 using System.Runtime.Serialization;
