@@ -68,7 +68,7 @@ namespace Torrozo.Core.RT.Device.Unit
 
         private AOAccessor _aoPower = null;
         private AOAccessor _aoWorkMode = null;
-        private AOAccessor _aoPulsingFrency = null;
+        private AOAccessor _aoPulsingFrequency = null;
         private AOAccessor _aoPulsingDutyCycle = null;
         private AOAccessor _aoMatchPresetMode = null;
         private AOAccessor _aoMatchMode = null;
@@ -151,7 +151,7 @@ namespace Torrozo.Core.RT.Device.Unit
 
             _aoPower = this.ParseAoNode("aoPower", node);
             _aoWorkMode = this.ParseAoNode("aoWorkMode", node);
-            _aoPulsingFrency = this.ParseAoNode("aoFrequency", node);
+            _aoPulsingFrequency = this.ParseAoNode("aoFrequency", node);
             _aoPulsingDutyCycle = this.ParseAoNode("aoDuty", node);
             _aoMatchPresetMode = this.ParseAoNode("aoMatchPresetMode", node);
             _aoMatchMode = this.ParseAoNode("aoMatchMode", node);
@@ -194,7 +194,7 @@ namespace Torrozo.Core.RT.Device.Unit
             // runs, so subscribers always get live readings rather than a copy taken here.
             DATA.Subscribe(String.Format("Device.{0}.{1}", Module, Name), () =>
             {
-                var tp = new AITRfData
+                return new AITRfData
                 {
                     DeviceName = Name,
                     DeviceSchematicId = DeviceID,
@@ -227,7 +227,6 @@ namespace Torrozo.Core.RT.Device.Unit
                     Voltage = this.Voltage,
                     Current = this.Current
                 };
-                return tp;
 
             }, SubscriptionAttribute.FLAG.IgnoreSaveDB);
 
@@ -284,7 +283,7 @@ namespace Torrozo.Core.RT.Device.Unit
                 {
                     // Continuous wave writes 1 and every other mode writes 2. The handler returns
                     // true even when no work mode output exists.
-                    _aoWorkMode.Value = mode == RfMode.ContinuousWaveMode ? 1 : 2;
+                    _aoWorkMode.Value = mode == RfMode.ContinuousWaveMode ? (int)RfMode.ContinuousWaveMode : (int)RfMode.PulsingMode;
                 }
                 reason = string.Format("Set RF work mode to " + mode);
                 return true;
@@ -307,12 +306,12 @@ namespace Torrozo.Core.RT.Device.Unit
             // The argument order is power, frequency, duty. Frequency is clamped to [0, 1000] and
             // duty to [0, 100] through ScaleFrequency and ScaleDuty, and all three outputs are
             // written without null checks.
-            DEVICE.Register(this.Name + "." + AITRfOperation.SetPulsingPower, (out string reason, int t, object[] param) =>
+            DEVICE.Register(this.Name + "." + AITRfOperation.SetPulsingPower, (out string reason, int time, object[] param) =>
             {
                 float freq = (float)Convert.ToDouble((string)param[1]);
                 freq = Math.Max(0, freq);
                 freq = Math.Min(ScaleFrequency, freq);
-                _aoPulsingFrency.Value = freq;
+                _aoPulsingFrequency.Value = freq;
 
                 float duty = (float)Convert.ToDouble((string)param[2]);
                 duty = Math.Max(0, duty);
@@ -322,29 +321,29 @@ namespace Torrozo.Core.RT.Device.Unit
                 var pw = (float)Convert.ToDouble((string)param[0]);
                 pw = Math.Max(0, pw);
                 pw = Math.Min(ScalePower, pw);
-                _aoPower.Value = (float)pw;
+                _aoPower.Value = pw;
 
                 reason = string.Format("RF set Frequency:{0}, Duty:{1}, Power:{2}", freq, duty, pw);
                 return true;
             });
 
-            DEVICE.Register(this.Name + "." + AITRfOperation.SetPulsingFrequency, (out string reason, int t, object[] param) =>
+            DEVICE.Register(this.Name + "." + AITRfOperation.SetPulsingFrequency, (out string reason, int time, object[] param) =>
             {
                 reason = string.Empty;
                 // When no frequency output is configured, the handler still returns true, with an
                 // empty reason.
-                if (this._aoPulsingFrency != null)
+                if (this._aoPulsingFrequency != null)
                 {
                     float freq = (float)Convert.ToDouble((string)param[0]);
                     freq = Math.Max(0, freq);
                     freq = Math.Min(ScaleFrequency, freq);
-                    _aoPulsingFrency.Value = freq;
+                    _aoPulsingFrequency.Value = freq;
                     reason = string.Format("RF set Frequency:{0}", freq);
                 }
                 return true;
             });
 
-            DEVICE.Register(this.Name + "." + AITRfOperation.SetPulsingDuty, (out string reason, int t, object[] param) =>
+            DEVICE.Register(this.Name + "." + AITRfOperation.SetPulsingDuty, (out string reason, int time, object[] param) =>
             {
                 reason = string.Empty;
                 // Like the frequency handler, a missing duty output yields true with an empty
@@ -370,7 +369,7 @@ namespace Torrozo.Core.RT.Device.Unit
                 pw = Math.Max(0, pw);
                 pw = Math.Min(ScalePower, pw);
 
-                _aoPower.Value = (float)pw;
+                _aoPower.Value = pw;
                 _setPoint = pw;
 
                 reason = string.Format("RF set Power:{0}", pw);
@@ -762,7 +761,7 @@ namespace Torrozo.Core.RT.Device.Unit
         [Subscription("RFFrequency", 0)]
         public float FrequencySetPoint
         {
-            get { return _aoPulsingFrency == null ? 0 : _aoPulsingFrency.Value; }
+            get { return _aoPulsingFrequency == null ? 0 : _aoPulsingFrequency.Value; }
         }
 
         [Subscription("RFForwardPower", 0)]
@@ -812,7 +811,7 @@ namespace Torrozo.Core.RT.Device.Unit
                 // A value within 0.1 of the PulsingMode enum's integer is read as pulsing; every
                 // other value, including the 1 that SetMode writes for continuous wave, is read as
                 // continuous wave.
-                return (RfMode)(Math.Abs(_aoWorkMode.Value - (int)RfMode.PulsingMode) < 0.1 ? RfMode.PulsingMode : RfMode.ContinuousWaveMode);
+                return Math.Abs(_aoWorkMode.Value - (int)RfMode.PulsingMode) < 0.1 ? RfMode.PulsingMode : RfMode.ContinuousWaveMode;
             }
         }
 
