@@ -48,7 +48,7 @@ namespace Torrozo.Hestia.RT.JobCenter
             Debug.Assert(typeof(T).IsEnum && (!msg.HasValue || typeof(V).IsEnum));
 
             int s = Convert.ToInt32(state);
-            int m = !msg.HasValue ? 268435441 : Convert.ToInt32(msg);
+            int m = !msg.HasValue ? (int)FSM_MSG.NONE : Convert.ToInt32(msg);
 
             EnterExitTransition(s, enter, m, exit);
         }

@@ -36,7 +36,7 @@ namespace Torrozo.Hestia.RT.Module
             Name = "ChamberPlatform";
 
             // setup fsm for transitions and state change action
-            fsm = new StateMachine<ChamberPlatformEntity>("PmPlatformEntityFSM", 0, 100);
+            fsm = new StateMachine<ChamberPlatformEntity>("PmPlatformEntityFSM", (int)ChamberPlatformState.Offline, 100);
 
             EnterExitTransition(ChamberPlatformState.Offline, FsmEnterOffline, FSM_MSG.NONE, null);
             EnterExitTransition(ChamberPlatformState.OnlineWaitLoad, FsmEnterOnlineWaitLoad, FSM_MSG.NONE, FsmExitOnlineWaitLoad);

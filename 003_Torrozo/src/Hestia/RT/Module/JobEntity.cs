@@ -245,7 +245,7 @@ namespace Torrozo.Hestia.RT.Module
             {
                 reasons.Add(Properties.Resources.ChamberLidShouldBeOpen);
             }
-            if (Singleton<TMEntity>.Instance.IsErrorState ||  Singleton<TMEntity>.Instance.TmStateValue == 5)
+            if (Singleton<TMEntity>.Instance.IsErrorState ||  Singleton<TMEntity>.Instance.TmStateValue == (int)TMState.AutoRunning)
             {
                 reasons.Add(string.Format(Properties.Resources.JobEntity_FsmEnterAuto_TMStateIs0CanNotSetAuto,TMStateLocalizer.Display((TMState)Singleton<TMEntity>.Instance.TmStateValue)));
                 
