@@ -112,7 +112,7 @@ namespace Torrozo.Hestia.RT.Module {
                             } else {
                                 d.dateTime = dateTime;
                                 d.dbName = columnNames[j];
-                                d.value = (float)float.Parse(row[j].ToString());
+                                d.value = float.Parse(row[j].ToString());
                             }
                             
                             data.Add(d);

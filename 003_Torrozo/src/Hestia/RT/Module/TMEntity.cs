@@ -82,49 +82,49 @@ namespace Torrozo.Hestia.RT.Module
             Running = false;
             Name = "TM Entity";
             fsm = new StateMachine<TMEntity>(Name, (int)TMState.Manual, 100);
-            AnyStateTransition(MSG.Reset, (FsmFunc)this.FsmReset, FSM_STATE.SAME);
-            AnyStateTransition(MSG.DeviceTrigInit, (FsmFunc)this.FsmDeviceTrig, TMState.Init);
-            AnyStateTransition(MSG.DeviceTrigManual, (FsmFunc)this.FsmDeviceTrig, TMState.Manual);
-            AnyStateTransition(MSG.DeviceTrigManualError, (FsmFunc)this.FsmDeviceTrig, TMState.ManualError);
-            AnyStateTransition(MSG.DeviceTrigAutoIdle, (FsmFunc)this.FsmDeviceTrig, TMState.AutoIdle);
-            AnyStateTransition(MSG.DeviceTrigAutoIdleError, (FsmFunc)this.FsmDeviceTrig, TMState.AutoIdleError);
-            AnyStateTransition(MSG.DeviceTrigAutoRunning, (FsmFunc)this.FsmDeviceTrig, TMState.AutoRunning);
-            AnyStateTransition(MSG.DeviceTrigAutoRunError, (FsmFunc)this.FsmDeviceTrig, TMState.AutoRunError);
-            AnyStateTransition(MSG.ScanError, (FsmFunc)this.FsmScanError, TMState.AutoRunError);
-            AnyStateTransition(MSG.HostError, (FsmFunc)this.FsmHostError, TMState.AutoRunError);
+            AnyStateTransition(MSG.Reset, this.FsmReset, FSM_STATE.SAME);
+            AnyStateTransition(MSG.DeviceTrigInit, this.FsmDeviceTrig, TMState.Init);
+            AnyStateTransition(MSG.DeviceTrigManual, this.FsmDeviceTrig, TMState.Manual);
+            AnyStateTransition(MSG.DeviceTrigManualError, this.FsmDeviceTrig, TMState.ManualError);
+            AnyStateTransition(MSG.DeviceTrigAutoIdle, this.FsmDeviceTrig, TMState.AutoIdle);
+            AnyStateTransition(MSG.DeviceTrigAutoIdleError, this.FsmDeviceTrig, TMState.AutoIdleError);
+            AnyStateTransition(MSG.DeviceTrigAutoRunning, this.FsmDeviceTrig, TMState.AutoRunning);
+            AnyStateTransition(MSG.DeviceTrigAutoRunError, this.FsmDeviceTrig, TMState.AutoRunError);
+            AnyStateTransition(MSG.ScanError, this.FsmScanError, TMState.AutoRunError);
+            AnyStateTransition(MSG.HostError, this.FsmHostError, TMState.AutoRunError);
 
             #region Init
-            Transition(TMState.Init, FSM_MSG.TIMER, (FsmFunc)this.FsmMonitorDeviceStatus, TMState.Init);
-            Transition(TMState.Init, MSG.Manual, (FsmFunc)this.FsmSetManual, TMState.Init);
-            Transition(TMState.Init, MSG.Auto, (FsmFunc)this.FsmSetAutoMode, TMState.Init);
+            Transition(TMState.Init, FSM_MSG.TIMER, this.FsmMonitorDeviceStatus, TMState.Init);
+            Transition(TMState.Init, MSG.Manual, this.FsmSetManual, TMState.Init);
+            Transition(TMState.Init, MSG.Auto, this.FsmSetAutoMode, TMState.Init);
             #endregion
             #region Manual
-            Transition(TMState.Manual, FSM_MSG.TIMER, (FsmFunc)this.FsmMonitorDeviceStatus, TMState.Manual);
-            Transition(TMState.Manual, MSG.DeviceOperate, (FsmFunc)this.FsmDeviceOperate, TMState.Manual);
-            Transition(TMState.Manual, MSG.Auto, (FsmFunc)this.FsmSetAutoMode, TMState.Manual);
+            Transition(TMState.Manual, FSM_MSG.TIMER, this.FsmMonitorDeviceStatus, TMState.Manual);
+            Transition(TMState.Manual, MSG.DeviceOperate, this.FsmDeviceOperate, TMState.Manual);
+            Transition(TMState.Manual, MSG.Auto, this.FsmSetAutoMode, TMState.Manual);
             #endregion
             #region ManualError
-            Transition(TMState.ManualError, FSM_MSG.TIMER, (FsmFunc)this.FsmMonitorDeviceStatus, TMState.ManualError);
+            Transition(TMState.ManualError, FSM_MSG.TIMER, this.FsmMonitorDeviceStatus, TMState.ManualError);
             #endregion
             #region AutoIdle
-            Transition(TMState.AutoIdle, FSM_MSG.TIMER, (FsmFunc)this.FsmMonitorDeviceStatus, TMState.AutoIdle);
-            Transition(TMState.AutoIdle, MSG.Run, (FsmFunc)this.FsmSetAutoRun, TMState.AutoIdle);
-            Transition(TMState.AutoIdle, MSG.Manual, (FsmFunc)this.FsmSetManual, TMState.AutoIdle);
+            Transition(TMState.AutoIdle, FSM_MSG.TIMER, this.FsmMonitorDeviceStatus, TMState.AutoIdle);
+            Transition(TMState.AutoIdle, MSG.Run, this.FsmSetAutoRun, TMState.AutoIdle);
+            Transition(TMState.AutoIdle, MSG.Manual, this.FsmSetManual, TMState.AutoIdle);
             #endregion
             #region AutoIdleError
-            Transition(TMState.AutoIdleError, FSM_MSG.TIMER, (FsmFunc)this.FsmMonitorDeviceStatus, TMState.AutoIdleError);
-            Transition(TMState.AutoIdleError, MSG.Manual, (FsmFunc)this.FsmSetManual, TMState.AutoIdleError);
+            Transition(TMState.AutoIdleError, FSM_MSG.TIMER, this.FsmMonitorDeviceStatus, TMState.AutoIdleError);
+            Transition(TMState.AutoIdleError, MSG.Manual, this.FsmSetManual, TMState.AutoIdleError);
             #endregion
             #region AutoRunning
-            Transition(TMState.AutoRunning, FSM_MSG.TIMER, (FsmFunc)this.FsmMonitorDeviceStatus, TMState.AutoRunning);
-            Transition(TMState.AutoRunning, MSG.Stop, (FsmFunc)this.FsmStop, TMState.AutoRunning);
-            Transition(TMState.AutoRunning, MSG.RecScanResult, (FsmFunc)this.FsmReceiveScanResult, TMState.AutoRunning_Scanning);
-            Transition(TMState.AutoRunning_Scanning, FSM_MSG.TIMER, (FsmFunc)this.FsmScanTimeout, TMState.AutoRunning_Hosting);
-            Transition(TMState.AutoRunning_Hosting, MSG.GetResponseFromHost, (FsmFunc)this.FsmHandleResponse, TMState.AutoRunning_Hosting);
-            Transition(TMState.AutoRunning_Hosting, FSM_MSG.TIMER, (FsmFunc)this.FsmHostTimeout, TMState.AutoRunning);
+            Transition(TMState.AutoRunning, FSM_MSG.TIMER, this.FsmMonitorDeviceStatus, TMState.AutoRunning);
+            Transition(TMState.AutoRunning, MSG.Stop, this.FsmStop, TMState.AutoRunning);
+            Transition(TMState.AutoRunning, MSG.RecScanResult, this.FsmReceiveScanResult, TMState.AutoRunning_Scanning);
+            Transition(TMState.AutoRunning_Scanning, FSM_MSG.TIMER, this.FsmScanTimeout, TMState.AutoRunning_Hosting);
+            Transition(TMState.AutoRunning_Hosting, MSG.GetResponseFromHost, this.FsmHandleResponse, TMState.AutoRunning_Hosting);
+            Transition(TMState.AutoRunning_Hosting, FSM_MSG.TIMER, this.FsmHostTimeout, TMState.AutoRunning);
             #endregion
             #region AutoRunningError
-            Transition(TMState.AutoRunError, FSM_MSG.TIMER, (FsmFunc)this.FsmMonitorDeviceStatus, TMState.AutoRunError);
+            Transition(TMState.AutoRunError, FSM_MSG.TIMER, this.FsmMonitorDeviceStatus, TMState.AutoRunError);
             #endregion
 
             // map device signal to state date to external access

@@ -163,7 +163,7 @@ namespace Torrozo.Hestia.RT.Routine.PM
             {
                 var endPressure = DeviceModel.PressureMeterChamber.Value;
                 var leakRate = (endPressure - _beginPressure) / (time / 60.0);
-                var saved = Singleton<LeakCheckResultManager>.Instance.AddLeakCheck(DateTime.Now, (int)time / 60, (int)_beginPressure, (int)endPressure, leakRate, LeakCheckStatus.Pass.ToString(), _mode.ToString());
+                var saved = Singleton<LeakCheckResultManager>.Instance.AddLeakCheck(DateTime.Now, time / 60, (int)_beginPressure, (int)endPressure, leakRate, LeakCheckStatus.Pass.ToString(), _mode.ToString());
                 EV.PostMessage("System", EventEnum.DefaultWarningEvent, 
                     string.Format(Resources.LeakCheckRoutine_CalcLeakCheck_LeakCheckTime0StartPressure1StopPressure2LeakTime3LeakRate4,
                         DateTime.Now.ToString("F"), _beginPressure, endPressure, time, leakRate));

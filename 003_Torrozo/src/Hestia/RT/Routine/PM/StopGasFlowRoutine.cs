@@ -81,7 +81,7 @@ namespace Torrozo.Hestia.RT.Routine.PM
                 return true;
             }, () =>
             {
-                return (bool?)true;
+                return true;
             }, 10000);
 
             if (stepResult.Item1)

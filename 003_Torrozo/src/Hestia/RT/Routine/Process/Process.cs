@@ -470,7 +470,7 @@ namespace Torrozo.Hestia.RT.Routine.Process
                                 }
                                 else if (StepTimer.IsTimeout() && endbyConditoin == EndByCondition.ElectrodeTemperature)
                                 {
-                                    EV.PostMessage(ModuleName.ToString(), EventEnum.DEFAULT, string.Format("Electrode Temperature could not reach setpoint {0} ℃ in {1} seconds", endbyValue, ((RecipeStep)_recipeStepList[CurStepNum]).StepTime));
+                                    EV.PostMessage(ModuleName.ToString(), EventEnum.DEFAULT, string.Format("Electrode Temperature could not reach setpoint {0} ℃ in {1} seconds", endbyValue, _recipeStepList[CurStepNum].StepTime));
                                     return RoutineResult.Abort;
                                 }
                                 
