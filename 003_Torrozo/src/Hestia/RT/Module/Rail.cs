@@ -81,7 +81,7 @@ namespace Torrozo.Hestia.RT.Module
         public bool Initialize()
         {
             EV.Subscribe(new EventItem("Event", EventCarrierReadID, "Event Carrier ReadID"));
-            DATA.Subscribe($"Device.{Module}.{Name}", () => { var data = new AITRailData(); return data; }, Core.Util.SubscriptionAttribute.FLAG.IGNORE_CHANGE);
+            DATA.Subscribe($"Device.{Module}.{Name}", () => new AITRailData(), Core.Util.SubscriptionAttribute.FLAG.IGNORE_CHANGE);
 
             return true;
         }
