@@ -18,9 +18,9 @@ namespace Torrozo.Hestia.RT.Module {
                 return recipeList;
 
             for (int i = 0; i < dataTable.Tables[0].Rows.Count; i++) {
-                var reclpe = dataTable.Tables[0].Rows[i]["RecipeName"].ToString();
-                if (!recipeList.Contains(reclpe))
-                    recipeList.Add(reclpe);
+                var recipe = dataTable.Tables[0].Rows[i]["RecipeName"].ToString();
+                if (!recipeList.Contains(recipe))
+                    recipeList.Add(recipe);
             }
             dataTable.Clear();
             return recipeList;
@@ -94,28 +94,28 @@ namespace Torrozo.Hestia.RT.Module {
                 for (int i = 0; i < newdataTable.Tables[0].Rows.Count; i++) {
                     var row = newdataTable.Tables[0].Rows[i];
                     for (int j = 0; j < newdataTable.Tables[0].Columns.Count; j++) {
-                        HistoryDataItem d = new HistoryDataItem();
+                        HistoryDataItem item = new HistoryDataItem();
                         if (j == 0) {
                             var time = (long)row[j];
                             dateTime = new DateTime(time);
                         }
                         else {
                             if (row[j] is DBNull || row[j] == null) {
-                                d.dateTime = dateTime;
-                                d.dbName = columnNames[j];
-                                d.value = 0;
+                                item.dateTime = dateTime;
+                                item.dbName = columnNames[j];
+                                item.value = 0;
                             }
                             else if(row[j] is bool) {
-                                d.dateTime = dateTime;
-                                d.dbName = columnNames[j];
-                                d.value = ((bool)row[j]) ? 1 :0;
+                                item.dateTime = dateTime;
+                                item.dbName = columnNames[j];
+                                item.value = ((bool)row[j]) ? 1 :0;
                             } else {
-                                d.dateTime = dateTime;
-                                d.dbName = columnNames[j];
-                                d.value = float.Parse(row[j].ToString());
+                                item.dateTime = dateTime;
+                                item.dbName = columnNames[j];
+                                item.value = float.Parse(row[j].ToString());
                             }
                             
-                            data.Add(d);
+                            data.Add(item);
                         }
                     }
                 }
