@@ -230,10 +230,10 @@ namespace Torrozo.Hestia.RT.Module
         {
             if (fsm.ElapsedTime < 2000)
                 return false;
-            int zValue = TransferPlatform.GetScanResult();
-            if (zValue < 0)
+            int scanResult = TransferPlatform.GetScanResult();
+            if (scanResult < 0)
             {
-                PostMsg(MSG.ScanError, zValue);
+                PostMsg(MSG.ScanError, scanResult);
                 return false;
             }
             EV.PostMessage(TMEntity.SCANNER, EventEnum.DefaultNormal, "扫码过程已完成");
