@@ -62,32 +62,32 @@ namespace Torrozo.Hestia.RT.Module
         }
         bool FsmProcessDone(object[] param)
         {
-            List<string> sl = new List<string>();
+            List<string> reasons = new List<string>();
             //platform in auto
             if (!Singleton<PMEntity>.Instance.IsAutoMode)
             {
-                sl.Add(Properties.Resources.ChamberPlatformEntity_FsmProcessDone_ChamberShouldBeInAutoMode);
+                reasons.Add(Properties.Resources.ChamberPlatformEntity_FsmProcessDone_ChamberShouldBeInAutoMode);
             }
             //lid should be open
             if (DeviceModel.ChamberLid.LidStatus != Core.RT.Device.Unit.LidState.Open)
             {
-                sl.Add(Properties.Resources.ChamberPlatformEntity_FsmProcessDone_LidShouldBeOpen);
+                reasons.Add(Properties.Resources.ChamberPlatformEntity_FsmProcessDone_LidShouldBeOpen);
             }
             //PM in idle
             if (!Singleton<PMEntity>.Instance.IsIdle)
             {
-                sl.Add(Properties.Resources.ChamberPlatformEntity_FsmProcessDone_ChamberShouldBeIdle);
+                reasons.Add(Properties.Resources.ChamberPlatformEntity_FsmProcessDone_ChamberShouldBeIdle);
             }
             if (string.IsNullOrEmpty(_recipeName))
             {
-                sl.Add(Properties.Resources.PMRecipeNotSelected);
+                reasons.Add(Properties.Resources.PMRecipeNotSelected);
             }
 
-            if (sl.Count > 0)
+            if (reasons.Count > 0)
             {
                 EV.PostMessage(ModuleName.System.ToString(),
                     EventEnum.DefaultEventAlarm + 5,
-                    string.Join("\r\n", sl));
+                    string.Join("\r\n", reasons));
                 return false;
             }
             else
