@@ -822,14 +822,14 @@ namespace Torrozo.Hestia.RT.Routine
 
         public void CheckCondition(int id, string name, ref bool result, Action<string> notify, Action<string> error, Func<bool> func)
         {
-            var r = Check(id, () =>
+            var checkResult = Check(id, () =>
             {
                 notify(name);
                 return func();
             });
-            if (r.Item1)
+            if (checkResult.Item1)
             {
-                if (r.Item2 == RoutineResult.Error)
+                if (checkResult.Item2 == RoutineResult.Error)
                 {
                     result = false;
                 }
@@ -966,14 +966,14 @@ namespace Torrozo.Hestia.RT.Routine
 
         public void CheckDI(int id, string name, DIAccessor di, bool value, ref bool result, Action<string> notify, Action<string> error)
         {
-            var r = Check(id, () =>
+            var checkResult = Check(id, () =>
             {
                 notify(name);
                 return di.Value == value;
             });
-            if (r.Item1)
+            if (checkResult.Item1)
             {
-                if (r.Item2 == RoutineResult.Error)
+                if (checkResult.Item2 == RoutineResult.Error)
                 {
                     result = false;
                 }
