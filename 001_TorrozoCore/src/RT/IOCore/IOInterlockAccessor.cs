@@ -35,12 +35,12 @@ namespace Torrozo.Core.RT.IOCore
         /// </summary>
         public override int GetHashCode()
         {
-            return string.Format("{0}_{1}_{2}",Index,IoTypeIsDI,IsReversed).ToString().GetHashCode();
+            return string.Format("{0}_{1}_{2}",Index,IoTypeIsDI,IsReversed).GetHashCode();
         }
         public override bool Equals(object obj)
         {
-            IntlkNode obj2 = obj as IntlkNode;
-            if (obj2 != null && obj2.Index == this.Index && obj2.IoTypeIsDI == this.IoTypeIsDI && obj2.IsReversed == this.IsReversed)
+            IntlkNode other = obj as IntlkNode;
+            if (other != null && other.Index == this.Index && other.IoTypeIsDI == this.IoTypeIsDI && other.IsReversed == this.IsReversed)
                 return true;
             return false;
         }
@@ -93,7 +93,7 @@ namespace Torrozo.Core.RT.IOCore
         {
             if (_do == null || _di == null)
             {
-                LOG.Warning(string.Format("SafePlcInterlockChecker do or di is null"));
+                LOG.Warning("SafePlcInterlockChecker do or di is null");
                 return;
             }
             bool doo = _do.Value;
@@ -146,7 +146,7 @@ namespace Torrozo.Core.RT.IOCore
         /// full period. With false it stays on for one period after each change. last starts false,
         /// so a source that reads true on the first call counts as a change.
         /// </summary>
-        public void Gernerate()
+        public void Generate()
         {
             if (last != diSource.Value)
             {
@@ -235,7 +235,6 @@ namespace Torrozo.Core.RT.IOCore
             _diMap = diMap;
             _doMap = doMap;
 
-            if (_isErr) _isErr = true;
             try
             {
                 using (StreamReader sr = new StreamReader(cfgFile))
@@ -254,12 +253,12 @@ namespace Torrozo.Core.RT.IOCore
                         // Space is a separator, so '&' must be written without surrounding spaces
                         // to keep terms in one AND group.
                         string[] toks = line.Split(new char[] { ':', ',', ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                        IntlkNode obj;
-                        ParseIO(toks[0], out obj);
+                        IntlkNode target;
+                        ParseIO(toks[0], out target);
 
                         // The check runs only in debug builds. In release builds a DI target is
                         // still added.
-                        Debug.Assert(!obj.IoTypeIsDI);
+                        Debug.Assert(!target.IoTypeIsDI);
 
                         List<List<IntlkNode>> expr = new List<List<IntlkNode>>();
                         for (int i = 1; i < toks.Length; i++)
@@ -276,14 +275,14 @@ namespace Torrozo.Core.RT.IOCore
                         }
                         // Duplicates are detected by node identity, so "DO5" and "!DO5" can both
                         // be defined.
-                        if (_interlocks.Keys.Contains(obj))
+                        if (_interlocks.Keys.Contains(target))
                         {
                             _errMessage = string.Format("{0} is defined in more than one place.", toks[0]);
                             _isErr = true;
                             reason = _errMessage;
                             return false;
                         }
-                        _interlocks.Add(obj, expr);
+                        _interlocks.Add(target, expr);
                         line = sr.ReadLine();
                     }
                 }
@@ -343,19 +342,19 @@ namespace Torrozo.Core.RT.IOCore
         {
             lock (_locker)
             {
-                foreach (var s in _safeDoList)
+                foreach (var checker in _safeDoList)
                 {
-                    s.Monitor();
+                    checker.Monitor();
                 }
             }
-            foreach (var i in _interlocks)
+            foreach (var rule in _interlocks)
             {
                 try
                 {
                     #region forced
                     List<List<IntlkNode>> banned = new List<List<IntlkNode>>();
                     var valid = false;
-                    foreach (var andio in i.Value)
+                    foreach (var andio in rule.Value)
                     {
                         var and = true;
                         //all is true
@@ -394,11 +393,10 @@ namespace Torrozo.Core.RT.IOCore
                         // The output is forced only when its current value differs from the safe
                         // value, so a rule that holds steadily posts an event only on the poll
                         // that finds the output changed.
-                        if (IO.DO[FindDO(i.Key.Index).Item3].Value != i.Key.IsReversed)
+                        if (IO.DO[FindDO(rule.Key.Index).Item3].Value != rule.Key.IsReversed)
                         {
-                            var err = string.Empty;
-                            err = string.Format("DO-{0}({1}) can not match {2} interlock condition，force to {3}。", i.Key.Index,
-                                                FindDO(i.Key.Index).Item3, banned.Count, i.Key.IsReversed ? "ON" : "OFF");
+                            var err = string.Format("DO-{0}({1}) can not match {2} interlock condition，force to {3}。", rule.Key.Index,
+                                                FindDO(rule.Key.Index).Item3, banned.Count, rule.Key.IsReversed ? "ON" : "OFF");
                             for (int k = 0; k < banned.Count; k++)
                             {
                                 err += string.Format("{0}{1}. ", k == 0 ? "" : "\n", k + 1);
@@ -415,7 +413,7 @@ namespace Torrozo.Core.RT.IOCore
                             string reason;
                             // The reason returned by SetValue is not used here, and the event is
                             // posted whatever the outcome.
-                            IO.DO[FindDO(i.Key.Index).Item3].SetValue(i.Key.IsReversed, out reason);
+                            IO.DO[FindDO(rule.Key.Index).Item3].SetValue(rule.Key.IsReversed, out reason);
                             EV.PostMessage("IO", EventEnum.SwInterlock, "IO", err);
                         }
                     }
@@ -452,20 +450,20 @@ namespace Torrozo.Core.RT.IOCore
             bool blocked = false;
             List<List<IntlkNode>> banned = new List<List<IntlkNode>>();
 
-            foreach (var i in _interlocks)
+            foreach (var rule in _interlocks)
             {
                 //the same io and different value
-                if (i.Key.Index != doIndex || i.Key.IoTypeIsDI == true)
+                if (rule.Key.Index != doIndex || rule.Key.IoTypeIsDI == true)
                     continue;
 
                 // Switching to the rule's own safe value is always allowed. For "DO5: DI1", a
                 // request for OFF skips the rule, and a request for ON is blocked while DI1 is on.
-                if (onOff == i.Key.IsReversed)
+                if (onOff == rule.Key.IsReversed)
                 {
                     continue;
                 }
 
-                foreach (var andio in i.Value)
+                foreach (var andio in rule.Value)
                 {
                     var and = true;
                     //all is true
