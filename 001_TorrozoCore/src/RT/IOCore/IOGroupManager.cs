@@ -300,26 +300,24 @@ namespace Torrozo.Core.RT.IOCore
                 LOG.Write("GetIndex addr is empty");
                 return -1;
             }
-            string[] add = addr.Trim().ToUpper().Split('.');
-            int ia = add.Length;
-            if (ia == 1)
+            string[] parts = addr.Trim().ToUpper().Split('.');
+            int partCount = parts.Length;
+            if (partCount == 1)
             {
-                string st = add[0].TrimStart('D');
-                UInt16 ui = Convert.ToUInt16(st);
+                string wordText = parts[0].TrimStart('D');
+                UInt16 word = Convert.ToUInt16(wordText);
                 // Two address units map to one slot, and integer division drops an odd remainder.
-                int index = ui < first ? -1 : (ui - first) / 2;
-                return index;
+                return word < first ? -1 : (word - first) / 2;
             }
-            else if (ia == 2)
+            else if (partCount == 2)
             {
                 // The leading letters and spaces of the word part are stripped, and the part after
                 // the dot is the bit within a 16-bit word.
-                char[] ch = { 'W', 'C', 'I', 'O', ' ' };
-                string s1 = add[0].TrimStart(ch);
-                UInt16 i1 = Convert.ToUInt16(s1);
-                UInt16 i2 = Convert.ToUInt16(add[1]);
-                int index = (i1 - first) * 16 + i2;
-                return index;
+                char[] prefix = { 'W', 'C', 'I', 'O', ' ' };
+                string wordText = parts[0].TrimStart(prefix);
+                UInt16 word = Convert.ToUInt16(wordText);
+                UInt16 bit = Convert.ToUInt16(parts[1]);
+                return (word - first) * 16 + bit;
             }
             else
             {
