@@ -113,7 +113,7 @@ namespace Torrozo.Core.RT.Communication
 
         public bool ReadByte(ref byte value)
         {
-            bool r = true;
+            bool received = true;
             // After a timeout the result is false and value stays 0, so a zero byte counts only
             // when the result is true.
             value = 0;
@@ -123,14 +123,14 @@ namespace Torrozo.Core.RT.Communication
             }
             catch (TimeoutException)
             {
-                r = false;
+                received = false;
             }
             catch (Exception exception)
             {
                 ErrorString = m_Port.PortName + " read error :" + exception.Message;
                 throw exception;
             }
-            return r;
+            return received;
         }
     }
 }
