@@ -89,10 +89,10 @@ namespace Torrozo.Core.RT.SCCore
             _cfgThread.Name = "SystemConfigSaveThread";
             _cfgThread.Start();
 
-            foreach (var x in _items)
+            foreach (var item in _items)
             {
-                string s = x.Key;
-                ConfigCenter.CONFIG.Subscribe("", s, () => GetItemValue(s));
+                string key = item.Key;
+                ConfigCenter.CONFIG.Subscribe("", key, () => GetItemValue(key));
             }
         }
 
@@ -484,19 +484,19 @@ namespace Torrozo.Core.RT.SCCore
                                         Type targetType = value.FieldType;
                                         if (targetType.Name.ToLower() == "boolean")
                                             cfgValue = cfgValue == "0" ? "false" : "true";    //firsd: xml -> boolean,
-                                        object t = Convert.ChangeType(cfgValue, targetType);   //second: string -> target type, last check same as old value ?
+                                        object converted = Convert.ChangeType(cfgValue, targetType);   //second: string -> target type, last check same as old value ?
                                         object low = tmpItem.GetType().GetField("RangeLowLimit")?.GetValue(tmpItem);
                                         object up = tmpItem.GetType().GetField("RangeUpLimit")?.GetValue(tmpItem);
-                                        if ((t is double || t is int) && (((IComparable)t).CompareTo(low) < 0 || ((IComparable)t).CompareTo(up) > 0))
+                                        if ((converted is double || converted is int) && (((IComparable)converted).CompareTo(low) < 0 || ((IComparable)converted).CompareTo(up) > 0))
                                         {
-                                            failReason = string.Format(Resources.SCManager_SetItemValue_0SetpointShouldBeIn1And2SettingValue3IsNotValid, ((SCItem)tmpItem).Description, low, up, t);
+                                            failReason = string.Format(Resources.SCManager_SetItemValue_0SetpointShouldBeIn1And2SettingValue3IsNotValid, ((SCItem)tmpItem).Description, low, up, converted);
                                             return false;
                                         }
                                         string oldValue = value.GetValue(tmpItem) == null ? "" : value.GetValue(tmpItem).ToString();
-                                        string newValue = t == null ? "" : t.ToString();
+                                        string newValue = converted == null ? "" : converted.ToString();
 
                                         if (oldValue != newValue)
-                                            value.SetValue(tmpItem, t);
+                                            value.SetValue(tmpItem, converted);
                                         break;
                                     }
                                 }
@@ -579,12 +579,12 @@ namespace Torrozo.Core.RT.SCCore
 
                         string sName = tmpnode.Name;
                         string xpathStr = string.Format(@"/SCData/{0}/{1}/Value", gName, sName);
-                        XmlElement tmpXmlElement2 = docSrc.SelectSingleNode(xpathStr) as XmlElement;
-                        if (tmpXmlElement2 == null || string.IsNullOrEmpty(tmpXmlElement2.InnerText))
+                        XmlElement srcValue = docSrc.SelectSingleNode(xpathStr) as XmlElement;
+                        if (srcValue == null || string.IsNullOrEmpty(srcValue.InnerText))
                         {
                             continue;
                         }
-                        tmpnode.SelectSingleNode("Value").InnerText = tmpXmlElement2.InnerText;
+                        tmpnode.SelectSingleNode("Value").InnerText = srcValue.InnerText;
                     }
                 }
 
