@@ -54,23 +54,23 @@ namespace Torrozo.RT
             return true;
         }
 
-        private void InstanceOnOnEvent(EventItem obj)
+        private void InstanceOnOnEvent(EventItem item)
         {
-            Singleton<FaManager>.Instance.NotifyEvent(obj.EventEnum, obj.dvid);
+            Singleton<FaManager>.Instance.NotifyEvent(item.EventEnum, item.dvid);
         }
 
-        private void Instance_OnAlarmEvent(EventItem obj)
+        private void Instance_OnAlarmEvent(EventItem item)
         {
-            Singleton<FaManager>.Instance.NotifyAlarm(obj.EventEnum, obj.dvid, obj.Description);
+            Singleton<FaManager>.Instance.NotifyAlarm(item.EventEnum, item.dvid, item.Description);
             FSM_MSG msg = FSM_MSG.WARNING;
-            if (obj.Level == EventLevel.Alarm)
+            if (item.Level == EventLevel.Alarm)
                 msg = FSM_MSG.ALARM;
-            else if (obj.Level == EventLevel.Error)
+            else if (item.Level == EventLevel.Error)
                 msg = FSM_MSG.ERROR;
 
-            if (obj.Source != ModuleName.FA.ToString())
+            if (item.Source != ModuleName.FA.ToString())
             {
-                PostMsg<PMEntity, FSM_MSG>(msg, new object[] {obj.Id, obj.Description});
+                PostMsg<PMEntity, FSM_MSG>(msg, new object[] {item.Id, item.Description});
             }
         }
 
@@ -94,7 +94,7 @@ namespace Torrozo.RT
         //业务模块使用的通讯系统
         public bool Invoke(string cmd, params object[] args)
         {
-            bool b = true;
+            bool result = true;
             string parms = "";
             if (args.Length == 0)
                 parms = "()";
@@ -163,34 +163,34 @@ namespace Torrozo.RT
                         DeviceCmd(config, method, objs);
                         break;
                     case RtOperation.PumpDown:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.PumpDown, out reason);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.PumpDown, out reason);
                         break;
                     case RtOperation.StopPumpDown:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.StopPumpDown, out reason);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.StopPumpDown, out reason);
                         break;
                     case RtOperation.GasFlow:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.GasFlow, out reason, args);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.GasFlow, out reason, args);
                         break;
                     case RtOperation.StopGasFlow:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.StopGasFlow, out reason);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.StopGasFlow, out reason);
                         break;
                     case RtOperation.Cooling:
-                        b= PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.Cooling, out reason, args);
+                        result= PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.Cooling, out reason, args);
                         break;
                     case RtOperation.StopCooling:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.StopCooling, out reason);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.StopCooling, out reason);
                         break;
                     case RtOperation.RfPower:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RfPower, out reason, args);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RfPower, out reason, args);
                         break;
                     case RtOperation.CyclePurge:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.CyclePurge, out reason);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.CyclePurge, out reason);
                         break;
                     case RtOperation.Vent:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.Vent, out reason);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.Vent, out reason);
                         break;
                     case RtOperation.Abort:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.Abort, out reason);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.Abort, out reason);
                         break;
                     case RtOperation.UpdateSC:
                         SC.SetItemValue((string) args[0], args[1]);
@@ -227,20 +227,20 @@ namespace Torrozo.RT
                             EV.PostPopDialogMessage(EventLevel.Error, string.Format(Properties.Resources.RTEntity_Invoke_RecipeFileNotValid0, recipeName), msg);
                             return false;
                         }
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RunRecipe, out reason, recipeName, filePath, product);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RunRecipe, out reason, recipeName, filePath, product);
                         break;
 
                     case RtOperation.RecipeSkipStep:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RecipeSkipStep, out reason);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RecipeSkipStep, out reason);
                         break;
                     case RtOperation.RecipeAbort:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RecipeAbort, out reason);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RecipeAbort, out reason);
                         break;
                     case RtOperation.RecipeResume:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RecipeResume, out reason);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RecipeResume, out reason);
                         break;
                     case RtOperation.LeakCheck:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.LeakCheck, out reason, args);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.LeakCheck, out reason, args);
                         break;
                     case RtOperation.DeleteLeakCheckResult:
                         Singleton<LeakCheckResultManager>.Instance.Delete(args[0].ToString());
@@ -254,24 +254,24 @@ namespace Torrozo.RT
                     case RtOperation.MCMD_RESET:
                         EV.ClearAlarmEvent();
                         Singleton<FaManager>.Instance.ClearAlarm("");
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.Reset, out reason);
-                        b &= PostMsg<DeviceEntity, DeviceEntity.MSG>(DeviceEntity.MSG.RESET, out reason);
-                        b &= PostMsg<TMEntity, TMEntity.MSG>(TMEntity.MSG.Reset, out reason);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.Reset, out reason);
+                        result &= PostMsg<DeviceEntity, DeviceEntity.MSG>(DeviceEntity.MSG.RESET, out reason);
+                        result &= PostMsg<TMEntity, TMEntity.MSG>(TMEntity.MSG.Reset, out reason);
                         break;
                     case RtOperation.SaveMagazineType:
                         Singleton<MagazineManager>.Instance.SaveType((string)args[0]);
                         break;
                     case RtOperation.Auto:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.SetAutoMode, out reason);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.SetAutoMode, out reason);
                         break;
                     case RtOperation.Manual:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.SetManualMode, out reason);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.SetManualMode, out reason);
                         break;
                     case RtOperation.PmOnline:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.SetOnLineMode, out reason);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.SetOnLineMode, out reason);
                         break;
                     case RtOperation.PmOffline:
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.SetOfflineMode, out reason);
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.SetOfflineMode, out reason);
                         break;
                     case RtOperation.CreateMagazine:
                         Singleton<MagazineManager>.Instance.CreateMagazine((ModuleName)Enum.Parse(typeof(ModuleName), (string)args[0]), int.Parse(args[1].ToString()));
@@ -284,17 +284,17 @@ namespace Torrozo.RT
                         break;
                     case RtOperation.RecoverProcessError:
                         string recoverRecipe = (string)args[0];
-                        b = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RecoverProcessError, out reason, recoverRecipe, Singleton<RecipeFileManager>.Instance.LoadRecipe(ModuleName.RT.ToString(), recoverRecipe, true));
+                        result = PostMsg<PMEntity, PMEntity.MSG>(PMEntity.MSG.RecoverProcessError, out reason, recoverRecipe, Singleton<RecipeFileManager>.Instance.LoadRecipe(ModuleName.RT.ToString(), recoverRecipe, true));
                         break;
                 }
             }
             catch (Exception e)
             {
                 LOG.Error(string.Format(Properties.Resources.RTEntity_Invoke_Invoke0Exception, cmd), e);
-                b = false;
+                result = false;
             }
 
-            if (!b)
+            if (!result)
             {
                 return false;
             }
