@@ -76,7 +76,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
 
             DEVICE.Register(
                 string.Format("{0}.{1}", Name, AITSignalTowerOperation.CloseAllLight),
-                en);
+                InvokeCloseAllLight);
 
             return true;
         }
@@ -109,17 +109,17 @@ namespace Torrozo.Hestia.RT.Device.Custom
             _buzzerAndRed = true;
         }
       
-        private bool binking = false;
+        private bool blinking = false;
         public void Monitor()
         {
             if (timer.IsIdle()) timer.Start(500);
             if (timer.IsTimeout())
             {
                 timer.Start(500);
-                binking = !binking; 
+                blinking = !blinking; 
             }
 
-            var pmState1 = (PMState)DATA.Poll(ModuleName.PMC.ToString(), StateData.State.ToString());
+            var pmState = (PMState)DATA.Poll(ModuleName.PMC.ToString(), StateData.State.ToString());
             var tmState = (TMState)DATA.Poll(ModuleName.TM.ToString(), StateData.StateMachine.ToString());
             var jobState = (JobState)DATA.Poll(ModuleName.App.ToString(), StateData.JobState.ToString());
 
@@ -127,7 +127,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
             valves.Remove(DeviceModel.ValveDryPumpPurge);
 
             // alarm
-            if (pmState1 == PMState.IdleToVacuum || tmState == TMState.Recipe || tmState == TMState.Maintanence || tmState == TMState.FaRecipe || _buzzerAndRed)
+            if (pmState == PMState.IdleToVacuum || tmState == TMState.Recipe || tmState == TMState.Maintanence || tmState == TMState.FaRecipe || _buzzerAndRed)
             {
                 Green = TowerLightStatus.On;
                 Red = TowerLightStatus.Off;
@@ -164,7 +164,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
                     red.Value = false;
                     break;
                 case TowerLightStatus.Blinking:
-                    red.Value = binking;
+                    red.Value = blinking;
                     break;
             }
 
@@ -177,7 +177,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
                     yellow.Value = false;
                     break;
                 case TowerLightStatus.Blinking:
-                    yellow.Value = binking;
+                    yellow.Value = blinking;
                     break;
             }
 
@@ -190,7 +190,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
                     green.Value = false;
                     break;
                 case TowerLightStatus.Blinking:
-                    green.Value = binking;
+                    green.Value = blinking;
                     break;
             }
 
@@ -203,7 +203,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
                     alarmBuzzer.Value = false;
                     break;
                 case TowerLightStatus.Blinking:
-                    alarmBuzzer.Value = binking;
+                    alarmBuzzer.Value = blinking;
                     break;
             }
         }
@@ -225,7 +225,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
         }
 
 
-        private bool? en(out string reason, int time, object[] param)
+        private bool? InvokeCloseAllLight(out string reason, int time, object[] param)
         {
             reason = "";
             var systemState = (PMState)DATA.Poll(ModuleName.PMC.ToString(), StateData.State.ToString());
