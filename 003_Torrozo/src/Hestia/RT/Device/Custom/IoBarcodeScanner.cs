@@ -109,9 +109,9 @@ namespace Torrozo.Hestia.RT.Device.Custom
             }
         }
 
-        void _port_OnErrorHappened(string obj)
+        void _port_OnErrorHappened(string error)
         {
-            EV.PostMessage("System", EventEnum.DefaultAlarm, string.Format("{0} error, {1}", Name, obj));
+            EV.PostMessage("System", EventEnum.DefaultAlarm, string.Format("{0} error, {1}", Name, error));
 
             lock (_locker)
             {
@@ -122,11 +122,11 @@ namespace Torrozo.Hestia.RT.Device.Custom
             }
         }
 
-        void _port_OnDataReceived(string obj)
+        void _port_OnDataReceived(string data)
         {
             lock (_locker)
             {
-                Tag = obj;
+                Tag = data;
                 LOG.Info(Name + " _port_OnDataReceived " + Tag);
                 _msgScanned = true;
             }
