@@ -180,7 +180,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
 		private readonly F_TRIG _trigRightSafeDoorOpen = new F_TRIG();
 		private DeviceTimer _timerReset = new DeviceTimer();
 		//07.27 add
-		private readonly RD_TRIG _trigIsScanning2 = new RD_TRIG();
+		private readonly RD_TRIG _trigIsScanning = new RD_TRIG();
 
 		//07.09增加烟机報警
 		private readonly RD_TRIG _trigM0BeltEmpty = new RD_TRIG();
@@ -204,7 +204,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
 		private SCItem<int> _scOriginTime;
 		private SCItem<bool> _scCheckSafeInterlock;
 		private SCItem<double> _scReplaceTheFeedingBoxPlace;
-		private SCItem<double> _scRepalceBoxTime;
+		private SCItem<double> _scReplaceBoxTime;
 		private readonly SCItem<bool> _scEnableScanner;
 		private SCItem<double> _scS0CCWLimitPosition;
 		private SCItem<double> _scS0CWLimitPosition;
@@ -402,7 +402,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
 			this._scOriginTime = this.ParseScNodeInteger("scOriginTime", node);
 			this._scCheckSafeInterlock = this.ParseScNodeBool("scCheckSafeInterlock", node);
 			this._scReplaceTheFeedingBoxPlace = this.ParseScNodeDouble("scReplaceTheFeedingBoxPlace", node);
-			this._scRepalceBoxTime = this.ParseScNodeDouble("scReplaceBoxTime", node);
+			this._scReplaceBoxTime = this.ParseScNodeDouble("scReplaceBoxTime", node);
 			this._scEnableScanner = this.ParseScNodeBool("scEnableScanner", node);
 			this._scS0CCWLimitPosition = this.ParseScNodeDouble("scS0CCWLimitPosition", node);
 			this._scS0CWLimitPosition = this.ParseScNodeDouble("scS0CWLimitPosition", node);
@@ -738,8 +738,8 @@ namespace Torrozo.Hestia.RT.Device.Custom
 
 			if (this._doEnableScan.Value)
 			{
-				var n = this._Rails.Where(x => x != null && x.StopSignal).Count();
-				if (n > 0)
+				var stopCount = this._Rails.Where(x => x != null && x.StopSignal).Count();
+				if (stopCount > 0)
 				{
 					this.IsScanningTriggered = true;
 				}
@@ -914,7 +914,7 @@ namespace Torrozo.Hestia.RT.Device.Custom
 			this._trigRightSafeDoorOpen.RST = true;
 			//扫码重置
 			this._doScanSucceeded.Value = false;
-			this._trigIsScanning2.RST = true;
+			this._trigIsScanning.RST = true;
 			this.ResetPLCScanSignal();
 			this.ClearRailScanner();
 		}
@@ -1066,10 +1066,10 @@ namespace Torrozo.Hestia.RT.Device.Custom
 			}
 		}
 
-		internal void SetHostInfo(int num, HostRespStatus respRes, string recipeName, int level, bool needProcess)
+		internal void SetHostInfo(int railIndex, HostRespStatus respRes, string recipeName, int level, bool needProcess)
 		{
-			if (this._Rails[num] != null)
-				this._Rails[num].SetHostInfo(respRes, recipeName, level, needProcess);
+			if (this._Rails[railIndex] != null)
+				this._Rails[railIndex].SetHostInfo(respRes, recipeName, level, needProcess);
 		}
 
 		internal bool IsHostRequestDone()
