@@ -158,7 +158,7 @@ namespace Torrozo.Hestia.RT.Simulator
 
         private void MonitorMotorPushBarIn()
         {
-            float A3pos = _bufferRemote.GetAI("AI_PB_IN_motor_M3_pulse_current_value"); //position
+            float position = _bufferRemote.GetAI("AI_PB_IN_motor_M3_pulse_current_value");
 
             _trigPushBarInLookingForOrigin.CLK = _bufferRemote.GetDO("DO_M3_looking_for_origin") == 1;
             if (_trigPushBarInAlarmReset.Q)
@@ -170,7 +170,7 @@ namespace Torrozo.Hestia.RT.Simulator
             _trigPushBarInServoOff.CLK = _bufferRemote.GetDO("DO_Motor_M3_ON_PB_IN") == 0;
             if (_trigPushBarInServoOff.Q)
             {
-                A3pos = 999;
+                position = 999;
                 _bufferRemote.SetDI("DI_Sign_PB_IN_motor_with_origin_", 0);
             }
 
@@ -178,12 +178,12 @@ namespace Torrozo.Hestia.RT.Simulator
             {
             }
 
-            _bufferRemote.SetAI("AI_PB_IN_motor_M3_pulse_current_value", A3pos);
+            _bufferRemote.SetAI("AI_PB_IN_motor_M3_pulse_current_value", position);
         }
 
         private void MonitorMotorLoadStationIn()
         {
-            float A3pos = _bufferRemote.GetAI("AI_LS_IN_motor_M0_pulse_current_value"); //position
+            float position = _bufferRemote.GetAI("AI_LS_IN_motor_M0_pulse_current_value");
 
             _trigLoadStationInLookingForOrigin.CLK = _bufferRemote.GetDO("DO_M0_looking_for_origin") == 1;
             if (_trigLoadStationInAlarmReset.Q)
@@ -195,7 +195,7 @@ namespace Torrozo.Hestia.RT.Simulator
             _trigLoadStationInServoOff.CLK = _bufferRemote.GetDO("DO_Motor_M0_ON_LS_IN") == 0;
             if (_trigLoadStationInServoOff.Q)
             {
-                A3pos = 999;
+                position = 999;
                 _bufferRemote.SetDI("DI_Sign_LS_IN_motor_with_origin_", 0);
             }
 
@@ -203,12 +203,12 @@ namespace Torrozo.Hestia.RT.Simulator
             {
             }
 
-            _bufferRemote.SetAI("AI_LS_IN_motor_M0_pulse_current_value", A3pos);
+            _bufferRemote.SetAI("AI_LS_IN_motor_M0_pulse_current_value", position);
         }
 
         private void MonitorMotorPushBarChamber()
         {
-            float A3pos = _bufferRemote.GetAI("AI_PB_CHB_motor_M2_pulse_current_value"); //position
+            float position = _bufferRemote.GetAI("AI_PB_CHB_motor_M2_pulse_current_value");
 
             _trigPushBarChamberLookingForOrigin.CLK = _bufferRemote.GetDO("DO_M2_looking_for_origin") == 1;
             if (_trigPushBarChamberAlarmReset.Q)
@@ -220,7 +220,7 @@ namespace Torrozo.Hestia.RT.Simulator
             _trigPushBarChamberServoOff.CLK = _bufferRemote.GetDO("DO_Motor_M2_ON_PB_CHB") == 0;
             if (_trigPushBarChamberServoOff.Q)
             {
-                A3pos = 999;
+                position = 999;
                 _bufferRemote.SetDI("DI_Sign_PB_CHB_motor_with_origin_", 0);
             }
 
@@ -228,12 +228,12 @@ namespace Torrozo.Hestia.RT.Simulator
             {
             }
 
-            _bufferRemote.SetAI("AI_PB_CHB_motor_M2_pulse_current_value", A3pos);
+            _bufferRemote.SetAI("AI_PB_CHB_motor_M2_pulse_current_value", position);
         }
 
         private void MonitorMotorLoadStationOut()
         {
-            float A3pos = _bufferRemote.GetAI("AI_LS_OUT_motor_M1_pulse_current_value"); //position
+            float position = _bufferRemote.GetAI("AI_LS_OUT_motor_M1_pulse_current_value");
 
             _trigLoadStationOutLookingForOrigin.CLK = _bufferRemote.GetDO("DO_M1_looking_for_origin") == 1;
             if (_trigLoadStationOutAlarmReset.Q)
@@ -245,7 +245,7 @@ namespace Torrozo.Hestia.RT.Simulator
             _trigLoadStationOutServoOff.CLK = _bufferRemote.GetDO("DO_Motor_M1_ON_LS_OUT") == 0;
             if (_trigLoadStationOutServoOff.Q)
             {
-                A3pos = 999;
+                position = 999;
                 _bufferRemote.SetDI("DI_Sign_LS_OUT_motor_with_origin_", 0);
             }
 
@@ -253,7 +253,7 @@ namespace Torrozo.Hestia.RT.Simulator
             {
             }
 
-            _bufferRemote.SetAI("AI_LS_OUT_motor_M1_pulse_current_value", A3pos);
+            _bufferRemote.SetAI("AI_LS_OUT_motor_M1_pulse_current_value", position);
         }
 
         private void MonitorMotor()
@@ -362,25 +362,25 @@ namespace Torrozo.Hestia.RT.Simulator
             };
             foreach (var p in mfcs)
             {
-                float val = 0.0f, dest = 0.0f, final = 0.0f;
+                float setpoint = 0.0f, dest = 0.0f, feedback = 0.0f;
 
                 if (_bufferLocal.FindAI(p.Item1) != null)
                 {
-                    final = _bufferLocal.GetAI(p.Item1);
-                    val = _bufferLocal.GetAO(p.Item2);
+                    feedback = _bufferLocal.GetAI(p.Item1);
+                    setpoint = _bufferLocal.GetAO(p.Item2);
                 }
 
-                if (final > val)
+                if (feedback > setpoint)
                 {
-                    dest = final - 20.0f;
-                    if (dest < val)
-                        dest = val;
+                    dest = feedback - 20.0f;
+                    if (dest < setpoint)
+                        dest = setpoint;
                 }
-                if (final < val)
+                if (feedback < setpoint)
                 {
-                    dest = final + 20.0f;
-                    if (dest > val)
-                        dest = val;
+                    dest = feedback + 20.0f;
+                    if (dest > setpoint)
+                        dest = setpoint;
                 }
                 dest += (float)_rd.NextDouble();
                 _bufferLocal.SetAI(p.Item1, dest);
