@@ -46,7 +46,7 @@ namespace Torrozo.Hestia.RT.PLC
         {
             for (int i = 0; i < input.AI.Length && i < values.Length; i++)
             {
-                values[i] = (float)input.AI[i];
+                values[i] = input.AI[i];
             }
         }
 
@@ -62,7 +62,7 @@ namespace Torrozo.Hestia.RT.PLC
         {
             for (int i = 0; i < output.AO.Length && i < values.Length; i++)
             {
-                output.AO[i] = (float)values[i];
+                output.AO[i] = values[i];
             }
         }
 
