@@ -234,12 +234,12 @@ namespace Torrozo.Core.RT.PLC
             msock.Receive(recBytes);
 
             bool result = true;
-            if (recBytes[11] == 3) result = CheckHeadError((byte)recBytes[15]);
+            if (recBytes[11] == 3) result = CheckHeadError(recBytes[15]);
             if(result)
             {
                 T[] arr = new T[len];
                 Array.Copy(recBytes, 30, arr, 0, len);
-                if (CheckEndCode((byte)recBytes[28], (byte)recBytes[29]))
+                if (CheckEndCode(recBytes[28], recBytes[29]))
                 {
                     for (int i = 0; i < len; i++)
                     {
@@ -300,11 +300,11 @@ namespace Torrozo.Core.RT.PLC
             msock.Receive(recBytes);
 
             bool result = true;
-            if (recBytes[11] == 3) result = CheckHeadError((byte)recBytes[15]);
+            if (recBytes[11] == 3) result = CheckHeadError(recBytes[15]);
 
             if (result)
             {
-                if (CheckEndCode((byte)recBytes[28], (byte)recBytes[29]))
+                if (CheckEndCode(recBytes[28], recBytes[29]))
                 {
                     byte[] mtemp = new byte[4];
                     for (int i = 0; i < len; i++)
@@ -369,11 +369,11 @@ namespace Torrozo.Core.RT.PLC
             msock.Receive(recBytes);
 
             bool result = true;
-            if (recBytes[11] == 3) result = CheckHeadError((byte)recBytes[15]);
+            if (recBytes[11] == 3) result = CheckHeadError(recBytes[15]);
 
             if (result)
             {
-                if (CheckEndCode((byte)recBytes[28], (byte)recBytes[29]))
+                if (CheckEndCode(recBytes[28], recBytes[29]))
                 {
                     byte[] mtemp = new byte[4];
                     for (int i = 0; i < len; i++)
@@ -446,10 +446,10 @@ namespace Torrozo.Core.RT.PLC
             msock.Receive(recBytes);
 
             bool result = true;
-            if (recBytes[11] == 3) result = CheckHeadError((byte)recBytes[15]);
+            if (recBytes[11] == 3) result = CheckHeadError(recBytes[15]);
             if (result)
             {
-                if (CheckEndCode((byte)recBytes[28], (byte)recBytes[29]))
+                if (CheckEndCode(recBytes[28], recBytes[29]))
                 {
                 }
             }
@@ -527,10 +527,10 @@ namespace Torrozo.Core.RT.PLC
             byte[] recBytes = new byte[31 + len * 4];
             msock.Receive(recBytes);
             bool result = true;
-            if (recBytes[11] == 3) result = CheckHeadError((byte)recBytes[15]);
+            if (recBytes[11] == 3) result = CheckHeadError(recBytes[15]);
             if (result)
             {
-                if (CheckEndCode((byte)recBytes[28], (byte)recBytes[29]))
+                if (CheckEndCode(recBytes[28], recBytes[29]))
                 {
 
                 }
@@ -608,10 +608,10 @@ namespace Torrozo.Core.RT.PLC
             byte[] recBytes = new byte[31 + len * 4];
             msock.Receive(recBytes);
             bool result = true;
-            if (recBytes[11] == 3) result = CheckHeadError((byte)recBytes[15]);
+            if (recBytes[11] == 3) result = CheckHeadError(recBytes[15]);
             if (result)
             {
-                if (CheckEndCode((byte)recBytes[28], (byte)recBytes[29]))
+                if (CheckEndCode(recBytes[28], recBytes[29]))
                 {
 
                 }
@@ -662,9 +662,9 @@ namespace Torrozo.Core.RT.PLC
             }
         }
 
-        private void RaiseException(string p)
+        private void RaiseException(string message)
         {
-            throw new Exception(p);
+            throw new Exception(message);
         }
 
         private bool CheckEndCode(byte Main, byte Sub)
