@@ -269,14 +269,14 @@ namespace Torrozo.RT.FactoryAutomation
                         parameters[1][0].ToString() != "LotId")
                         throw new Exception("PP-SELECT Command Format Not Correct");
 
-                    string workId = parameters[0][1].ToString();
+                    string recipeId = parameters[0][1].ToString();
                     string lotId = parameters[1][1].ToString();
                     string tmRecipe = "";
                     if (parameters.Count > 2 && parameters[2][0].ToString() == "TMRecipe")
                     {
                         tmRecipe = parameters[2][1].ToString();
                     }
-                    ret = _equipment.RunRecipe(lotId, tmRecipe, workId, out reason);
+                    ret = _equipment.RunRecipe(lotId, tmRecipe, recipeId, out reason);
                     break;
                 case "GOREMOTE":
                     break;

@@ -14,7 +14,7 @@ namespace Torrozo.RT.FactoryAutomation
         bool Pause(out string reason);
         bool Resume(out string reason);
         bool Abort(out string reason);
-        bool RunRecipe(string lotId, string jobId, string recipeName, out string reason);
+        bool RunRecipe(string lotId, string tmRecipe, string recipeName, out string reason);
     }
 
     public interface IFaHost
