@@ -26,11 +26,11 @@ namespace Torrozo.RT.FactoryAutomation
                 {
                     if (file.Name.Contains("FabConnect") && file.Extension == ".log")
                     {
-                        DateTime dt1 = DateTime.Parse(file.LastWriteTime.ToShortDateString());
+                        DateTime lastWriteDate = DateTime.Parse(file.LastWriteTime.ToShortDateString());
 
-                        DateTime dt2 = System.DateTime.Now.AddMonths(-1);
+                        DateTime monthAgo = System.DateTime.Now.AddMonths(-1);
 
-                        if (dt1 < dt2)
+                        if (lastWriteDate < monthAgo)
                         {
                             File.Delete(file.FullName);
                         }
