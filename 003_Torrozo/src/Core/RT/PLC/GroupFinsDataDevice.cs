@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
+using Torrozo.Hestia.RT;
 
 namespace Torrozo.Core.RT.PLC
 {
@@ -11,8 +12,8 @@ namespace Torrozo.Core.RT.PLC
         Dictionary<string, FinsDataDevice> _devices = new Dictionary<string, FinsDataDevice>()
         {
             // local AO: 100 floats, D100-D299; 150 wrote over the AIs from D300
-            { "local", new FinsDataDevice(ConfigurationManager.AppSettings["LocalPlcIpAddress"], 0, 160, BlockType.WR, 5, 160, BlockType.WR, 300, 150, BlockType.D,100,100,BlockType.D, Convert.ToInt32(ConfigurationManager.AppSettings["LocalPlcPort"])) },
-            { "remote", new FinsDataDevice(ConfigurationManager.AppSettings["RemotePlcIpAddress"], 3, 192, BlockType.WR, 20, 180, BlockType.WR, 600, 80, BlockType.D ,100,180,BlockType.D, Convert.ToInt32(ConfigurationManager.AppSettings["RemotePlcPort"])) },
+            { "local", new FinsDataDevice(ConfigurationManager.AppSettings["LocalPlcIpAddress"], RtInstance.LocalPlcIoBaseDi, RtInstance.LocalPlcDiBlockLength, RtInstance.LocalPlcDiType, RtInstance.LocalPlcIoBaseDo, RtInstance.LocalPlcDoBlockLength, RtInstance.LocalPlcDoType, RtInstance.LocalPlcIoBaseAi, RtInstance.LocalPlcAiBlockLength, RtInstance.LocalPlcAiType, RtInstance.LocalPlcIoBaseAo, 100, RtInstance.LocalPlcAoType, Convert.ToInt32(ConfigurationManager.AppSettings["LocalPlcPort"])) },
+            { "remote", new FinsDataDevice(ConfigurationManager.AppSettings["RemotePlcIpAddress"], RtInstance.RemotePlcIoBaseDi, RtInstance.RemotePlcDiBlockLength, RtInstance.RemotePlcDiType, RtInstance.RemotePlcIoBaseDo, RtInstance.RemotePlcDoBlockLength, RtInstance.RemotePlcDoType, RtInstance.RemotePlcIoBaseAi, RtInstance.RemotePlcAiBlockLength, RtInstance.RemotePlcAiType, RtInstance.RemotePlcIoBaseAo, RtInstance.RemotePlcAoBlockLength, RtInstance.RemotePlcAoType, Convert.ToInt32(ConfigurationManager.AppSettings["RemotePlcPort"])) },
         };
 
         public bool IsOpened
