@@ -20,7 +20,7 @@ namespace Torrozo.Hestia.RT
         public const int LocalPlcDiBlockLength = 160;
         public const int LocalPlcDoBlockLength = 160;
         public const int LocalPlcAiBlockLength = 150;
-        public const int LocalPlcAoBlockLength = 150;
+        public const int LocalPlcAoBlockLength = 100;
 
         public const string RemoteIoDefineFileName = "_ioDefineHestiaPlatform.xml";
         public const string RemotePlcIpAddress = "192.168.10.20";
