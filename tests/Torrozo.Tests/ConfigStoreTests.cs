@@ -1,5 +1,5 @@
 /*
- * K4 configuration store: loading the merged configuration, the range rule of SetItemValue and
+ * Configuration store: loading the merged configuration, the range rule of SetItemValue and
  * saving values by section and name.
  */
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 /*
- * K6-K10 device drivers driven through DEVICE operations and observed on their IO points: dry pump,
+ * Device drivers driven through DEVICE operations and observed on their IO points: dry pump,
  * RF generator, cylinder, servo motor and booster pump. Also the DEVICE rules for unknown and
  * failing operations.
  */

@@ -114,7 +114,7 @@ namespace Torrozo.Tests
             Assert.Equal("Source and destination magazine are same", reason);
             Assert.Equal(before, xml.GetContent());
 
-            // Readers of an unknown id: empty/zero, and null for recipes (K3: callers dereference).
+            // Readers of an unknown id: empty/zero, and null for recipes (callers dereference).
             Assert.Empty(xml.GetLoadStationOutPosition("X"));
             Assert.Equal(0, xml.GetLoadStationInSlot("X"));
             Assert.Equal(0, xml.GetPosition("X", "PushBarInLeft"));

@@ -1,5 +1,5 @@
 /*
- * K5 IO mapping and interlocks: points found by name in the slots their addresses give, an
+ * IO mapping and interlocks: points found by name in the slots their addresses give, an
  * interlock rule refusing a DO with its reason and the monitor forcing it, and the errors of the
  * rule file and of the define files.
  */

@@ -1,5 +1,5 @@
 /*
- * H1-H3 MES client: tnt.SelectFab's JCFabAuto looks up a lot's recipe, checks in and checks out
+ * MES client: tnt.SelectFab's JCFabAuto looks up a lot's recipe, checks in and checks out
  * against the MES stand-in (stubs/MesServer), reached through WebRequest.DefaultWebProxy.
  */
 using System;

@@ -1,5 +1,5 @@
 /*
- * K16 auto-raise notifier.
+ * Auto-raise notifier.
  */
 using System;
 using System.Collections.Generic;

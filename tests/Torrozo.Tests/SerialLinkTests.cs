@@ -1,5 +1,5 @@
 /*
- * K1 serial link: bytes written by one RS232 reach another over a pseudo-terminal pair made by
+ * Serial link: bytes written by one RS232 reach another over a pseudo-terminal pair made by
  * socat; a silent line times out as false.
  */
 using System.Collections.Generic;

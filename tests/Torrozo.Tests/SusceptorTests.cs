@@ -1,5 +1,5 @@
 /*
- * K2 carrier layout: a layout read from XML and the zone queries of the carrier over it.
+ * Carrier layout: a layout read from XML and the zone queries of the carrier over it.
  */
 using System;
 using System.IO;
