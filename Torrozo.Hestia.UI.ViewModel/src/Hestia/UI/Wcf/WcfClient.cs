@@ -1,6 +1,6 @@
 /*
  * The UI's client of the RT's two WCF services, over NetTcpBinding without security at the
- * addresses the RT serves them on (003_Torrozo/App.config): Invoker sends operations, Query
+ * addresses the RT serves them on (Torrozo.Hestia.RT/App.config): Invoker sends operations, Query
  * reads data and history.
  */
 using System.Linq;
