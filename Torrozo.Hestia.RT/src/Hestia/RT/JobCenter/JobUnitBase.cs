@@ -16,11 +16,11 @@ namespace Torrozo.Hestia.RT.JobCenter
         {
             Debug.Assert(typeof(T).IsEnum && typeof(V).IsEnum);
 
-            int s = Convert.ToInt32(state);
-            int n = Convert.ToInt32(next);
-            int m = Convert.ToInt32(msg);
+            int stateInt = Convert.ToInt32(state);
+            int nextInt = Convert.ToInt32(next);
+            int msgInt = Convert.ToInt32(msg);
 
-            _fsm.Transition(s, m, func, n);
+            _fsm.Transition(stateInt, msgInt, func, nextInt);
         }
 
         protected void AnyStateTransition(int msg, FsmFunc func, int next)
@@ -37,20 +37,20 @@ namespace Torrozo.Hestia.RT.JobCenter
         {
             Debug.Assert(typeof(T).IsEnum && typeof(V).IsEnum);
 
-            int s  = Convert.ToInt32(next);
-            int m = Convert.ToInt32(msg);
+            int nextInt = Convert.ToInt32(next);
+            int msgInt = Convert.ToInt32(msg);
 
-            AnyStateTransition(m, func, s);
+            AnyStateTransition(msgInt, func, nextInt);
         }
 
         protected void EnterExitTransition<T,V>(T state, FsmFunc enter, V? msg, FsmFunc exit) where V : struct
         {
             Debug.Assert(typeof(T).IsEnum && (!msg.HasValue || typeof(V).IsEnum));
 
-            int s = Convert.ToInt32(state);
-            int m = !msg.HasValue ? (int)FSM_MSG.NONE : Convert.ToInt32(msg);
+            int stateInt = Convert.ToInt32(state);
+            int msgInt = !msg.HasValue ? (int)FSM_MSG.NONE : Convert.ToInt32(msg);
 
-            EnterExitTransition(s, enter, m, exit);
+            EnterExitTransition(stateInt, enter, msgInt, exit);
         }
 
         protected void EnterExitTransition(int state, FsmFunc enter, int msg, FsmFunc exit)
@@ -62,8 +62,8 @@ namespace Torrozo.Hestia.RT.JobCenter
         {
             Debug.Assert(typeof (T).IsEnum);
 
-            int m =  Convert.ToInt32(msg);
-            PostMsg(m, args);
+            int msgInt =  Convert.ToInt32(msg);
+            PostMsg(msgInt, args);
         }
 
         public void PostMsg(int msg, params object[] args)
